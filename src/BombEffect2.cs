@@ -359,7 +359,7 @@ namespace sample
 
 			// Checked every frame, so switching smoke off mid-effect hides the smoke already
 			// shown; the animation still runs and Die still fires on schedule.
-			if (sample.smokeMode == SmokeMode.off)
+			if (sample.smokeMode == sample.SmokeRenderingMode.Off)
 			{
 				smoke.Visible = false;
 			}

@@ -1,4 +1,5 @@
 using System.Drawing;
+using static sample.sample;
 
 namespace sample
 {
@@ -95,7 +96,7 @@ namespace sample
 		}
 
 
-		public abstract class ActBase<T> : Actions.IActionObject where T : Boss
+		public abstract class ActBase<T> : IActionObject where T : Boss
 		{
 			/// <summary>
 			/// Static per T, so all actions of one boss type share the last boss passed to

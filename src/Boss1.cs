@@ -484,7 +484,7 @@ namespace sample {
             public void RunMode1() {
                 // Only turret 0 is checked. Both turrets are switched together, so it stands for
                 // both.
-                if (turrets[0].RotationState != RotationMode.NoRotate) {
+                if (turrets[0].RotationState != EnemyTurret.State.Stop) {
                     for (int i = 0; i < turrets.Length; i++) {
                         turrets[i].SetAutoAiming(0);
                     }
@@ -498,7 +498,7 @@ namespace sample {
             }
 
             public void RunMode2() {
-                if (turrets[0].RotationState != RotationMode.NoRotate) {
+                if (turrets[0].RotationState != EnemyTurret.State.Stop) {
                     for (int i = 0; i < turrets.Length; i++) {
                         turrets[i].SetAutoAiming(0);
                     }
@@ -513,7 +513,7 @@ namespace sample {
 
             public void RunMode3() {
                 // Turns the turrets to -90 once, when they have stopped rotating.
-                if (turrets[0].RotationState == RotationMode.NoRotate) {
+                if (turrets[0].RotationState == EnemyTurret.State.Stop) {
                     for (int i = 0; i < turrets.Length; i++) {
                         turrets[i].RotateTo(-90);
                     }

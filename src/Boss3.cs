@@ -307,7 +307,7 @@ namespace sample
 		}
 		void indicateArmor()
 		{
-			armorIndicator.X = PlayerWindow.clipped.Left + partABlinkOffset;
+			armorIndicator.X = sample.clipped.Left + partABlinkOffset;
 			armorIndicator.Y = 30 + (420.0f * armor / initialArmor) / 2;
 			armorIndicator.magniY = 420.0f * armor / initialArmor;
 		}

@@ -21,6 +21,9 @@ namespace sample
                 cols.Zip(offsets, (c, p) => new Tuple<colRectangle, PointF>(c, p)));
         }
 
+        public CollisionGroup(IEnumerable<colRectangle> cols, params PointF[] offsets)
+            : this(cols, (IEnumerable<PointF>)offsets) { }
+
         public CollisionGroup()
         {
             collisions = new List<Tuple<colRectangle, PointF>>();

@@ -1,5 +1,5 @@
-using SdlDotNet.Graphics.Primitives;
 using sample.Scenes;
+using BtnAssign = sample.Button;
 
 namespace sample
 {
@@ -173,7 +173,7 @@ namespace sample
         /// </summary>
         public void ReplayProcess()
         {
-            if (GameVariables.Mode == GameMode.Normal)
+            if (GameVariables.Mode == GameMode.Play)
                 GameVariables.Replay.save();
             if (GameVariables.Mode == GameMode.Replay)
                 GameVariables.Replay.load();

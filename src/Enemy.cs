@@ -35,6 +35,8 @@ namespace sample {
         }
         public Enemy(int priority, int delay)
             : this(priority, delay, new SizeF(0, 0)) { }
+        public Enemy(int priority)
+            : this(priority, 0) { }
 
         //継承先でこのメソッドをオーバーライドする場合は、
         //ベースクラスのEnemy以下の継承クラスのメソッドを呼ぶこと

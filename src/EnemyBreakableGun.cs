@@ -74,7 +74,15 @@ namespace sample
 
 		public bool FreeTurnable { get; set; }
 
-		public EnemyBreakableGun(int priority, int delay, IEnumerable<GunPoint> gunPoints, PointF offset, Sprite graphic, int hitPatternDiff, SpriteAnimation prepareAnimation, CollisionGroup collisions, float armor, SplinterParameter spParam, int score)
+		/// <summary>
+		/// A gun with no graphic or hit box: one barrel firing bulletType along the gun's angle.
+		/// </summary>
+		public EnemyBreakableGun(int priority, int delay, PointF offset, EnBulletType bulletType)
+			: this(priority, delay, new GunPoint[] { new GunPoint(0f, 0f, new Angle(0f), bulletType) }, offset, null, 0)
+		{
+		}
+
+		public EnemyBreakableGun(int priority, int delay, IEnumerable<GunPoint> gunPoints, PointF offset, Sprite graphic, int hitPatternDiff, SpriteAnimation prepareAnimation = null, CollisionGroup collisions = null, float armor = 0f, SplinterParameter spParam = default(SplinterParameter), int score = 0)
 			: base(priority, delay)
 		{
 			this.gunPoints = gunPoints.ToList();

@@ -1,9 +1,7 @@
 using System;
 using System.Drawing;
 
-using zUntitled;
 
-using sample.Resources;
 
 namespace sample
 {

@@ -4,8 +4,8 @@ using System.Diagnostics;
 using System.Drawing;
 
 using SdlDotNet.Graphics;
-using SdlDotNet.Graphics.Sprites;
 using SdlDotNet.Core;
+using static sample.sample;
 
 namespace sample {
     /// <summary>

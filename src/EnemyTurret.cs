@@ -309,10 +309,10 @@ namespace sample
 			switch (bType)
 			{
 				case EnBulletType.normal:
-					Fire(sample.Enemy.nBulletVel);
+					Fire(Enemy.nBulletVel);
 					break;
 				case EnBulletType.large:
-					Fire(sample.Enemy.lBulletVel);
+					Fire(Enemy.lBulletVel);
 					break;
 				default:
 					break;

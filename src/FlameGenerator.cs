@@ -38,7 +38,7 @@ namespace sample
                     // The offset rotates with the body.
                     PointF pos = Functions.Rotate(offset, angle);
                     new BombEffect2(0, 0, baseX + pos.X, baseY + pos.Y, baseZ + offsetZ + 1f, baseZ + offsetZ,
-                        Functions.rand(-25, 25) / 100f * bombsize, -6f * bombsize, 0, bombsize, 1, altitude);
+                        Functions.rand(-25, 25) / 100f * bombsize, -6f * bombsize, 0, bombsize, 1, altitude, BombType.small1);
                     counter = 0;
                 }
             }

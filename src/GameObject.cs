@@ -5,6 +5,13 @@ using SdlDotNet.Core;
 
 namespace sample {
     /// <summary>
+    /// Priorities passed to GameObject; GroundFlat is the lowest, acting and drawing last.
+    /// </summary>
+    static class DrawLayer {
+        public const int GroundFlat = 0;
+    }
+
+    /// <summary>
     /// GameObjectの基底抽象クラス
     /// </summary>
     abstract class GameObject : IComparable {
@@ -72,6 +79,9 @@ namespace sample {
 		}
         public GameObject(int priority, int delay)
             : this(priority, delay, new SizeF(0, 0)) {
+        }
+        public GameObject(int priority)
+            : this(priority, 0) {
         }
 		/// <summary>
 		/// While delay counts down, only the countdown runs. On the frame it reaches 0,

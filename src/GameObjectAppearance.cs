@@ -1,7 +1,6 @@
 using System.Drawing;
 using SdlDotNet.Audio;
 using SdlDotNet.Graphics;
-using SdlDotNet.Graphics.Primitives;
 
 namespace sample
 {
@@ -40,6 +39,8 @@ namespace sample
 			BaseColor = Color.White;
 			AlphaFactor = 1.0f;
 		}
+		public GameObjectAppearance(Sprite sprite)
+			: this(sprite, new PointF(0, 0), new Angle(0), 0) { }
 
 		// 表示状態
 		public bool Visible

@@ -1,8 +1,20 @@
 using System;
 using System.IO;
+using BtnAssign = sample.Button;
 
 namespace sample
 {
+    /// <summary>
+    /// Logical button indices into Input.Button and presentButton (0 shot/confirm, 1 bomb/cancel,
+    /// 9 pause), and the hold count of a button pressed this frame.
+    /// </summary>
+    static class Button
+    {
+        public const int Shot = 0, Bomb = 1, Key3 = 2, Key4 = 3, Key5 = 4, Key6 = 5, Key7 = 6, Key8 = 7, Pause = 9, Key31 = 31;
+        public const int OK = Shot, Cancel = Bomb, A = Shot;
+        public const int pressed = 1;
+    }
+
     class Input
     {
         const int MAX_BUTTON = 32;	// 最大のボタン数

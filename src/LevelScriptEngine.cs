@@ -448,7 +448,7 @@ namespace sample
 					break;
 				case "zako2":
 					{
-						zako2.Side side = ( tokens[7] == "left" ) ? zako2.Side.left : zako2.Side.right;
+						zako2.Side side = ( tokens[7] == "left" ) ? zako2.Side.Left : zako2.Side.Right;
 						int stopRange = parseInteger( tokens[8] );
 						generatorCore = () => new zako2( 0, 0, side, y, x, stopRange );
 					}

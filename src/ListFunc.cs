@@ -34,7 +34,7 @@ namespace sample
         /// Orders the list the same way using a caller-supplied Comparison, and always runs the
         /// full number of passes.
         /// </summary>
-        public static void bubbleSort<TValue>(IList<TValue> list, Comparison<TValue> comp, bool reverseFlag)
+        public static void bubbleSort<TValue>(IList<TValue> list, Comparison<TValue> comp, bool reverseFlag = false)
         {
             for (int i = 0; i < list.Count; i++)
             {

@@ -2,7 +2,6 @@ namespace sample
 {
 	using System.Drawing;
 
-	using sample.Scenes;
 
 	using TaoOpenGlMode = Tao.OpenGl.Gl;
 
@@ -71,7 +70,7 @@ namespace sample
 			}
 
 			// Normal sets no firing pattern, so guns fire only on Easy and Hard.
-			switch( Scene.Level ) {
+			switch( GameVariables.Level ) {
 				case GameLevel.Hard:
 					guns[1].FireRepeatedly( 15, 2, 10 );
 					guns[2].FireRepeatedly( 15, 2, 10 );

@@ -155,7 +155,7 @@ namespace sample
 				null, this,
 				turretOffset, true,
 				EnBulletType.large, false,
-				new Talmerio.Range<float>(-360.0f, 360.0f), 0.0f, 1.0f, 0, false, 0.0f);
+				new Range<float>(-360.0f, 360.0f), 0.0f, 1.0f, 0, false, 0.0f);
 			// The main gun cannot be hit or locked on its own. Damage in its area goes to the body
 			// through collision rectangle 0, which has the same offset.
 			mainTurret.enableCollision = false;
@@ -197,7 +197,7 @@ namespace sample
 					this, 
 					subTurretOffset[i], true,
 					EnBulletType.normal, true,
-					new Talmerio.Range<float>(-360.0f, 360.0f), 48, (i>2 ? 90:70), 1000, true, 1.2f);
+					new Range<float>(-360.0f, 360.0f), 48, (i>2 ? 90:70), 1000, true, 1.2f);
 				// Each side gun counts itself here when it dies. checkSubTurretState and
 				// mainTurretAttack1 both compare this count against four.
 				subTurrets[i].deadEvent += new GameObject.deadEventHandler(delegate(GameObject sender, System.EventArgs e)

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using SdlDotNet.Graphics;
-using SdlDotNet.Graphics.Sprites;
 using SdlDotNet.Core;
 using SdlDotNet.Input;
 using SdlDotNet.Audio;

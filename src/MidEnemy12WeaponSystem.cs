@@ -1,8 +1,6 @@
 using Sdl = global::Tao.Sdl.Sdl;
 using Gl = global::Tao.OpenGl.Gl;
 using Glu = global::Tao.OpenGl.Glu;
-using Glut = global::Tao.OpenGl.Glut;
-using Ode = global::Tao.Ode.Ode;
 using Tao.OpenGl;
 using System;
 using System.Collections.Generic;
@@ -41,7 +39,7 @@ namespace sample
                 new CollisionGroup(
                     new colRectangle[] { new colRectangle(new RectangleF(basePoint.X + 72, basePoint.Y + -32, 32, 32)), new colRectangle(new RectangleF(basePoint.X + 72 - 32, basePoint.Y + -32, 32, 32)), },
                     new PointF(0, 0), new PointF(-32, 0)),
-                18, new SplinterParameter(new[] { global::sample.Splinter.Type.More, global::sample.Splinter.Type.MiddleRed, global::sample.Splinter.Type.Pipe }), 500)
+                18, new SplinterParameter(new[] { global::sample.Splinter.Type.MiddleDarkRed, global::sample.Splinter.Type.MiddleRed, global::sample.Splinter.Type.Pipe }), 500)
             );
             // The sprite here uses the starboard Y offset (-32) while the turret offset and
             // collision boxes use +32 and +31; the constructor's final Update call repositions
@@ -54,7 +52,7 @@ namespace sample
                 new CollisionGroup(
                     new colRectangle[] { new colRectangle(new RectangleF(basePoint.X + 72, basePoint.Y + 31, 32, 32)), new colRectangle(new RectangleF(basePoint.X + 72 - 32, basePoint.Y + 31, 32, 32)), },
                     new PointF(0, 0), new PointF(-32, 0)),
-                18, new SplinterParameter(new[] { global::sample.Splinter.Type.More, global::sample.Splinter.Type.MiddleRed, global::sample.Splinter.Type.Pipe }), 500));
+                18, new SplinterParameter(new[] { global::sample.Splinter.Type.MiddleDarkRed, global::sample.Splinter.Type.MiddleRed, global::sample.Splinter.Type.Pipe }), 500));
             // The three main turrets share one gun point pair firing large bullets and 56x56 hit
             // boxes, at X offsets 2, -62 and -126.
             guns.Add(Guns.MainFront, new EnemyBreakableGun(

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Drawing;
 using System.Diagnostics;
 using sample.Scenes;
+using static sample.sample;
 
 namespace sample
 {
@@ -414,7 +415,7 @@ namespace sample
 #if DEBUG
                             } else {
                                 for (int i = 0; i < 32; i++) {
-                                    Enemy ene = Enemy.enemies[Functions.rand(Enemy.enemies.Count)];
+                                    Enemy ene = Enemy.enemies.ElementAt(Functions.rand(Enemy.enemies.Count));
                                     if (ene is EnemyBullet)
                                         continue;
                                     if (!ene.isFrameIn())
@@ -500,7 +501,7 @@ namespace sample
         {
             UpdateCollision();
             foreach (Enemy ene in Enemy.enemies) {
-                if ( ene.isCollisioned(colRect) != Collision.none) {
+                if ( ene.isCollisioned(colRect) != ColType.NotCollisioned) {
                     if (GameVariables.AutoBomb && BombNum>0 && bombTime==0) {
                         shootBomb();
                     }else if (bombTime > 0 && ene.IsBullet) {

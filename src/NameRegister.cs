@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Reflection;
 using sample.Scenes;
+using static sample.sample;
 
 namespace sample {
 	class NameRegister : GameObject {

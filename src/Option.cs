@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Drawing;
+using static sample.sample;
 
 namespace sample {
     class Option : MenuList {

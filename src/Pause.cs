@@ -1,4 +1,5 @@
 using System;
+using static sample.sample;
 
 namespace sample {
     class Pause {
@@ -30,8 +31,8 @@ namespace sample {
             texts = new FloatingText[UPPER_LIMIT + 1];
             for (int i = 0; i < texts.Length; i++) {
                 texts[i] = new FloatingText(
-                    MainObject.clipped.Left + MainObject.clipped.Width / 2,
-                    MainObject.clipped.Top + MainObject.clipped.Height / 2 + ((texts.Length - 1) / 2f - i) * SPACE + 10,
+                    sample.clipped.Left + sample.clipped.Width / 2,
+                    sample.clipped.Top + sample.clipped.Height / 2 + ((texts.Length - 1) / 2f - i) * SPACE + 10,
                     "Resume",
                     Align.center);
                 texts[i].Z = 120;
@@ -45,14 +46,14 @@ namespace sample {
 
             /* Back panel */
             back = new Sprite(
-                MainObject.clipped.Left + MainObject.clipped.Width / 2,
-                MainObject.clipped.Top + MainObject.clipped.Height / 2,
+                sample.clipped.Left + sample.clipped.Width / 2,
+                sample.clipped.Top + sample.clipped.Height / 2,
                 110,
                 Sprite.WhitePlain,
                 0,
                 false);
 
-            back.magniX = MainObject.clipped.Width;
+            back.magniX = sample.clipped.Width;
             back.magniY = SPACE * (texts.Length + 2);
             back.Red = back.Green = back.Blue = 0;
             back.Alpha = 0.25f;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using static sample.sample;
 
 namespace sample {
     class Ranking : GameObject {
@@ -48,7 +49,7 @@ namespace sample {
             ranking = new List<RankingTuple>[Enum.GetValues(typeof(GameLevel)).Length];
             for (int i = 0; i < ranking.Length; i++) { ranking[i] = new List<RankingTuple>(); }
 
-            directoryPath = MainObject.RankingDirPath;
+            directoryPath = sample.RankingDirPath;
 
             gLevelToFileNameTable = new Dictionary<GameLevel, string>();
             gLevelToFileNameTable.Add(GameLevel.Easy, "easy.ranking");
@@ -144,15 +145,15 @@ namespace sample {
             difficulty = (int)gameLevel;
 
             // Title
-            textHallOfAces = new FloatingText(240, MainObject.clipped.Bottom - 10, "Hall of Aces", Align.center);
+            textHallOfAces = new FloatingText(240, sample.clipped.Bottom - 10, "Hall of Aces", Align.center);
             textHallOfAces.Z = Z;
 
             // On which difficulty render ranking
             difficultyIndicator = new FloatingText(240, textHallOfAces.Y - 40, difficultyAsString[difficulty], Align.center);
             difficultyIndicator.Z = Z;
             arrowIndicator = new Sprite[2];
-            arrowIndicator[0] = new Sprite(MainObject.clipped.Left + ARROWPADDING, difficultyIndicator.CenterY, Z, Sprite.Font01Gray, 28);
-            arrowIndicator[1] = new Sprite(MainObject.clipped.Right - ARROWPADDING, difficultyIndicator.CenterY, Z, Sprite.Font01Gray, 30);
+            arrowIndicator[0] = new Sprite(sample.clipped.Left + ARROWPADDING, difficultyIndicator.CenterY, Z, Sprite.Font01Gray, 28);
+            arrowIndicator[1] = new Sprite(sample.clipped.Right - ARROWPADDING, difficultyIndicator.CenterY, Z, Sprite.Font01Gray, 30);
 
             //Ranking list
             tableHead = new FloatingText(240, difficultyIndicator.Y - 60, "Rank Name Level Score   ", Align.center);
@@ -296,8 +297,8 @@ namespace sample {
             difficultyIndicator.Text = difficultyAsString[difficulty];
             // The arrows bob outward by up to 4.5 px, repeating every 10 frames. % binds with *,
             // so the product is taken modulo 10.
-            arrowIndicator[0].X = MainObject.clipped.Left + ARROWPADDING - 0.5f * arrowAnimCounter % ARROW_ANIM_INTERVAL;
-            arrowIndicator[1].X = MainObject.clipped.Right - ARROWPADDING + 0.5f * arrowAnimCounter % ARROW_ANIM_INTERVAL;
+            arrowIndicator[0].X = sample.clipped.Left + ARROWPADDING - 0.5f * arrowAnimCounter % ARROW_ANIM_INTERVAL;
+            arrowIndicator[1].X = sample.clipped.Right - ARROWPADDING + 0.5f * arrowAnimCounter % ARROW_ANIM_INTERVAL;
         }
 
         protected void setAnimMode(AnimationMode mode) {

@@ -7,6 +7,7 @@ using SdlDotNet.Core;
 using SdlDotNet.Graphics;
 using Video = SdlDotNet.Graphics.Video;
 using Tao.OpenGl;
+using static sample.sample;
 
 namespace sample {
     /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using static sample.sample;
 
 namespace sample
 {
@@ -52,7 +53,7 @@ namespace sample
             graphic.AlphaOption = AlphaOptions.inversedMultiple;
             graphic.Degree = Functions.rand(0, 360);
             graphic.HasShadow = hasShadow;
-            if (smokeMode == SmokeMode.Off)
+            if (smokeMode == sample.SmokeRenderingMode.Off)
             {
                 graphic.Visible = false;
             }

@@ -15,5 +15,10 @@ namespace sample
             this.v1 = v1;
             this.v2 = v2;
         }
+
+        public int CompareTo(object obj)
+        {
+            return v1.CompareTo(((SortContainer<TValue1, TValue2>)obj).v1);
+        }
     }
 }

@@ -45,7 +45,7 @@ namespace sample
         /// The types are copied into an array, so later changes to the given sequence do not affect
         /// this parameter.
         /// </summary>
-        public SplinterParameter(IEnumerable<Splinter.Type> splinterTypes, int numSplintersMin, int numSplintersMax,
+        public SplinterParameter(IEnumerable<Splinter.Type> splinterTypes, int numSplintersMin = 6, int numSplintersMax = 8,
             float scaleMin = 0.5f, float scaleMax = 0.8f, int splinterAreaWidth = 8, int splinterAreaHeight = 8)
             : this()
         {

@@ -325,6 +325,12 @@ namespace sample
 			: this(x, y, z, spritePat, pat, 0.0f, 1.0f, AlphaOptions.normal, 1.0f, 1.0f, Sprite.defaultAlt, hasShadow) {}
         public Sprite(float x, float y, float z, SpritePattern spritePat, int pat)
 			: this(x, y, z, spritePat, pat, 0.0f, 1.0f, AlphaOptions.normal, 1.0f, 1.0f) {}
+        public Sprite(float x, float y, float z, SpritePattern spritePat, int pat, float angle, float alpha, AlphaOptions alphaOption)
+			: this(x, y, z, spritePat, pat, angle, alpha, alphaOption, 1.0f, 1.0f) {}
+        public Sprite(float x, float y, float z, SpritePattern spritePat, int pat, float angle)
+			: this(x, y, z, spritePat, pat, angle, 1.0f, AlphaOptions.normal, 1.0f, 1.0f) {}
+        public Sprite(float x, float y, float z, SpritePattern spritePat)
+			: this(x, y, z, spritePat, 0) {}
 
 		// コンストラクタ（仮想テクスチャ座標版）
 		protected Sprite(float z, float alpha, AlphaOptions alphaOption, float altitude, bool hasShadow) {

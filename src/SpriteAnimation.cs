@@ -76,7 +76,7 @@ namespace sample {
 		/// </summary>
 		/// <param name="n">0以下の場合は無限ループ</param>
 		/// <returns>再生を開始した場合はtrue</returns>
-        public bool AnimateRepeat(int n) {
+        public bool AnimateRepeat(int n = 0) {
             if (state != State.Stop) return false;
 
             isForth = true;

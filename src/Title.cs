@@ -64,7 +64,7 @@ namespace sample
 		protected override void succ()
 		{
 			// Value 1 means the A button was pressed on this frame, so one press selects once.
-			if (Input.inputState.Button[(byte)Btn.A] == 1)
+			if (Input.inputState.Button[(byte)Button.A] == 1)
 			{
 				switch (focus)
 				{

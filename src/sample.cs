@@ -157,7 +157,7 @@ namespace sample {
 
 
 				//ポーズキーが押されていて、シーンがスタートシーンで、コンティニュー中でなければ
-				if(!pause_flag && Input.inputState.Button[(int)MyButton.Pause] == (uint)KeyStates.pressed && sceneManager.Current is Scenes.StageScene && Continue.Singleton == null) {
+				if(!pause_flag && Input.inputState.Button[(int)Button.Pause] == (uint)Button.pressed && sceneManager.Current is Scenes.StageScene && Continue.Singleton == null) {
 					// A new Pause object is made each time; its resume handler is the only place
 					// in the loop that clears pause_flag.
 					pause_flag = !pause_flag;
@@ -198,7 +198,7 @@ namespace sample {
 				isPausing_mayBeExistedPauseObj = false;
 
 
-				if(Input.inputState.FpsDisplaySwitchKey == (uint)KeyStates.pressed) {
+				if(Input.inputState.FpsDisplaySwitchKey == (uint)Button.pressed) {
 					isFpsDisplay = !isFpsDisplay;
 				}
 
@@ -503,9 +503,9 @@ namespace sample {
 					return;
 				}
 				if(vsync == false) {
-					Wgl.wglSwapIntervalEXT(proc, 0);
+					Wgl.wglSwapIntervalEXT(0);
 				} else {
-					Wgl.wglSwapIntervalEXT(proc, 1);
+					Wgl.wglSwapIntervalEXT(1);
 				}
 			}
 		}

@@ -85,7 +85,7 @@ namespace sample
         }
         void SetAttackParameter()
         {
-            switch (Scene.Level)
+            switch (GameVariables.Level)
             {
                 case GameLevel.Easy:
                     attackCommand = new CommandExecutor(0)
@@ -95,14 +95,12 @@ namespace sample
                     break;
                 case GameLevel.Normal:
                 case GameLevel.Hard:
-                case GameLevel.Lunatic:
                     attackCommand = new CommandExecutor(0)
                         .Command(() => Fire(nBulletVel, EnBulletType.normal))
                         .Wait(10)
                         .Command(() => Fire(nBulletVel, EnBulletType.normal))
                         .Wait(75);
                     break;
-                case GameLevel.Extra:
                 default:
                     attackCommand = new CommandExecutor(0);
                     break;

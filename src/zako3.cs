@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using sample.Extend;
 using sample.Scenes;
 
 namespace sample

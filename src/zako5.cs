@@ -79,9 +79,9 @@ namespace sample
 					counterFire = 0;
 					speed = 4;
 					firstFireCommand = new CommandExecutor(1).Wait(20).Command(() => {
-						Fire(sample.Enemy.nBulletVel, EnBulletType.normal);
+						Fire(Enemy.nBulletVel, EnBulletType.normal);
 					}).Wait(15).Command(() => {
-						Fire(sample.Enemy.nBulletVel, EnBulletType.normal);
+						Fire(Enemy.nBulletVel, EnBulletType.normal);
 					});
 					break;
 				// HardMode
@@ -93,11 +93,11 @@ namespace sample
 					counterFire = 30;
 					speed = 4.5f;
 					firstFireCommand = new CommandExecutor(1).Wait(16).Command(() => {
-						Fire(sample.Enemy.nBulletVel, EnBulletType.normal);
+						Fire(Enemy.nBulletVel, EnBulletType.normal);
 					}).Wait(10).Command(() => {
-						Fire(sample.Enemy.nBulletVel, EnBulletType.normal);
+						Fire(Enemy.nBulletVel, EnBulletType.normal);
 					}).Wait(10).Command(() => {
-						Fire(sample.Enemy.nBulletVel, EnBulletType.normal);
+						Fire(Enemy.nBulletVel, EnBulletType.normal);
 					});
 					break;
 			}
@@ -169,7 +169,7 @@ namespace sample
 			if (flagPass1 && timesFired < nFire) {
 				if (++counterFire >= intvlFire) {
 					counterFire = 0;
-					Fire(sample.Enemy.nBulletVel, EnBulletType.normal);
+					Fire(Enemy.nBulletVel, EnBulletType.normal);
 					timesFired++;
 				}
 			}

@@ -1,5 +1,4 @@
 using Tao.OpenGl;
-using Mflib;
 
 namespace sample.Animation
 {

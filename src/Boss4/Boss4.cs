@@ -1,8 +1,6 @@
 using Sdl = global::Tao.Sdl.Sdl;
 using Gl = global::Tao.OpenGl.Gl;
 using Glu = global::Tao.OpenGl.Glu;
-using Glut = global::Tao.OpenGl.Glut;
-using Ode = global::Tao.Ode.Ode;
 using Tao.OpenGl;
 using System.Drawing;
 using System.Diagnostics;

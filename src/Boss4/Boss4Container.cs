@@ -2,7 +2,6 @@ using System.Diagnostics;
 using System.Drawing;
 using SdlDotNet.Audio;
 using SdlDotNet.Graphics;
-using SdlDotNet.Graphics.Primitives;
 
 
 

@@ -1,4 +1,3 @@
-using sample.Boss4.AI;
 using System;
 
 namespace sample.Boss4

@@ -50,7 +50,7 @@ namespace sample.Boss4
             var sprite = new Sprite(bodyPoint.X + rotated.X, bodyPoint.Y + rotated.Y, bodyZ + 2, Sprite.Boss4, 24, true);
             // The relative position (-24, 0) matches the sprite offset above. The sprite gets
             // bodyZ + 2 so the turret draws above the body.
-            centerTurret = new EnemyBreakableGun(300, 0, centerTurretGunPoints, relpos, sprite, 1, fallCollisionGroup: null);
+            centerTurret = new EnemyBreakableGun(300, 0, centerTurretGunPoints, relpos, sprite, 1, collisions: null);
             centerTurret.Invincible = true;
             centerTurret.FreeTurnable = true;
 

@@ -1,8 +1,4 @@
-using sample.AppearanceAction;
-using sample.Appearance;
-using Mflib;
 using sample.MoveUtility;
-using sample.Yorozuya;
 using System;
 using System.Drawing;
 
@@ -23,7 +19,7 @@ namespace sample.Boss4 {
         public void Init() {
             Boss4ActionBase.mover.Destinations = new RandomCruiseMove(new PointF[] { new PointF(Boss4ActionBase.mover.Location.X, 420f) }, new Size(0, 16), new AccelMoverParameter(1.2f, 0.02f, 0.02f), 1);
             // diff is computed but never read.
-            var diff = Functions.AngleDiff(Functions.Atan(MyShip.point.Y - mover.Location.Y, MyShip.point.X - mover.Location.X), new Angle(270f));
+            var diff = Functions.AngleDiff(Functions.Atan(MyShip.point.Y - mover.Location.Y, MyShip.point.X - mover.Location.X), new Angle(270f).Value);
 
             attackExecutor = new CommandExecutor(0)
                 .Wait(20)

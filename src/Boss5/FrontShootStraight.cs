@@ -4,14 +4,11 @@ using SdlDotNet.Graphics;
 using SdlDotNet.Audio;
 using SdlDotNet.Core;
 using SdlDotNet.Input;
-using Mflib;
 using sample;
 using sample.MoveUtility;
-using sample.Yorozuya;
 using sample.Boss4;
 using sample.Boss5.WeaponSystems;
 using sample.Boss5.ActionPatterns;
-using sample.AppearanceAction;
 
 namespace sample.Boss5 {
     namespace ActionPatterns {

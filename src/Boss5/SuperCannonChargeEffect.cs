@@ -4,7 +4,6 @@ namespace sample.Boss5
 	using System.Collections.Generic;
 
 	using TaoOpenGL = Tao.OpenGl.Gl;
-	using sample.Scenes;
 	class SuperCannonChargeEffect
 	{
 		/// <summary>

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Drawing;
-using zUntitled;
-using sample.Resources;
 using sample.Scenes;
 using sample;
 

@@ -1,7 +1,6 @@
 using System.Drawing;
 using SdlDotNet.Audio;
 using SdlDotNet.Graphics;
-using SdlDotNet.Graphics.Primitives;
 
 using sample.MoveUtility;
 

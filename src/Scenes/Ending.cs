@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using static sample.sample;
 
 namespace sample.Scenes
 {
@@ -24,9 +25,9 @@ namespace sample.Scenes
             {
                 yield return null;
             }
-            // The level is always passed as VeryHard. The scene then waits forever, so the scene
-            // manager must replace it.
-            MainObject.sceneManager.MoveTo(new NameRegisterScene(GameVariables.Score, GameLevel.VeryHard, GameVariables.Level));
+            // The stage reached is passed as 6, past the last stage, which is shown and saved as
+            // "ALL". The scene then waits forever, so the scene manager must replace it.
+            MainObject.sceneManager.MoveTo(new NameRegisterScene(GameVariables.Score, 6, GameVariables.Level));
             while(true)
             {
                 yield return null;

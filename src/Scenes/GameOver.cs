@@ -2,6 +2,7 @@ using System.Drawing.Imaging;
 using sample.Scenes;
 using SdlDotNet.Core;
 using SdlDotNet.Graphics;
+using static sample.sample;
 
 namespace sample.Scenes {
     class GameOver : GameObject {
@@ -21,7 +22,7 @@ namespace sample.Scenes {
             // further counting.
             if (counter == 300) {
                 //リプレイ以外の時だけネーム登録に行く
-                if (GameVariables.Mode == GameMode.Normal) {
+                if (GameVariables.Mode == GameMode.Play) {
                     MainObject.sceneManager.MoveTo(new NameRegisterScene(GameVariables.Score, Scene.Level, GameVariables.Level));
                 } else {
                     //リプレイならタイトルへ戻る

@@ -75,8 +75,8 @@ namespace sample.Scenes {
 
         public override void GoNextFrame() {
             //ステージ中のみrand値の保存、読込をする
-            if (GameVariables.Mode == GameMode.Normal) {
-                // The order is fixed: saving in Normal mode and loading in Replay mode both happen
+            if (GameVariables.Mode == GameMode.Play) {
+                // The order is fixed: saving in Play mode and loading in Replay mode both happen
                 // before the scene steps, so the random state recorded matches the frame that uses
                 // it.
                 GameVariables.Replay.save();

@@ -1,4 +1,5 @@
 using System.Collections;
+using static sample.sample;
 
 
 namespace sample.Scenes

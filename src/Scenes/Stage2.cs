@@ -1,6 +1,7 @@
 using System.Collections;
 using sample.MoveUtility;
 using sample.NewBoss2;
+using static sample.sample;
 
 namespace sample.Scenes
 {

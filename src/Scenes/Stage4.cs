@@ -1,10 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
-using VEngine;
 using Tao.OpenGl;
 using SdlDotNet;
 using System.Windows.Forms;
 using sample.MidEnemy;
+using static sample.sample;
 
 namespace sample.Scenes
 {

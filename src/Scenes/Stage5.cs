@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using sample.Boss5;
 using sample.MidEnemy;
 using sample.BossE;
+using static sample.sample;
 
 namespace sample.Scenes
 {
@@ -1445,7 +1446,7 @@ namespace sample.Scenes
                     yield return null;
                 }
 
-                if (GameVariables.Mode == GameMode.ARCADE)
+                if (GameVariables.Mode == GameMode.Play)
                     MainObject.sceneManager.MoveTo(new NameRegisterScene(GameVariables.Score, level, GameVariables.Level));
                 else
                     MainObject.sceneManager.MoveTo(new TitleScene());
@@ -1492,7 +1493,7 @@ namespace sample.Scenes
 
                 // An arcade run at Level 0 that reaches this point has continued, and goes to the
                 // ending. Other levels go to score entry.
-                if (GameVariables.Mode == GameMode.ARCADE)
+                if (GameVariables.Mode == GameMode.Play)
                     if (GameVariables.Level == 0)
                         MainObject.sceneManager.MoveTo(new Ending());
                     else
@@ -1567,7 +1568,7 @@ namespace sample.Scenes
                     yield return null;
                 }
 
-                if (GameVariables.Mode == GameMode.ARCADE)
+                if (GameVariables.Mode == GameMode.Play)
                     MainObject.sceneManager.MoveTo(new Ending());
                 else
                     MainObject.sceneManager.MoveTo(new TitleScene());

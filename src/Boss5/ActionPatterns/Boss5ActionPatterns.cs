@@ -103,14 +103,14 @@ namespace sample.Boss5.ActionPatterns
 				});
 			}
 
-			// These two executors are built without the argument that flameProgram and
-			// launchProgram get, so their explosion and sound commands repeat for as long as Step
+			// These two executors are built with a loop of 0, unlike flameProgram and
+			// launchProgram, so their explosion and sound commands repeat for as long as Step
 			// runs.
-			smallExplosionsProgram = new CommandExecutor();
+			smallExplosionsProgram = new CommandExecutor(0);
 			smallExplosionsProgram.Wait(5).Command(delegate() {
 					new BombEffect2(0, mover.Location.X + Functions.rand(-160, 160), mover.Location.Y + Functions.rand(-160, 150), 0, -1, Functions.rand(100, 150) / 100.0f);
 			});
-			smallExplosionSoundProgram = new CommandExecutor();
+			smallExplosionSoundProgram = new CommandExecutor(0);
 			smallExplosionSoundProgram.Wait(20).Command(delegate() {
 					SoundManager.PlaySE(SoundManager.SEType.Small01);
 			});
@@ -146,9 +146,10 @@ namespace sample.Boss5.ActionPatterns
 			smallExplosionsProgram.Update();
 			smallExplosionSoundProgram.Update();
 			launchProgram.Update();
-			// Flames are given the mover location each frame so they follow the boss as it drifts.
+			// Flames are given the mover location each frame so they follow the boss as it drifts;
+			// the boss's armor is 0 once it is destroyed, below every flame's threshold.
 			foreach(FlameGenerator fg in flames) {
-				fg.Update(mover.Location.X, mover.Location.Y, 30, new Angle(0), 100);
+				fg.Update(mover.Location.X, mover.Location.Y, 30, new Angle(0), 100, 0);
 			}
 
 			// destruct is called on every frame after launchProgram finishes, not only once.

@@ -1,5 +1,4 @@
 using System.Drawing;
-using sample.NewBoss;
 using sample.Boss5.WeaponSystems;
 
 namespace sample.Boss5.ActionPatterns

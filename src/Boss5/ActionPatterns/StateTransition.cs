@@ -10,7 +10,7 @@ namespace sample.Boss5.ActionPatterns {
 		/// クラス全体からアクセスするため、特殊な初期化を行っています。
 		/// </summary>
 		protected static AccelMoveHelper mover;
-		protected static sample.Boss5.WeaponSystems.WeaponSystem weaponSystem;
+		protected static global::sample.Boss5.WeaponSystems.WeaponSystem weaponSystem;
 		protected static Action goToNextState;
 
 		/// <summary>
@@ -19,7 +19,7 @@ namespace sample.Boss5.ActionPatterns {
 		/// <param name="mover">移動ヘルパー</param>
 		/// <param name="weaponSystem">ボスの武器システム</param>
 		/// <param name="goToNextState">フェーズに遷移するメソッド（FSMのイベント駆動）</param>
-		public static void Init(AccelMoveHelper mover, sample.Boss5.WeaponSystems.WeaponSystem weaponSystem, Action goToNextState) {
+		public static void Init(AccelMoveHelper mover, global::sample.Boss5.WeaponSystems.WeaponSystem weaponSystem, Action goToNextState) {
 			ActionBase.mover = mover;
 			ActionBase.weaponSystem = weaponSystem;
 			ActionBase.goToNextState = goToNextState;

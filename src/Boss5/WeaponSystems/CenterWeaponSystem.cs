@@ -1,4 +1,3 @@
-using Mflib;
 using sample.Animation;
 using System;
 using System.Collections.Generic;

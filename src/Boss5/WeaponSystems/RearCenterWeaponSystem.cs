@@ -1,4 +1,3 @@
-using sample.Boss5.Turrets;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -76,9 +75,9 @@ namespace sample.Boss5.WeaponSystems
 			turrets = new Dictionary<Turrets, EnemyBreakableGun>();
 			foreach (var pair in offsets)
 			{
-				// Port and starboard turrets are the cooled type, while front and rear are machine
-				// guns; the rear gets half HP.
-				var type = (pair.Key == Turrets.Port || pair.Key == Turrets.Starboard) ? TurretGenerator.TurretType.Cooled : TurretGenerator.TurretType.MachineGun;
+				// Port and starboard turrets are the large double-barrel type, while front and rear
+				// are the small one; the rear gets half HP.
+				var type = (pair.Key == Turrets.Port || pair.Key == Turrets.Starboard) ? TurretGenerator.TurretType.DoubleBarrelLarge : TurretGenerator.TurretType.DoubleBarrel;
 				int hp = 100;
 				if (pair.Key == Turrets.Rear)
 				{

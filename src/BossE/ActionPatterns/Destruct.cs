@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using sample.NewBoss;
 
 namespace sample.BossE.ActionPatterns
 {
@@ -88,7 +87,7 @@ namespace sample.BossE.ActionPatterns
             new SplinterThrower(mover.Location.X, mover.Location.Y + 16, 30f,
                 new Splinter.Type[] { Splinter.Type.MiddleGray, Splinter.Type.MiddleDarkGray, 
                     Splinter.Type.LargeGray, Splinter.Type.Pipe },
-                24, 48, 0.5f, 0.8f, 24, 25, alpha: 100f);
+                24, 48, 0.5f, 0.8f, 24, 25, altitude: 100f);
         }
         void RandomMiddleBomb()
         {

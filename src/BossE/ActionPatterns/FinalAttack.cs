@@ -76,8 +76,8 @@ namespace sample.BossE.ActionPatterns
 				interval, 3, speed, true);
 
 			ws.CenterGun.RotateToTarget(0, () => MyShip.PlayerShip, speed, rotateAngle);
-			mover.Destinations = new sample.MoveUtility.RandomMove(
-				new sample.MoveUtility.AccelMoverParameter(4, 0.15f, 0.15f),
+			mover.Destinations = new MoveUtility.RandomMove(
+				new MoveUtility.AccelMoverParameter(4, 0.15f, 0.15f),
 				new PointF(240, 380), new Size(128, 64));
 		}
 		public bool Step()

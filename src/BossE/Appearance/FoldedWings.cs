@@ -3,7 +3,7 @@ using System.Drawing;
 
 namespace sample.BossE.Appearance
 {
-    using MotionSubPart = Appearance.MotionSubPart;
+    using MotionSubPart = global::sample.MotionSubPart;
     using RevolveAnimation = Animation.RevolveAnimation;
     using AnimationSet = Animation.AnimationSet;
     using AnimationTrack = Animation.AnimationTrack;

@@ -1,6 +1,5 @@
 using System.Drawing;
 using sample.MoveUtility;
-using sample.NewBoss;
 
 namespace sample.NewBoss2.ActionPatterns
 {

@@ -22,7 +22,7 @@ namespace sample.NewBoss2.ActionPatterns {
 			mover.Destinations = new global::sample.MoveUtility.RandomCruiseMove(new[] { new PointF(200, 400), new PointF(280, 400) }, new Size(32, 32), new AccelMoverParameter(1.0f, 0.02f, 0.05f), int.MaxValue);
 		}
 		public bool Step() {
-			this.mover.Update();
+			mover.Update();
 			this.turretProgram.Update();
 			return this.turretProgram.Done;
 		}

@@ -44,7 +44,7 @@ namespace sample.NewBoss2.ActionPatterns
             ws.Arms[0].RotateTo(new Angle(225f), 1f);
             ws.Arms[1].RotateTo(new Angle(315f), 1f);
 
-            mover.Destinations = new sample.MoveUtility.RandomMove(
+            mover.Destinations = new MoveUtility.RandomMove(
                 new MoveUtility.AccelMoverParameter(1f, 0.02f, 0.05f),
                 new PointF(240, 430), new Size(120, 32));
 

@@ -1,7 +1,6 @@
 using System.Drawing;
 
 using sample;
-using sample.com;
 using sample.MoveUtility;
 
 namespace sample.NewBoss2.ActionPatterns {

@@ -35,7 +35,7 @@ namespace sample.NewBoss2.ActionPatterns {
 			mover.Destinations = new PlayerXTraceMove(new AccelMoverParameter(1.0f, 0.02f, 0.05f), new PointF(240, 420), new Size(240, 32));
 		}
 		public bool Step() {
-			this.mover.Update();
+			mover.Update();
 			this.turretProgram.Update();
 			this.armProgram.Update();
 			// The pattern ends when the turret program finishes; the arm program has only one
