@@ -328,6 +328,8 @@ namespace sample {
 					}
 				}
 				start_option.Dispose();
+				// Lets Mono take the closed dialog off the screen before the game window opens.
+				System.Windows.Forms.Application.DoEvents();
 			}
 			bool isHardwareBlit = VideoInfo.HasHardwareBlits;
 
