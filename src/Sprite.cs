@@ -1565,7 +1565,7 @@ namespace sample
 			// A fresh all-white array is sent at the start of each frame, so the first sprite
 			// whose colour differs from white triggers a material update.
 			lastUsedColor = new float[]{1.0f, 1.0f, 1.0f, 1.0f};
-			Gl.glMaterialfv(Gl.GL_FRONT, Gl.GL_AMBIENT, lastUsedColor);
+			Gl.glMaterialfv(Gl.GL_FRONT, Gl.GL_DIFFUSE, lastUsedColor);
 			foreach (Sprite s in spritesList) {
 				// In Sprite shadow mode, all shadows are drawn once, just before the first sprite
 				// whose z is above the lowest clamped depth of -200. Sprites sitting at -200
@@ -1587,7 +1587,7 @@ namespace sample
 			Sprite.lastBlendType = AlphaOptions.normal;
 			float[] color = new float[]{0,0,0,1f};
 			lastUsedColor = color;
-			Gl.glMaterialfv(Gl.GL_FRONT, Gl.GL_AMBIENT, lastUsedColor);
+			Gl.glMaterialfv(Gl.GL_FRONT, Gl.GL_DIFFUSE, lastUsedColor);
 
 			foreach (Sprite s in spritesList) {
 				s.drawShadow();
@@ -1610,7 +1610,7 @@ namespace sample
 		    Gl.glBlendFunc(Gl.GL_SRC_ALPHA, Gl.GL_ONE_MINUS_SRC_ALPHA);
 		    Gl.glDisable(Gl.GL_TEXTURE_2D);
 		    Gl.glBegin(Gl.GL_LINES);
-		        Gl.glMaterialfv(Gl.GL_FRONT, Gl.GL_AMBIENT, colorTemp);
+		        Gl.glMaterialfv(Gl.GL_FRONT, Gl.GL_DIFFUSE, colorTemp);
 		        Gl.glVertex3f(p1.X, p1.Y, Sprite.defaultAlt);
 		        Gl.glVertex3f(p2.X, p2.Y, Sprite.defaultAlt);
 		    Gl.glEnd();
@@ -1642,7 +1642,7 @@ namespace sample
 				case AlphaOptions.inversedMultiple:	Gl.glBlendFunc(Gl.GL_ZERO, Gl.GL_ONE_MINUS_SRC_COLOR);		break;
 				case AlphaOptions.reverse:			
 					Gl.glBlendFunc(Gl.GL_ONE_MINUS_DST_COLOR, Gl.GL_ZERO);
-					Gl.glMaterialfv(Gl.GL_FRONT, Gl.GL_AMBIENT, Sprite.colorWhite);
+					Gl.glMaterialfv(Gl.GL_FRONT, Gl.GL_DIFFUSE, Sprite.colorWhite);
 					this.PutVertices(this.renderX, this.renderY, this.ulOffX, this.ulOffY, this.urOffX, this.urOffY);
 					Gl.glBlendFunc(Gl.GL_SRC_ALPHA, Gl.GL_ONE_MINUS_SRC_ALPHA);	
 					break;
@@ -1651,7 +1651,7 @@ namespace sample
 				Sprite.lastBlendType = (this.alphaOption == AlphaOptions.reverse) ? AlphaOptions.normal : this.alphaOption;
 			}
 			if (color[0] != lastUsedColor[0] || color[1] != lastUsedColor[1] || color[2] != lastUsedColor[2] || color[3] != lastUsedColor[3]) {
-				Gl.glMaterialfv(Gl.GL_FRONT, Gl.GL_AMBIENT, color);
+				Gl.glMaterialfv(Gl.GL_FRONT, Gl.GL_DIFFUSE, color);
 				lastUsedColor = color;
 			}
 			
@@ -1662,7 +1662,7 @@ namespace sample
 				colorTemp[1] = color[1];
 				colorTemp[2] = color[2];
 				colorTemp[3] = color[3] * 0.5f * (1 + altitude / 20.0f);
-				Gl.glMaterialfv(Gl.GL_FRONT, Gl.GL_AMBIENT, colorTemp);
+				Gl.glMaterialfv(Gl.GL_FRONT, Gl.GL_DIFFUSE, colorTemp);
 				// lastUsedColor now refers to the shared colorTemp buffer. A later comparison
 				// therefore sees whatever colorTemp holds at that moment.
 				lastUsedColor = colorTemp;
@@ -1682,11 +1682,11 @@ namespace sample
 			if (sample.shadowMode == ShadowMode.OffScreenRendering && lastUsedColor[3] != this.Alpha) {
 				colorTemp[0] = colorTemp[1] = colorTemp[2] = 0.0f;
 				colorTemp[3] = this.Alpha;
-				Gl.glMaterialfv(Gl.GL_FRONT, Gl.GL_AMBIENT, colorTemp);
+				Gl.glMaterialfv(Gl.GL_FRONT, Gl.GL_DIFFUSE, colorTemp);
 			} else if (sample.shadowMode == ShadowMode.Sprite && lastUsedColor[3] != this.Alpha * Sprite.shadowAlpha) {
 				colorTemp[0] = colorTemp[1] = colorTemp[2] = 0.0f;
 				colorTemp[3] = this.Alpha * Sprite.shadowAlpha;
-				Gl.glMaterialfv(Gl.GL_FRONT, Gl.GL_AMBIENT, colorTemp);
+				Gl.glMaterialfv(Gl.GL_FRONT, Gl.GL_DIFFUSE, colorTemp);
 			}
 			// lastUsedColor is pointed at colorTemp even when no new material was sent.
 			lastUsedColor = colorTemp;
