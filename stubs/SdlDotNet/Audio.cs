@@ -35,6 +35,9 @@ namespace SdlDotNet.Audio
             {
                 SdlMixer.Mix_AllocateChannels(Channels);
                 open = true;
+                // SDL's audio thread must stop before Mono unloads the SDL library at exit, or
+                // it runs on in unmapped code and the process ends with a segfault.
+                AppDomain.CurrentDomain.ProcessExit += (s, e) => SdlMixer.Mix_CloseAudio();
             }
             return open;
         }
