@@ -82,6 +82,9 @@ namespace sample {
             // Keeps at least one page so paging always wraps within 0..lastPage.
             if (lastPage < 0) lastPage = 0;
             this.parent = parent;
+            // Made during the title's act, it would act on the same frame and take the press that
+            // opened it as a choice of the first replay; waiting one frame lets the press go.
+            delay = 1;
             basePoint = new PointF(clipped.Left+20, clipped.Bottom - 100);
             for (int i = 0; i < N_LINES; i++) {
                 menuTexts[i].Align = Align.left;
@@ -264,6 +267,9 @@ namespace sample {
             public OverrayWindow(MenuList parent, float x, float y, float z, int priority)
                 : base(1, 0, 0, priority) {
                 this.parent = parent;
+                // Made on the press that failed to load, so it waits one frame before taking a
+                // press to close it.
+                delay = 1;
                 back = new Sprite(x, y, z, Sprite.WhitePlain, 0, 0.0f, 0.75f,
                                     AlphaOptions.normal,
                                     240, 60);
