@@ -312,6 +312,7 @@ namespace tests
 			Assert.Equal(played.Item1, GameVariables.Score);
 			Assert.Equal(played.Item2, MyShip.point.X);
 			Assert.Equal(played.Item3, MyShip.point.Y);
+			Enter(() => new TitleScene());
 		}
 
 		[Fact]
