@@ -718,8 +718,9 @@ namespace sample.Scenes
 		}
 		
 		/// <summary>
-		/// base.Destroy runs first in every case. Everything after it applies only when leaving to
-		/// the title or name entry, which ends the run.
+		/// base.Destroy runs first in every case. The full cleanup applies only when leaving to the
+		/// title or name entry, which ends the run; moving on to Stage5 removes only this stage's
+		/// music.
 		/// </summary>
 		public override void Destroy(Scene NextScene)
 		{
@@ -745,6 +746,11 @@ namespace sample.Scenes
 				// The music is stopped before both tracks are removed, since either track may
 				// still be playing or fading at this point.
 				SoundManager.StopBGM();
+				SoundManager.RemoveBGM("bgm04");
+				SoundManager.RemoveBGM("boss04");
+			}
+			else if (NextScene is Stage5)
+			{
 				SoundManager.RemoveBGM("bgm04");
 				SoundManager.RemoveBGM("boss04");
 			}
