@@ -65,7 +65,6 @@ namespace tests
 				boss = Enemy.enemies.OfType<T>().FirstOrDefault();
 			}
 			Assert.NotNull(boss);
-			Console.Error.WriteLine("PROBE boss " + typeof(T).Name + " at " + frame);
 			return boss;
 		}
 
@@ -78,7 +77,6 @@ namespace tests
 		static void PlayUntil(Func<bool> condition, int max, Keys keys = Keys.Shot)
 		{
 			for (int i = 0; i < max && !condition(); i++) Play(1, keys);
-			Console.Error.WriteLine("PROBE until at " + frame + " scene " + Game.Scene.GetType().Name);
 			Assert.True(condition(), "not reached in " + max + " frames");
 		}
 
@@ -131,7 +129,6 @@ namespace tests
 				if (MyShip.Left < 1) MyShip.Left = 1;
 				Play(1, Keys.Shot);
 			}
-			Console.Error.WriteLine("PROBE ending at " + frame);
 			Assert.IsType<Ending>(Game.Scene);
 			Assert.True(bossE.deadFlag && bossE.armor <= 0);
 			Assert.False(GameVariables.HasContinued);
