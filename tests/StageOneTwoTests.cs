@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using sample;
+using sample.NewBoss2;
+using sample.Scenes;
+using SdlDotNet.Core;
+using Xunit;
+
+namespace tests
+{
+	public class StageOneTwoTests
+	{
+		const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+		static int continueFrames;
+
+		/// <summary>
+		/// Steps frames as Game.Frames does but leaves out the GL drawing (the objects' own draw
+		/// callbacks still run), so a whole stage fits in a test. When the game's own Continue prompt
+		/// is open it waits out its input delay and answers Yes.
+		/// </summary>
+		static void Run(int n, Keys keys, Func<bool> until = null)
+		{
+			for (int i = 0; i < n; i++) {
+				if (until != null && until()) return;
+				var k = keys;
+				if (Continue.Singleton != null) k = ++continueFrames % 70 == 0 ? Keys.Shot : Keys.None;
+				while (Events.Poll()) ;
+				Input.inputState.Clear();
+				Input.inputState.setKeyState((k & Keys.Up) != 0, (k & Keys.Down) != 0, (k & Keys.Left) != 0,
+					(k & Keys.Right) != 0, (k & Keys.Shot) != 0, (k & Keys.Bomb) != 0);
+				Input.inputState.Update();
+				SoundManager.Update();
+				if (Continue.Singleton != null) {
+					Continue.Singleton.Update();
+				} else {
+					sample.sample.MainObject.sceneManager.GoNext();
+					GameObject.Tick();
+					SplinterManager.Tick();
+				}
+				GameObject.Draw();
+				GameObject.PostDraw();
+			}
+			if (until != null) Assert.True(until(), "not reached in " + n + " frames");
+		}
+
+		static IEnumerable<GameObject> Objects()
+		{
+			return ((GameObject[])typeof(GameObject).GetField("gameObjects", Hidden).GetValue(null))
+				.Where(o => o != null && !o.deadFlag);
+		}
+
+		static T Get<T>(object o, string field)
+		{
+			return (T)o.GetType().GetField(field, Hidden).GetValue(o);
+		}
+
+		static void StartStage1FromTitle()
+		{
+			Game.Start(() => new TitleScene());
+			Game.Frames(3);
+			Game.Press(Keys.Shot);
+			Game.Until(() => MyShip.PlayerShip != null, 10);
+		}
+
+		[Fact]
+		public void Stage1ShipMovesShootsLasersBombsAndCollectsACarriersItem()
+		{
+			StartStage1FromTitle();
+			var ship = MyShip.PlayerShip;
+			Game.Frames(95);
+			float x = ship.x, y = ship.y;
+			Game.Frames(10, Keys.Left | Keys.Up);
+			Assert.True(ship.x < x && ship.y > y);
+
+			Game.Frames(2, Keys.Shot);
+			Assert.Contains(Objects(), o => o is MyBullet);
+			Assert.Contains(Objects(), o => o is HomingLaser);
+			Run(600, Keys.Shot, () => GameVariables.Score > 0);
+
+			int bombs = MyShip.BombNum;
+			Game.Press(Keys.Bomb);
+			Assert.Equal(bombs - 1, MyShip.BombNum);
+			Assert.Contains(Objects(), o => o is LightningBomb);
+
+			// The first item carrier comes about 600 frames in; shoot it and fly onto what it drops.
+			Run(1500, Keys.Shot, () => Objects().Any(o => o is PowerUpItem));
+			int level = MyShip.TotalLevel;
+			for (int i = 0; i < 1200 && MyShip.TotalLevel <= level; i++) {
+				var item = Objects().FirstOrDefault(o => o is PowerUpItem);
+				var s = MyShip.PlayerShip;
+				var k = Keys.None;
+				if (item != null && s != null)
+					k = (item.x < s.x - 2 ? Keys.Left : item.x > s.x + 2 ? Keys.Right : Keys.None)
+						| (item.y > s.y + 2 ? Keys.Up : item.y < s.y - 2 ? Keys.Down : Keys.None);
+				Run(1, k);
+			}
+			Assert.True(MyShip.TotalLevel > level);
+		}
+
+		[Fact]
+		public void Stage1BossThenTheLevelResultLeadOnToStage2()
+		{
+			StartStage1FromTitle();
+			var ship = MyShip.PlayerShip;
+			Run(14000, Keys.Shot, () => Enemy.enemies.Any(e => e is Boss1));
+			var boss = Enemy.enemies.First(e => e is Boss1);
+			Run(6000, Keys.Shot, () => boss.deadFlag);
+			Run(300, Keys.Shot, () => Objects().Any(o => o is LevelResult));
+			var result = Objects().First(o => o is LevelResult);
+			int score = GameVariables.Score;
+			int bonus = MyShip.Left * 100000 + MyShip.BombNum * 25000;
+			Run(1000, Keys.None, () => result.deadFlag);
+			Assert.Equal(score + bonus, GameVariables.Score);
+			Run(200, Keys.None, () => Game.Scene is Stage2 && Scene.Level == 2);
+			Assert.NotNull(MyShip.PlayerShip);
+		}
+	}
+}
