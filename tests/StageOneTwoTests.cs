@@ -117,5 +117,28 @@ namespace tests
 			Run(200, Keys.None, () => Game.Scene is Stage2 && Scene.Level == 2);
 			Assert.NotNull(MyShip.PlayerShip);
 		}
+
+		[Fact]
+		public void Stage2BossArmGunsFireAndGoWithTheBossThenStage3()
+		{
+			Game.Start(() => new Stage2());
+			Run(12000, Keys.Shot, () => Enemy.enemies.Any(e => e is sample.NewBoss2.Boss2));
+			var boss = (sample.NewBoss2.Boss2)Enemy.enemies.First(e => e is sample.NewBoss2.Boss2);
+			var arms = Get<WeaponSystem>(boss, "weaponSystem").Arms;
+			var guns = arms.SelectMany(a => Get<EnemyBreakableGun[]>(a, "guns")).ToArray();
+			Assert.Equal(12, guns.Length);
+			var seen = new HashSet<Enemy>(Enemy.enemies);
+			bool armFired = false;
+			Run(6000, Keys.Shot, () => {
+				foreach (var b in Enemy.enemies.OfType<EnemyBullet>().Where(b => seen.Add(b)))
+					armFired |= guns.Any(g => Math.Abs(g.x - b.x) < 8 && Math.Abs(g.y - b.y) < 8);
+				return armFired || boss.deadFlag;
+			});
+			Assert.True(armFired);
+			Run(6000, Keys.Shot, () => boss.deadFlag);
+			Assert.All(guns, g => Assert.True(g.deadFlag));
+			Assert.All(arms, a => Assert.True(a.Destroyed));
+			Run(1000, Keys.None, () => Game.Scene is Stage3 && Scene.Level == 3);
+		}
 	}
 }
