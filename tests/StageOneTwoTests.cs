@@ -11,7 +11,7 @@ using Xunit;
 
 namespace tests
 {
-	public class StageOneTwoTests
+	public class StageOneTwoTests : IDisposable
 	{
 		const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 		static int continueFrames;
@@ -57,9 +57,30 @@ namespace tests
 			return (T)o.GetType().GetField(field, Hidden).GetValue(o);
 		}
 
+		/// <summary>
+		/// Leaves a stage left running the way quitting to the title does, so the stage frees what
+		/// it loaded (a stage loaded twice throws), then starts the given scene.
+		/// </summary>
+		static void Start(Func<Scene> first)
+		{
+			LeaveToTitle();
+			Game.Start(first);
+		}
+
+		static void LeaveToTitle()
+		{
+			if (sample.sample.MainObject != null && Game.Scene is StageScene)
+				sample.sample.MainObject.sceneManager.MoveTo(new TitleScene());
+		}
+
+		public void Dispose()
+		{
+			LeaveToTitle();
+		}
+
 		static void StartStage1FromTitle()
 		{
-			Game.Start(() => new TitleScene());
+			Start(() => new TitleScene());
 			Game.Frames(3);
 			Game.Press(Keys.Shot);
 			Game.Until(() => MyShip.PlayerShip != null, 10);
@@ -121,7 +142,7 @@ namespace tests
 		[Fact]
 		public void Stage2BossArmGunsFireAndGoWithTheBossThenStage3()
 		{
-			Game.Start(() => new Stage2());
+			Start(() => new Stage2());
 			Run(12000, Keys.Shot, () => Enemy.enemies.Any(e => e is sample.NewBoss2.Boss2));
 			var boss = (sample.NewBoss2.Boss2)Enemy.enemies.First(e => e is sample.NewBoss2.Boss2);
 			var arms = Get<WeaponSystem>(boss, "weaponSystem").Arms;
@@ -139,6 +160,56 @@ namespace tests
 			Assert.All(guns, g => Assert.True(g.deadFlag));
 			Assert.All(arms, a => Assert.True(a.Destroyed));
 			Run(1000, Keys.None, () => Game.Scene is Stage3 && Scene.Level == 3);
+		}
+
+		[Fact]
+		public void GunBuiltWithOneBulletTypeFiresThatTypeAlongItsBase()
+		{
+			Start(() => new Stage1());
+			Game.Until(() => MyShip.PlayerShip != null, 10);
+			var gun = new EnemyBreakableGun(299, 0, new PointF(0, -20), EnBulletType.large);
+			var seen = new HashSet<Enemy>(Enemy.enemies);
+			gun.Fire(1);
+			EnemyBullet bullet = null;
+			for (int i = 0; i < 3 && bullet == null; i++) {
+				gun.Update(240, 300, 0, new Angle(90));
+				bullet = Enemy.enemies.OfType<EnemyBullet>().FirstOrDefault(b => !seen.Contains(b));
+			}
+			Assert.NotNull(bullet);
+			Assert.Equal(260f, bullet.x, 2);
+			Assert.Equal(300f, bullet.y, 2);
+			Game.Frames(1);
+			Assert.InRange(bullet.x, 259.5f, 260.5f);
+			Assert.InRange(bullet.y - 300f, EnemyBullet.GetBulletSpeed(EnBulletType.large) * GameVariables.Rank - 0.1f,
+				EnemyBullet.GetBulletSpeed(EnBulletType.large) * GameVariables.Rank + 0.1f);
+			Assert.NotEqual(EnemyBullet.GetBulletSpeed(EnBulletType.normal), EnemyBullet.GetBulletSpeed(EnBulletType.large));
+		}
+
+		[Fact]
+		public void BombsWaitOutTheirTimeAndRunOutAndLevelsShareACapOfEight()
+		{
+			Start(() => new Stage1());
+			Game.Until(() => MyShip.PlayerShip != null, 10);
+			Game.Frames(95);
+			Game.Press(Keys.Bomb);
+			Assert.Equal(2, MyShip.BombNum);
+			Game.Frames(30, Keys.Bomb);
+			Assert.Equal(2, MyShip.BombNum);
+			Game.Frames(90);
+			Game.Press(Keys.Bomb);
+			Assert.Equal(1, MyShip.BombNum);
+			MyShip.BombNum = 0;
+			Game.Frames(100);
+			Game.Press(Keys.Bomb);
+			Assert.Equal(0, MyShip.BombNum);
+
+			MyShip.GunLevel = 5;
+			MyShip.LaserLevel = 5;
+			Assert.Equal(8, MyShip.TotalLevel);
+			Assert.Equal(5, MyShip.LaserLevel);
+			MyShip.GunLevel = 9;
+			Assert.Equal(8, MyShip.GunLevel);
+			Assert.Equal(0, MyShip.LaserLevel);
 		}
 	}
 }
