@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using sample;
 using sample.Scenes;
-using SdlDotNet.Core;
 using Xunit;
 
 namespace tests
@@ -15,29 +14,10 @@ namespace tests
 		static string Record { get { return Path.Combine(Game.DataDir, "QUALANOR", "versh_0100", "record"); } }
 		static string ReplayDir { get { return Path.Combine(Game.DataDir, "QUALANOR", "versh_0100", "replay"); } }
 
-		/// <summary>
-		/// Game.Start, but a stage left running by an earlier test is first left the way the
-		/// program leaves it (its Destroy frees its music and art), so it can be entered again.
-		/// </summary>
-		static void Enter(Func<Scene> first)
-		{
-			if (sample.sample.MainObject != null && Game.Scene is StageScene) {
-				Game.Frames(3);
-				sample.sample.MainObject.sceneManager.MoveTo(new TitleScene());
-			}
-			Game.Start(first);
-		}
-
 		/// <summary>One frame of sample.Run's loop while pause_flag is set: input, then the pause menu, then the game only if it resumed.</summary>
 		static void PauseFrame(Pause pause, ref bool paused, Keys keys = Keys.None)
 		{
-			while (Events.Poll()) ;
-			Input.inputState.Clear();
-			Input.inputState.setKeyState((keys & Keys.Up) != 0, (keys & Keys.Down) != 0, (keys & Keys.Left) != 0,
-				(keys & Keys.Right) != 0, (keys & Keys.Shot) != 0, (keys & Keys.Bomb) != 0);
-			Input.inputState.presentButton[Button.Pause] = (keys & Keys.Pause) != 0;
-			Input.inputState.Update();
-			SoundManager.Update();
+			Game.Feed(keys);
 			pause.process();
 			if (!paused) {
 				sample.sample.MainObject.sceneManager.GoNext();
@@ -54,20 +34,9 @@ namespace tests
 			return pause;
 		}
 
-		static T Field<T>(object o, string name)
-		{
-			return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-		}
-
-		static T Find<T>() where T : GameObject
-		{
-			var arr = (GameObject[])typeof(GameObject).GetField("gameObjects", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-			return arr.OfType<T>().FirstOrDefault(g => !g.deadFlag);
-		}
-
 		static void EnterStage1(uint seed, GameLevel level = GameLevel.Normal)
 		{
-			Enter(() => new Stage1());
+			Game.Start(() => new Stage1());
 			GameVariables.Reset(level, seed, GameMode.Play);
 			Game.Until(() => MyShip.PlayerShip != null, 10);
 		}
@@ -177,7 +146,7 @@ namespace tests
 			EnterStage1(1234, GameLevel.Hard);
 			Game.Frames(60, Keys.Shot);
 			foreach (var f in Directory.GetFiles(ReplayDir)) File.Delete(f);
-			Enter(() => new NameRegisterScene(54321, 2, GameLevel.Hard));
+			Game.Start(() => new NameRegisterScene(54321, 2, GameLevel.Hard));
 			TypeName(33, 1, 1);
 			Game.Press(Keys.Shot);	// Save replay? Yes
 			Game.Frames(2);
@@ -205,24 +174,24 @@ namespace tests
 		[Fact]
 		public void TitleRankingShowsTheHallOfAcesAndReturnsToTitle()
 		{
-			Enter(() => new TitleScene());
+			Game.Start(() => new TitleScene());
 			Game.Frames(3);
 			for (int i = 0; i < 3; i++) Game.Press(Keys.Down);
 			Game.Press(Keys.Shot);
 			Assert.IsType<RankingScene>(Game.Scene);
-			var ranking = Find<Ranking>();
+			var ranking = Game.Objects<Ranking>().FirstOrDefault();
 			Assert.NotNull(ranking);
 			Game.Frames(120);
-			Assert.Equal(1, Field<int>(ranking, "difficulty"));
+			Assert.Equal(1, Game.Field<int>(ranking, "difficulty"));
 			Game.Press(Keys.Right);
 			Game.Frames(120);
-			Assert.Equal(2, Field<int>(ranking, "difficulty"));
+			Assert.Equal(2, Game.Field<int>(ranking, "difficulty"));
 			Game.Press(Keys.Left);
 			Game.Press(Keys.Left);
 			Game.Frames(200);
 			Game.Press(Keys.Left);
 			Game.Frames(120);
-			Assert.Equal(0, Field<int>(ranking, "difficulty"));
+			Assert.Equal(0, Game.Field<int>(ranking, "difficulty"));
 			Game.Press(Keys.Shot);
 			Game.Until(() => Game.Scene is TitleScene, 80);
 		}
@@ -230,7 +199,7 @@ namespace tests
 		[Fact]
 		public void RankingIsKeptPerDifficultyBestFirstAndReadBackFromItsFiles()
 		{
-			Enter(() => new TitleScene());
+			Game.Start(() => new TitleScene());
 			foreach (var f in Directory.GetFiles(Record)) File.Delete(f);
 			ResetRanking();
 			Ranking.regist(new RankingTuple("BBB".ToCharArray(), 1, 500), GameLevel.Easy);
@@ -297,12 +266,12 @@ namespace tests
 			Assert.True(played.Item1 > 0, "the run scores");
 			SaveReplay("RUN", 1, played.Item1, GameLevel.Normal);
 
-			Enter(() => new TitleScene());
+			Game.Start(() => new TitleScene());
 			Game.Frames(3);
 			Game.Press(Keys.Down);
 			Game.Press(Keys.Shot);
 			Assert.IsType<TitleScene>(Game.Scene);
-			Assert.NotNull(Find<ReplayMenu>());
+			Assert.NotNull(Game.Objects<ReplayMenu>().FirstOrDefault());
 			Game.Press(Keys.Shot);
 			Assert.IsType<Stage1>(Game.Scene);
 			Assert.Equal(GameMode.Replay, GameVariables.Mode);
@@ -312,7 +281,7 @@ namespace tests
 			Assert.Equal(played.Item1, GameVariables.Score);
 			Assert.Equal(played.Item2, MyShip.point.X);
 			Assert.Equal(played.Item3, MyShip.point.Y);
-			Enter(() => new TitleScene());
+			Game.Start(() => new TitleScene());
 		}
 
 		[Fact]
@@ -344,17 +313,17 @@ namespace tests
 			File.WriteAllBytes(Path.Combine(ReplayDir, "BAD.lbrep"), bytes);
 			// A file too short for its header is not listed at all.
 			File.WriteAllBytes(Path.Combine(ReplayDir, "SHORT.lbrep"), bytes.Take(10).ToArray());
-			Enter(() => new TitleScene());
+			Game.Start(() => new TitleScene());
 			Game.Frames(3);
 			Game.Press(Keys.Down);
 			Game.Press(Keys.Shot);
-			var menu = Find<ReplayMenu>();
-			Assert.Single(Field<ReplayInfo[]>(menu, "replays"));
+			var menu = Game.Objects<ReplayMenu>().FirstOrDefault();
+			Assert.Single(Game.Field<ReplayInfo[]>(menu, "replays"));
 			Game.Press(Keys.Shot);
 			Assert.IsType<TitleScene>(Game.Scene);
-			Assert.False(Field<bool>(menu, "isActive"));
+			Assert.False(Game.Field<bool>(menu, "isActive"));
 			Game.Press(Keys.Shot);	// closes the error
-			Assert.True(Field<bool>(menu, "isActive"));
+			Assert.True(Game.Field<bool>(menu, "isActive"));
 			Game.Press(Keys.Bomb);	// back to the title menu
 			Assert.True(menu.deadFlag);
 			Assert.IsType<TitleScene>(Game.Scene);
@@ -376,21 +345,21 @@ namespace tests
 				System.Threading.Thread.Sleep(20);
 			}
 			for (int i = 0; i < 14; i++) SaveReplay("Z" + i.ToString("d2"), 1, 1, GameLevel.Normal);
-			Enter(() => new TitleScene());
+			Game.Start(() => new TitleScene());
 			Game.Frames(3);
 			Game.Press(Keys.Down);
 			Game.Press(Keys.Shot);
-			var menu = Find<ReplayMenu>();
-			Func<string[]> names = () => Field<ReplayInfo[]>(menu, "replays").Where(r => r.score > 1).Select(r => r.name).ToArray();
-			Assert.Equal(17, Field<ReplayInfo[]>(menu, "replays").Length);
+			var menu = Game.Objects<ReplayMenu>().FirstOrDefault();
+			Func<string[]> names = () => Game.Field<ReplayInfo[]>(menu, "replays").Where(r => r.score > 1).Select(r => r.name).ToArray();
+			Assert.Equal(17, Game.Field<ReplayInfo[]>(menu, "replays").Length);
 			Assert.Equal(new[] { "BOB", "CAT", "AMY" }, names());	// Score, best first
 			// Left and Right on a list row flip the page, wrapping.
 			Game.Press(Keys.Right);
-			Assert.Equal(1, Field<int>(menu, "pageNo"));
+			Assert.Equal(1, Game.Field<int>(menu, "pageNo"));
 			Game.Press(Keys.Right);
-			Assert.Equal(0, Field<int>(menu, "pageNo"));
+			Assert.Equal(0, Game.Field<int>(menu, "pageNo"));
 			Game.Press(Keys.Left);
-			Assert.Equal(1, Field<int>(menu, "pageNo"));
+			Assert.Equal(1, Game.Field<int>(menu, "pageNo"));
 			// On the footer row they change the order.
 			Game.Press(Keys.Up);
 			Game.Press(Keys.Right);

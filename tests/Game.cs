@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using sample;
 using sample.Scenes;
 using SdlDotNet.Core;
@@ -16,7 +19,9 @@ namespace tests
 	/// <summary>
 	/// Starts the program once per test run with sample's own start code (window, GL context,
 	/// sound, input, settings, ranking), then steps frames in the order of sample.Run's loop, with
-	/// keys fed through Input.
+	/// keys fed through Input. A stage left running by an earlier test is first left for the title
+	/// the way the program leaves it (its Destroy frees its music and art), so it can be entered
+	/// again.
 	/// </summary>
 	static class Game
 	{
@@ -43,6 +48,9 @@ namespace tests
 				Option.loadSettings();
 				SplinterManager.Setup(GameVariables.MaxSplinters);
 				started = true;
+			} else if (Scene is StageScene) {
+				Frames(3);
+				sample.sample.MainObject.sceneManager.MoveTo(new TitleScene());
 			}
 			GameObject.DeleteAll();
 			SplinterManager.RemoveAll();
@@ -52,16 +60,14 @@ namespace tests
 
 		public static Scene Scene { get { return sample.sample.MainObject.sceneManager.Current; } }
 
-		public static void Frames(int n, Keys keys = Keys.None)
+		/// <summary>
+		/// Steps n frames holding the keys. Without draw, only the objects' own draw hooks run and
+		/// nothing is rendered, so whole stages fit in a test.
+		/// </summary>
+		public static void Frames(int n, Keys keys = Keys.None, bool draw = true)
 		{
 			for (int i = 0; i < n; i++) {
-				while (Events.Poll()) ;
-				Input.inputState.Clear();
-				Input.inputState.setKeyState((keys & Keys.Up) != 0, (keys & Keys.Down) != 0, (keys & Keys.Left) != 0,
-					(keys & Keys.Right) != 0, (keys & Keys.Shot) != 0, (keys & Keys.Bomb) != 0);
-				Input.inputState.presentButton[Button.Pause] = (keys & Keys.Pause) != 0;
-				Input.inputState.Update();
-				SoundManager.Update();
+				Feed(keys);
 				if (Continue.Singleton != null) {
 					Continue.Singleton.Update();
 				} else {
@@ -69,7 +75,40 @@ namespace tests
 					GameObject.Tick();
 					SplinterManager.Tick();
 				}
-				sample.sample.MainObject.DrawGLScene();
+				if (draw) {
+					sample.sample.MainObject.DrawGLScene();
+				} else {
+					GameObject.Draw();
+					GameObject.PostDraw();
+				}
+			}
+		}
+
+		/// <summary>The start of a frame of sample.Run: events, then the keys through Input, then sound.</summary>
+		public static void Feed(Keys keys)
+		{
+			while (Events.Poll()) ;
+			Input.inputState.Clear();
+			Input.inputState.setKeyState((keys & Keys.Up) != 0, (keys & Keys.Down) != 0, (keys & Keys.Left) != 0,
+				(keys & Keys.Right) != 0, (keys & Keys.Shot) != 0, (keys & Keys.Bomb) != 0);
+			Input.inputState.presentButton[Button.Pause] = (keys & Keys.Pause) != 0;
+			Input.inputState.Update();
+			SoundManager.Update();
+		}
+
+		/// <summary>The live game objects of a type.</summary>
+		public static IEnumerable<T> Objects<T>() where T : GameObject
+		{
+			var pool = (GameObject[])typeof(GameObject).GetField("gameObjects", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			return pool.OfType<T>().Where(o => !o.deadFlag);
+		}
+
+		/// <summary>A private field of an object, found on its type or a base type.</summary>
+		public static T Field<T>(object o, string name)
+		{
+			for (Type t = o.GetType(); ; t = t.BaseType) {
+				FieldInfo f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+				if (f != null) return (T)f.GetValue(o);
 			}
 		}
 

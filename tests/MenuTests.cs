@@ -13,21 +13,9 @@ namespace tests
 	{
 		static string ConfigDir { get { return Path.Combine(Game.DataDir, "QUALANOR", "versh_0100", "config"); } }
 
-		/// <summary>The live game object of the given type, or null.</summary>
-		static T Find<T>() where T : GameObject
-		{
-			var pool = (GameObject[])typeof(GameObject).GetField("gameObjects", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-			return pool.OfType<T>().FirstOrDefault(o => !o.deadFlag);
-		}
-
-		static object Field(object o, string name)
-		{
-			return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.FlattenHierarchy).GetValue(o);
-		}
-
 		static bool IsActive(MenuList menu)
 		{
-			return (bool)typeof(MenuList).GetField("isActive", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(menu);
+			return Game.Field<bool>(menu, "isActive");
 		}
 
 		/// <summary>Starts at the title menu and confirms the item at the given index.</summary>
@@ -61,12 +49,12 @@ namespace tests
 			DefaultSettings();
 			try {
 				TitleItem(2);
-				Assert.NotNull(Find<Option>());
+				Assert.NotNull(Game.Objects<Option>().FirstOrDefault());
 				// Level right, Rotate left, Shadow right, Smoke right, sound up, music down, then cancel.
 				PressAll(Keys.Right, Keys.Down, Keys.Down, Keys.Left, Keys.Down, Keys.Right, Keys.Down, Keys.Right,
 					Keys.Down, Keys.Right, Keys.Down, Keys.Left, Keys.Bomb);
-				Assert.Null(Find<Option>());
-				Assert.True(IsActive(Find<Title>()));
+				Assert.Null(Game.Objects<Option>().FirstOrDefault());
+				Assert.True(IsActive(Game.Objects<Title>().FirstOrDefault()));
 				Assert.True(File.Exists(sample.sample.configFilePath));
 
 				DefaultSettings();
@@ -157,10 +145,10 @@ namespace tests
 				TitleItem(2);
 				Input.inputState.map(2, Button.Shot);
 				PressAll(Keys.Down, Keys.Shot);
-				Assert.NotNull(Find<ButtonSetting>());
+				Assert.NotNull(Game.Objects<ButtonSetting>().FirstOrDefault());
 				PressAll(Keys.Down, Keys.Down, Keys.Down, Keys.Shot);
-				Assert.Null(Find<ButtonSetting>());
-				Assert.True(IsActive(Find<Option>()));
+				Assert.Null(Game.Objects<ButtonSetting>().FirstOrDefault());
+				Assert.True(IsActive(Game.Objects<Option>().FirstOrDefault()));
 
 				byte[] saved = File.ReadAllBytes(path);
 				Assert.Equal(32, saved.Length);
@@ -205,16 +193,16 @@ namespace tests
 		public void TitleReplayComesBackOnCancelAndRankingLeavesOnPause()
 		{
 			TitleItem(1);
-			Title title = Find<Title>();
-			Assert.NotNull(Find<ReplayMenu>());
+			Title title = Game.Objects<Title>().FirstOrDefault();
+			Assert.NotNull(Game.Objects<ReplayMenu>().FirstOrDefault());
 			Assert.False(IsActive(title));
 			Game.Press(Keys.Bomb);
-			Assert.Null(Find<ReplayMenu>());
+			Assert.Null(Game.Objects<ReplayMenu>().FirstOrDefault());
 			Assert.True(IsActive(title));
 
 			PressAll(Keys.Down, Keys.Down, Keys.Shot);
 			Assert.IsType<RankingScene>(Game.Scene);
-			Game.Until(() => Find<Ranking>() != null, 5);
+			Game.Until(() => Game.Objects<Ranking>().FirstOrDefault() != null, 5);
 			Game.Frames(5);
 			Game.Press(Keys.Pause);
 			Game.Until(() => Game.Scene is TitleScene, 100);
@@ -252,7 +240,7 @@ namespace tests
 		{
 			Game.Start(() => new TitleScene());
 			var result = new LevelResult(1);
-			var lines = (FloatingText[])Field(result, "lines");
+			var lines = Game.Field<FloatingText[]>(result, "lines");
 			Game.Frames(59);
 			Assert.False(lines[0].IsVisible);
 			Game.Frames(1);

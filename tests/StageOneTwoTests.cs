@@ -2,24 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using sample;
 using sample.NewBoss2;
 using sample.Scenes;
-using SdlDotNet.Core;
 using Xunit;
 
 namespace tests
 {
-	public class StageOneTwoTests : IDisposable
+	public class StageOneTwoTests
 	{
-		const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 		static int continueFrames;
 
 		/// <summary>
-		/// Steps frames as Game.Frames does but leaves out the GL drawing (the objects' own draw
-		/// callbacks still run), so a whole stage fits in a test. When the game's own Continue prompt
-		/// is open it waits out its input delay and answers Yes.
+		/// Steps frames without rendering until the condition holds. When the game's own Continue
+		/// prompt is open it waits out its input delay and answers Yes.
 		/// </summary>
 		static void Run(int n, Keys keys, Func<bool> until = null)
 		{
@@ -27,60 +23,14 @@ namespace tests
 				if (until != null && until()) return;
 				var k = keys;
 				if (Continue.Singleton != null) k = ++continueFrames % 70 == 0 ? Keys.Shot : Keys.None;
-				while (Events.Poll()) ;
-				Input.inputState.Clear();
-				Input.inputState.setKeyState((k & Keys.Up) != 0, (k & Keys.Down) != 0, (k & Keys.Left) != 0,
-					(k & Keys.Right) != 0, (k & Keys.Shot) != 0, (k & Keys.Bomb) != 0);
-				Input.inputState.Update();
-				SoundManager.Update();
-				if (Continue.Singleton != null) {
-					Continue.Singleton.Update();
-				} else {
-					sample.sample.MainObject.sceneManager.GoNext();
-					GameObject.Tick();
-					SplinterManager.Tick();
-				}
-				GameObject.Draw();
-				GameObject.PostDraw();
+				Game.Frames(1, k, false);
 			}
 			if (until != null) Assert.True(until(), "not reached in " + n + " frames");
 		}
 
-		static IEnumerable<GameObject> Objects()
-		{
-			return ((GameObject[])typeof(GameObject).GetField("gameObjects", Hidden).GetValue(null))
-				.Where(o => o != null && !o.deadFlag);
-		}
-
-		static T Get<T>(object o, string field)
-		{
-			return (T)o.GetType().GetField(field, Hidden).GetValue(o);
-		}
-
-		/// <summary>
-		/// Leaves a stage left running the way quitting to the title does, so the stage frees what
-		/// it loaded (a stage loaded twice throws), then starts the given scene.
-		/// </summary>
-		static void Start(Func<Scene> first)
-		{
-			LeaveToTitle();
-			Game.Start(first);
-		}
-
-		static void LeaveToTitle()
-		{
-			if (sample.sample.MainObject != null && Game.Scene is StageScene)
-				sample.sample.MainObject.sceneManager.MoveTo(new TitleScene());
-		}
-
-		public void Dispose()
-		{
-			LeaveToTitle();
-		}
-
 		static void StartStage1FromTitle()
 		{
-			Start(() => new TitleScene());
+			Game.Start(() => new TitleScene());
 			Game.Frames(3);
 			Game.Press(Keys.Shot);
 			Game.Until(() => MyShip.PlayerShip != null, 10);
@@ -97,20 +47,20 @@ namespace tests
 			Assert.True(ship.x < x && ship.y > y);
 
 			Game.Frames(2, Keys.Shot);
-			Assert.Contains(Objects(), o => o is MyBullet);
-			Assert.Contains(Objects(), o => o is HomingLaser);
+			Assert.Contains(Game.Objects<GameObject>(), o => o is MyBullet);
+			Assert.Contains(Game.Objects<GameObject>(), o => o is HomingLaser);
 			Run(600, Keys.Shot, () => GameVariables.Score > 0);
 
 			int bombs = MyShip.BombNum;
 			Game.Press(Keys.Bomb);
 			Assert.Equal(bombs - 1, MyShip.BombNum);
-			Assert.Contains(Objects(), o => o is LightningBomb);
+			Assert.Contains(Game.Objects<GameObject>(), o => o is LightningBomb);
 
 			// The first item carrier comes about 600 frames in; shoot it and fly onto what it drops.
-			Run(1500, Keys.Shot, () => Objects().Any(o => o is PowerUpItem));
+			Run(1500, Keys.Shot, () => Game.Objects<GameObject>().Any(o => o is PowerUpItem));
 			int level = MyShip.TotalLevel;
 			for (int i = 0; i < 1200 && MyShip.TotalLevel <= level; i++) {
-				var item = Objects().FirstOrDefault(o => o is PowerUpItem);
+				var item = Game.Objects<GameObject>().FirstOrDefault(o => o is PowerUpItem);
 				var s = MyShip.PlayerShip;
 				var k = Keys.None;
 				if (item != null && s != null)
@@ -129,8 +79,8 @@ namespace tests
 			Run(14000, Keys.Shot, () => Enemy.enemies.Any(e => e is Boss1));
 			var boss = Enemy.enemies.First(e => e is Boss1);
 			Run(6000, Keys.Shot, () => boss.deadFlag);
-			Run(300, Keys.Shot, () => Objects().Any(o => o is LevelResult));
-			var result = Objects().First(o => o is LevelResult);
+			Run(300, Keys.Shot, () => Game.Objects<GameObject>().Any(o => o is LevelResult));
+			var result = Game.Objects<GameObject>().First(o => o is LevelResult);
 			int score = GameVariables.Score;
 			int bonus = MyShip.Left * 100000 + MyShip.BombNum * 25000;
 			Run(1000, Keys.None, () => result.deadFlag);
@@ -142,11 +92,11 @@ namespace tests
 		[Fact]
 		public void Stage2BossArmGunsFireAndGoWithTheBossThenStage3()
 		{
-			Start(() => new Stage2());
+			Game.Start(() => new Stage2());
 			Run(12000, Keys.Shot, () => Enemy.enemies.Any(e => e is sample.NewBoss2.Boss2));
 			var boss = (sample.NewBoss2.Boss2)Enemy.enemies.First(e => e is sample.NewBoss2.Boss2);
-			var arms = Get<WeaponSystem>(boss, "weaponSystem").Arms;
-			var guns = arms.SelectMany(a => Get<EnemyBreakableGun[]>(a, "guns")).ToArray();
+			var arms = Game.Field<WeaponSystem>(boss, "weaponSystem").Arms;
+			var guns = arms.SelectMany(a => Game.Field<EnemyBreakableGun[]>(a, "guns")).ToArray();
 			Assert.Equal(12, guns.Length);
 			var seen = new HashSet<Enemy>(Enemy.enemies);
 			bool armFired = false;
@@ -165,7 +115,7 @@ namespace tests
 		[Fact]
 		public void GunBuiltWithOneBulletTypeFiresThatTypeAlongItsBase()
 		{
-			Start(() => new Stage1());
+			Game.Start(() => new Stage1());
 			Game.Until(() => MyShip.PlayerShip != null, 10);
 			var gun = new EnemyBreakableGun(299, 0, new PointF(0, -20), EnBulletType.large);
 			var seen = new HashSet<Enemy>(Enemy.enemies);
@@ -188,7 +138,7 @@ namespace tests
 		[Fact]
 		public void BombsWaitOutTheirTimeAndRunOutAndLevelsShareACapOfEight()
 		{
-			Start(() => new Stage1());
+			Game.Start(() => new Stage1());
 			Game.Until(() => MyShip.PlayerShip != null, 10);
 			Game.Frames(95);
 			Game.Press(Keys.Bomb);

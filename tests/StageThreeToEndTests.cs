@@ -2,10 +2,8 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using sample;
 using sample.Scenes;
-using SdlDotNet.Core;
 using Xunit;
 
 namespace tests
@@ -17,43 +15,21 @@ namespace tests
 	/// </summary>
 	public class StageThreeToEndTests
 	{
-		/// <summary>
-		/// Ends the scene an earlier test left running the way the game does (to the title), so
-		/// its music and textures are released before the next stage loads them again.
-		/// </summary>
 		static void Begin(Func<Scene> first, GameLevel level)
 		{
-			if (sample.sample.MainObject != null && sample.sample.MainObject.sceneManager != null && Game.Scene is StageScene)
-				sample.sample.MainObject.sceneManager.MoveTo(new TitleScene());
 			Game.Start(first);
 			GameVariables.Reset(level, 1234, GameMode.Play);
 		}
 
 		/// <summary>
-		/// Steps frames as Game.Frames does, but draws to the screen only every 100th frame (the
-		/// objects' own draw hooks still run every frame): whole stages run thousands of frames.
+		/// Taps Shot every other frame (so the continue prompt sees fresh presses) and renders only
+		/// every 100th frame: whole stages run thousands of frames.
 		/// </summary>
 		static int frame;
 		static void Play(int n, Keys keys = Keys.None)
 		{
 			for (int i = 0; i < n; i++, frame++) {
-				Keys k = frame % 2 == 0 ? keys : keys & ~Keys.Shot;
-				if (frame % 100 == 0) { Game.Frames(1, k); continue; }
-				while (Events.Poll()) ;
-				Input.inputState.Clear();
-				Input.inputState.setKeyState((k & Keys.Up) != 0, (k & Keys.Down) != 0, (k & Keys.Left) != 0,
-					(k & Keys.Right) != 0, (k & Keys.Shot) != 0, (k & Keys.Bomb) != 0);
-				Input.inputState.Update();
-				SoundManager.Update();
-				if (Continue.Singleton != null) {
-					Continue.Singleton.Update();
-				} else {
-					sample.sample.MainObject.sceneManager.GoNext();
-					GameObject.Tick();
-					SplinterManager.Tick();
-				}
-				GameObject.Draw();
-				GameObject.PostDraw();
+				Game.Frames(1, frame % 2 == 0 ? keys : keys & ~Keys.Shot, frame % 100 == 0);
 			}
 		}
 
@@ -66,12 +42,6 @@ namespace tests
 			}
 			Assert.NotNull(boss);
 			return boss;
-		}
-
-		static IEnumerable<T> Objects<T>() where T : GameObject
-		{
-			var all = (GameObject[])typeof(GameObject).GetField("gameObjects", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-			return all.OfType<T>().Where(o => !o.deadFlag);
 		}
 
 		static void PlayUntil(Func<bool> condition, int max, Keys keys = Keys.Shot)
@@ -139,8 +109,8 @@ namespace tests
 		{
 			Begin(() => new Ending(), GameLevel.Easy);
 			Game.Frames(1);
-			Staffroll roll = Objects<Staffroll>().Single();
-			FloatingText first = Objects<FloatingText>().Single(t => t.Text == "versh");
+			Staffroll roll = Game.Objects<Staffroll>().Single();
+			FloatingText first = Game.Objects<FloatingText>().Single(t => t.Text == "versh");
 			float x0 = first.X;
 			Assert.InRange(x0, sample.sample.clipped.Right - 4, sample.sample.clipped.Right); // enters at the right edge
 			Game.Frames(10);
@@ -150,7 +120,7 @@ namespace tests
 
 			PlayUntil(() => Game.Scene is NameRegisterScene, 2000, Keys.None);
 			Assert.True(roll.deadFlag && first.deadFlag);
-			Assert.Empty(Objects<FloatingText>().Where(t => t.Text.StartsWith("(C)")));
+			Assert.Empty(Game.Objects<FloatingText>().Where(t => t.Text.StartsWith("(C)")));
 
 			Game.Frames(2);
 			for (int i = 0; i < 4; i++) Game.Press(Keys.Shot); // three letters, then END
