@@ -120,7 +120,7 @@ namespace tests
 
 			PlayUntil(() => Game.Scene is NameRegisterScene, 2000, Keys.None);
 			Assert.True(roll.deadFlag && first.deadFlag);
-			Assert.Empty(Game.Objects<FloatingText>().Where(t => t.Text.StartsWith("(C)")));
+			Assert.DoesNotContain(Game.Objects<FloatingText>(), t => t.Text.StartsWith("(C)"));
 
 			Game.Frames(2);
 			for (int i = 0; i < 4; i++) Game.Press(Keys.Shot); // three letters, then END
