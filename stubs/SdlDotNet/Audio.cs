@@ -3,7 +3,6 @@
 // opened the first time a Sound or Channel is made, since src/ never opens it itself.
 using System;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 using SdlDotNet.Core;
 using Tao.Sdl;
 
@@ -52,21 +51,11 @@ namespace SdlDotNet.Audio
     {
         internal readonly IntPtr Chunk;
 
-        // SDL_mixer decodes the whole file (WAV, Ogg Vorbis, ...) while the array is pinned.
+        // SDL_mixer decodes the whole file (WAV, Ogg Vorbis, ...).
         public Sound(byte[] data)
         {
             Mixer.Require();
-            GCHandle pin = GCHandle.Alloc(data, GCHandleType.Pinned);
-            try
-            {
-                IntPtr rw = Sdl.SDL_RWFromMem(pin.AddrOfPinnedObject(), data.Length);
-                if (rw == IntPtr.Zero) throw new InvalidOperationException("SDL_RWFromMem failed: " + Sdl.SDL_GetError());
-                Chunk = SdlMixer.Mix_LoadWAV_RW(rw, 1);
-            }
-            finally
-            {
-                pin.Free();
-            }
+            Chunk = MemoryLoader.Load(data, rw => SdlMixer.Mix_LoadWAV_RW(rw, 1));
             if (Chunk == IntPtr.Zero) throw new InvalidOperationException("Mix_LoadWAV_RW failed: " + SdlMixer.Mix_GetError());
         }
 

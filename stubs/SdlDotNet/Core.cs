@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Runtime.InteropServices;
 using Tao.Sdl;
 
 namespace SdlDotNet.Core
@@ -113,6 +114,26 @@ namespace SdlDotNet.Core
         public override int GetHashCode()
         {
             return X.GetHashCode() ^ (Y.GetHashCode() * 397) ^ (Z.GetHashCode() * 7919);
+        }
+    }
+
+    // Hands a byte array to an SDL loader through a memory SDL_RWops (freed by the loader). The
+    // loader decodes the whole file while the array is pinned, so it need not outlive the call.
+    static class MemoryLoader
+    {
+        public static IntPtr Load(byte[] data, Func<IntPtr, IntPtr> load)
+        {
+            GCHandle pin = GCHandle.Alloc(data, GCHandleType.Pinned);
+            try
+            {
+                IntPtr rw = Sdl.SDL_RWFromMem(pin.AddrOfPinnedObject(), data.Length);
+                if (rw == IntPtr.Zero) throw new InvalidOperationException("SDL_RWFromMem failed: " + Sdl.SDL_GetError());
+                return load(rw);
+            }
+            finally
+            {
+                pin.Free();
+            }
         }
     }
 }

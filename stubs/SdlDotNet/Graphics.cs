@@ -152,20 +152,9 @@ namespace SdlDotNet.Graphics
             if (handle == IntPtr.Zero) throw new InvalidOperationException("IMG_Load failed for " + file + ": " + Sdl.SDL_GetError());
         }
 
-        // SDL_image decodes the whole image while the array is pinned, so it need not outlive the call.
         public Surface(byte[] data)
         {
-            GCHandle pin = GCHandle.Alloc(data, GCHandleType.Pinned);
-            try
-            {
-                IntPtr rw = Sdl.SDL_RWFromMem(pin.AddrOfPinnedObject(), data.Length);
-                if (rw == IntPtr.Zero) throw new InvalidOperationException("SDL_RWFromMem failed: " + Sdl.SDL_GetError());
-                handle = SdlImage.IMG_Load_RW(rw, 1);
-            }
-            finally
-            {
-                pin.Free();
-            }
+            handle = MemoryLoader.Load(data, rw => SdlImage.IMG_Load_RW(rw, 1));
             if (handle == IntPtr.Zero) throw new InvalidOperationException("IMG_Load_RW failed: " + Sdl.SDL_GetError());
         }
 
