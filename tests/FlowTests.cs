@@ -27,7 +27,7 @@ namespace tests
 			sample.sample.MainObject.DrawGLScene();
 		}
 
-		static Pause OpenPause(Func<bool> paused, Action resumed)
+		static Pause OpenPause(Action resumed)
 		{
 			var pause = new Pause();
 			pause.ResumeEvent += (s, e) => resumed();
@@ -47,30 +47,28 @@ namespace tests
 			EnterStage1(7);
 			Game.Frames(100);
 			bool paused = true;
-			var pause = OpenPause(() => paused, () => paused = false);
-			PointF(out float x0, out float y0);
+			var pause = OpenPause(() => paused = false);
+			var p0 = MyShip.point;
 			// The opening frames ignore input, so the key that opened it does not also choose.
 			for (int i = 0; i < 15; i++) PauseFrame(pause, ref paused, Keys.Shot | Keys.Left);
 			Assert.True(paused);
-			PointF(out float x1, out float y1);
-			Assert.Equal(x0, x1);
-			Assert.Equal(y0, y1);
+			var p1 = MyShip.point;
+			Assert.Equal(p0, p1);
 			Assert.IsType<Stage1>(Game.Scene);
 			for (int i = 0; i < 5 && paused; i++) PauseFrame(pause, ref paused);
 			PauseFrame(pause, ref paused, Keys.Shot);
 			Assert.False(paused);
 			Game.Frames(5, Keys.Left);
-			PointF(out float x2, out float y2);
-			Assert.True(x2 < x1, "the ship moves again after Resume");
+			Assert.True(MyShip.point.X < p1.X, "the ship moves again after Resume");
 
 			// Esc resumes too; Down then confirm on "Return to title" leaves the stage.
 			paused = true;
-			pause = OpenPause(() => paused, () => paused = false);
+			pause = OpenPause(() => paused = false);
 			for (int i = 0; i < 17; i++) PauseFrame(pause, ref paused);
 			PauseFrame(pause, ref paused, Keys.Pause);
 			Assert.False(paused);
 			paused = true;
-			pause = OpenPause(() => paused, () => paused = false);
+			pause = OpenPause(() => paused = false);
 			for (int i = 0; i < 17; i++) PauseFrame(pause, ref paused);
 			PauseFrame(pause, ref paused, Keys.Down);
 			PauseFrame(pause, ref paused);
@@ -78,12 +76,6 @@ namespace tests
 			Assert.False(paused);
 			Assert.IsType<TitleScene>(Game.Scene);
 			Assert.False(MyShip.isExist);
-		}
-
-		static void PointF(out float x, out float y)
-		{
-			x = MyShip.point.X;
-			y = MyShip.point.Y;
 		}
 
 		[Fact]
@@ -174,10 +166,7 @@ namespace tests
 		[Fact]
 		public void TitleRankingShowsTheHallOfAcesAndReturnsToTitle()
 		{
-			Game.Start(() => new TitleScene());
-			Game.Frames(3);
-			for (int i = 0; i < 3; i++) Game.Press(Keys.Down);
-			Game.Press(Keys.Shot);
+			Game.TitleItem(3);
 			Assert.IsType<RankingScene>(Game.Scene);
 			var ranking = Game.Objects<Ranking>().FirstOrDefault();
 			Assert.NotNull(ranking);
@@ -266,10 +255,7 @@ namespace tests
 			Assert.True(played.Item1 > 0, "the run scores");
 			SaveReplay("RUN", 1, played.Item1, GameLevel.Normal);
 
-			Game.Start(() => new TitleScene());
-			Game.Frames(3);
-			Game.Press(Keys.Down);
-			Game.Press(Keys.Shot);
+			Game.TitleItem(1);
 			Assert.IsType<TitleScene>(Game.Scene);
 			Assert.NotNull(Game.Objects<ReplayMenu>().FirstOrDefault());
 			Game.Press(Keys.Shot);
@@ -313,10 +299,7 @@ namespace tests
 			File.WriteAllBytes(Path.Combine(ReplayDir, "BAD.lbrep"), bytes);
 			// A file too short for its header is not listed at all.
 			File.WriteAllBytes(Path.Combine(ReplayDir, "SHORT.lbrep"), bytes.Take(10).ToArray());
-			Game.Start(() => new TitleScene());
-			Game.Frames(3);
-			Game.Press(Keys.Down);
-			Game.Press(Keys.Shot);
+			Game.TitleItem(1);
 			var menu = Game.Objects<ReplayMenu>().FirstOrDefault();
 			Assert.Single(Game.Field<ReplayInfo[]>(menu, "replays"));
 			Game.Press(Keys.Shot);
@@ -345,10 +328,7 @@ namespace tests
 				System.Threading.Thread.Sleep(20);
 			}
 			for (int i = 0; i < 14; i++) SaveReplay("Z" + i.ToString("d2"), 1, 1, GameLevel.Normal);
-			Game.Start(() => new TitleScene());
-			Game.Frames(3);
-			Game.Press(Keys.Down);
-			Game.Press(Keys.Shot);
+			Game.TitleItem(1);
 			var menu = Game.Objects<ReplayMenu>().FirstOrDefault();
 			Func<string[]> names = () => Game.Field<ReplayInfo[]>(menu, "replays").Where(r => r.score > 1).Select(r => r.name).ToArray();
 			Assert.Equal(17, Game.Field<ReplayInfo[]>(menu, "replays").Length);

@@ -112,11 +112,22 @@ namespace tests
 			}
 		}
 
-		/// <summary>Presses the keys for one frame and lets them go for the next.</summary>
-		public static void Press(Keys keys)
+		/// <summary>Presses each key (or combination) in turn for one frame, letting go the next.</summary>
+		public static void Press(params Keys[] keys)
 		{
-			Frames(1, keys);
-			Frames(1);
+			foreach (Keys k in keys) {
+				Frames(1, k);
+				Frames(1);
+			}
+		}
+
+		/// <summary>Starts at the title menu and confirms the item at the given index.</summary>
+		public static void TitleItem(int index)
+		{
+			Start(() => new TitleScene());
+			Frames(3);
+			for (int i = 0; i < index; i++) Press(Keys.Down);
+			Press(Keys.Shot);
 		}
 
 		/// <summary>Steps frames, holding the keys, until the condition holds; fails after max frames.</summary>

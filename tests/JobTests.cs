@@ -9,9 +9,7 @@ namespace tests
 		[Fact]
 		public void TitleGameStartEntersStage1WithThePlayerShip()
 		{
-			Game.Start(() => new TitleScene());
-			Game.Frames(3);
-			Game.Press(Keys.Shot);
+			Game.TitleItem(0);
 			Assert.IsType<Stage1>(Game.Scene);
 			Assert.Equal(GameMode.Play, GameVariables.Mode);
 			Game.Until(() => MyShip.PlayerShip != null && Scene.Level == 1, 10);

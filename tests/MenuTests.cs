@@ -18,20 +18,6 @@ namespace tests
 			return Game.Field<bool>(menu, "isActive");
 		}
 
-		/// <summary>Starts at the title menu and confirms the item at the given index.</summary>
-		static void TitleItem(int index)
-		{
-			Game.Start(() => new TitleScene());
-			Game.Frames(3);
-			for (int i = 0; i < index; i++) Game.Press(Keys.Down);
-			Game.Press(Keys.Shot);
-		}
-
-		static void PressAll(params Keys[] keys)
-		{
-			foreach (Keys k in keys) Game.Press(k);
-		}
-
 		static void DefaultSettings()
 		{
 			GameVariables.Level = GameLevel.Normal;
@@ -48,10 +34,10 @@ namespace tests
 			Game.Start(() => new TitleScene());
 			DefaultSettings();
 			try {
-				TitleItem(2);
+				Game.TitleItem(2);
 				Assert.NotNull(Game.Objects<Option>().FirstOrDefault());
 				// Level right, Rotate left, Shadow right, Smoke right, sound up, music down, then cancel.
-				PressAll(Keys.Right, Keys.Down, Keys.Down, Keys.Left, Keys.Down, Keys.Right, Keys.Down, Keys.Right,
+				Game.Press(Keys.Right, Keys.Down, Keys.Down, Keys.Left, Keys.Down, Keys.Right, Keys.Down, Keys.Right,
 					Keys.Down, Keys.Right, Keys.Down, Keys.Left, Keys.Bomb);
 				Assert.Null(Game.Objects<Option>().FirstOrDefault());
 				Assert.True(IsActive(Game.Objects<Title>().FirstOrDefault()));
@@ -74,7 +60,7 @@ namespace tests
 		[Fact]
 		public void OptionMenuBackdropDimsTheTitleBehindIt()
 		{
-			TitleItem(2);
+			Game.TitleItem(2);
 			Game.Frames(1);
 			var pixel = new byte[3];
 			// Read after the swap: Mesa keeps the drawn frame in the back buffer.
@@ -142,11 +128,11 @@ namespace tests
 		{
 			string path = Path.Combine(ConfigDir, "button.conf");
 			try {
-				TitleItem(2);
+				Game.TitleItem(2);
 				Input.inputState.map(2, Button.Shot);
-				PressAll(Keys.Down, Keys.Shot);
+				Game.Press(Keys.Down, Keys.Shot);
 				Assert.NotNull(Game.Objects<ButtonSetting>().FirstOrDefault());
-				PressAll(Keys.Down, Keys.Down, Keys.Down, Keys.Shot);
+				Game.Press(Keys.Down, Keys.Down, Keys.Down, Keys.Shot);
 				Assert.Null(Game.Objects<ButtonSetting>().FirstOrDefault());
 				Assert.True(IsActive(Game.Objects<Option>().FirstOrDefault()));
 
@@ -192,7 +178,7 @@ namespace tests
 		[Fact]
 		public void TitleReplayComesBackOnCancelAndRankingLeavesOnPause()
 		{
-			TitleItem(1);
+			Game.TitleItem(1);
 			Title title = Game.Objects<Title>().FirstOrDefault();
 			Assert.NotNull(Game.Objects<ReplayMenu>().FirstOrDefault());
 			Assert.False(IsActive(title));
@@ -200,7 +186,7 @@ namespace tests
 			Assert.Null(Game.Objects<ReplayMenu>().FirstOrDefault());
 			Assert.True(IsActive(title));
 
-			PressAll(Keys.Down, Keys.Down, Keys.Shot);
+			Game.Press(Keys.Down, Keys.Down, Keys.Shot);
 			Assert.IsType<RankingScene>(Game.Scene);
 			Game.Until(() => Game.Objects<Ranking>().FirstOrDefault() != null, 5);
 			Game.Frames(5);
@@ -213,7 +199,7 @@ namespace tests
 		{
 			FieldInfo done = typeof(sample.sample).GetField("done", BindingFlags.NonPublic | BindingFlags.Instance);
 			try {
-				TitleItem(4);
+				Game.TitleItem(4);
 				Game.Frames(1);
 				Assert.True((bool)done.GetValue(sample.sample.MainObject));
 			} finally {

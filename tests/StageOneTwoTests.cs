@@ -30,9 +30,7 @@ namespace tests
 
 		static void StartStage1FromTitle()
 		{
-			Game.Start(() => new TitleScene());
-			Game.Frames(3);
-			Game.Press(Keys.Shot);
+			Game.TitleItem(0);
 			Game.Until(() => MyShip.PlayerShip != null, 10);
 		}
 
@@ -47,20 +45,20 @@ namespace tests
 			Assert.True(ship.x < x && ship.y > y);
 
 			Game.Frames(2, Keys.Shot);
-			Assert.Contains(Game.Objects<GameObject>(), o => o is MyBullet);
-			Assert.Contains(Game.Objects<GameObject>(), o => o is HomingLaser);
+			Assert.NotEmpty(Game.Objects<MyBullet>());
+			Assert.NotEmpty(Game.Objects<HomingLaser>());
 			Run(600, Keys.Shot, () => GameVariables.Score > 0);
 
 			int bombs = MyShip.BombNum;
 			Game.Press(Keys.Bomb);
 			Assert.Equal(bombs - 1, MyShip.BombNum);
-			Assert.Contains(Game.Objects<GameObject>(), o => o is LightningBomb);
+			Assert.NotEmpty(Game.Objects<LightningBomb>());
 
 			// The first item carrier comes about 600 frames in; shoot it and fly onto what it drops.
-			Run(1500, Keys.Shot, () => Game.Objects<GameObject>().Any(o => o is PowerUpItem));
+			Run(1500, Keys.Shot, () => Game.Objects<PowerUpItem>().Any());
 			int level = MyShip.TotalLevel;
 			for (int i = 0; i < 1200 && MyShip.TotalLevel <= level; i++) {
-				var item = Game.Objects<GameObject>().FirstOrDefault(o => o is PowerUpItem);
+				var item = Game.Objects<PowerUpItem>().FirstOrDefault();
 				var s = MyShip.PlayerShip;
 				var k = Keys.None;
 				if (item != null && s != null)
@@ -79,8 +77,8 @@ namespace tests
 			Run(14000, Keys.Shot, () => Enemy.enemies.Any(e => e is Boss1));
 			var boss = Enemy.enemies.First(e => e is Boss1);
 			Run(6000, Keys.Shot, () => boss.deadFlag);
-			Run(300, Keys.Shot, () => Game.Objects<GameObject>().Any(o => o is LevelResult));
-			var result = Game.Objects<GameObject>().First(o => o is LevelResult);
+			Run(300, Keys.Shot, () => Game.Objects<LevelResult>().Any());
+			var result = Game.Objects<LevelResult>().First();
 			int score = GameVariables.Score;
 			int bonus = MyShip.Left * 100000 + MyShip.BombNum * 25000;
 			Run(1000, Keys.None, () => result.deadFlag);

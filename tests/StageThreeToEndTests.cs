@@ -35,13 +35,8 @@ namespace tests
 
 		static T PlayUntilBoss<T>(int max) where T : Enemy
 		{
-			T boss = null;
-			for (int i = 0; i < max && boss == null; i++) {
-				Play(1, Keys.Shot);
-				boss = Enemy.enemies.OfType<T>().FirstOrDefault();
-			}
-			Assert.NotNull(boss);
-			return boss;
+			PlayUntil(() => Enemy.enemies.OfType<T>().Any(), max);
+			return Enemy.enemies.OfType<T>().First();
 		}
 
 		static void PlayUntil(Func<bool> condition, int max, Keys keys = Keys.Shot)
