@@ -174,7 +174,7 @@ namespace sample {
 				// The armor test holds on every frame after the threshold. Without this guard
 				// actPatInitFlag would be cleared each frame and form01to02 would restart its
 				// initialization forever.
-				if (actPattern != form01to02) {
+				if (actPattern != form01to02 && actPattern != explode) {
 					actPatInitFlag = false;
 					setActPattern(form01to02);
 				}
