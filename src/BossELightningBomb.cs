@@ -143,12 +143,12 @@ namespace sample
 					point[0] = new PointF(vLine1, (vLine1 - centerX) * d + centerY);
 					point[1] = new PointF(centerX + (hLine1 - centerY) / d, hLine1);
 					point[2] = new PointF(centerX + (hLine2 - centerY) / d, hLine2);
-					point[3] = new PointF(vLine2, (vLine2 - centerY) * d + centerY);
+					point[3] = new PointF(vLine2, (vLine2 - centerX) * d + centerY);
 					if (d == 0) {
 						point[4] = new PointF((centerY - b) / a, centerY);
 					} else {
 						float e = 0;
-						float f = centerY - centerX / d;
+						float f = centerY - centerX * d;
 						if (isdivZero) {
 							e = manPos.X;
 						} else {
