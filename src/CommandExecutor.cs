@@ -124,6 +124,7 @@ namespace sample
 		{
 			Done = false;
 			wait = 0;
+			waitUntil = null;
 
 			if (commandIterator != null)
 			{
