@@ -156,8 +156,16 @@ namespace sample
             else
             {
                 counter = 0;
-                // The cover waits wait + 1 frames after the last shot, then begins closing.
-                Close();
+                // The cover waits wait + 1 frames after the last shot, then fires any shots queued
+                // meanwhile or begins closing.
+                if (fireQueue.Count > 0)
+                {
+                    action = Action4;
+                }
+                else
+                {
+                    Close();
+                }
             }
         }
 
