@@ -61,9 +61,8 @@ namespace sample {
             Fire(angle, speed, spritePattern, z, interval, omega, size, delay, new PointF(x, y));
         }
         protected void Fire(float angle, float speed, Sprite.SpritePattern spritePattern, float omega, SizeF size, PointF position) {
-            // The position argument is ignored, and the bullet is fired from the enemy's own x and
-            // y.
-            Fire(angle, speed, spritePattern, 70, 0, omega, size, 0, new PointF(x, y));
+            // The bullet is fired from the given position.
+            Fire(angle, speed, spritePattern, 70, 0, omega, size, 0, position);
         }
         protected void Fire(float angle, float speed, Sprite.SpritePattern spritePattern, float omega, SizeF size) {
             Fire(angle, speed, spritePattern, 70, 0, omega, size, 0);
