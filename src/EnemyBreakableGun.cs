@@ -133,10 +133,10 @@ namespace sample
 			{
 				delay = prepareAnimation.NumFrames;
 			}
-			// Firing commands pass the delay straight on, while queue commands below add current
-			// to theirs.
+			// Firing commands pass the delay straight on, while queue commands add current to
+			// theirs.
 			int animationStart = delay - prepareAnimation.NumFrames;
-			AddCommandToQueue(animationStart, delegate
+			AddCommandToQueue(current + animationStart, delegate
 			{
 				prepareAnimation.AnimateOnce();
 			});
@@ -146,7 +146,7 @@ namespace sample
 		{
 			if (prepareAnimation != null)
 			{
-				AddCommandToQueue(delay, delegate
+				AddCommandToQueue(current + delay, delegate
 				{
 					prepareAnimation.AnimateReverseOnce();
 				});
@@ -415,7 +415,10 @@ namespace sample
 
 		public void Hit()
 		{
-			graphic.Hit();
+			if (graphic != null)
+			{
+				graphic.Hit();
+			}
 		}
 
 		[Conditional("DEBUG")]
