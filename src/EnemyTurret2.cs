@@ -98,9 +98,9 @@ namespace sample
             this.x = master.getX() + offset.X * c - offset.Y * s;
             this.y = master.getY() + offset.X * s + offset.Y * c;
 
-            // prevMastersAngle is never updated in the shown code, so this adds the full
-            // difference from the construction-time angle every frame.
+            // Adds only the change since the last update, then records the current angle.
             graphic.Degree += master.getAngle() - prevMastersAngle;
+            prevMastersAngle = master.getAngle();
         }
         protected void updateCollisionPosition()
         {
