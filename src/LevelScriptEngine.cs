@@ -137,7 +137,7 @@ namespace sample
 		/// </summary>
 		private void loadScript( string scriptPath )
 		{
-			using ( FileStream fileStream = new FileStream( scriptPath, FileMode.Open ) )
+			using ( FileStream fileStream = new FileStream( scriptPath, FileMode.Open, FileAccess.Read ) )
 			using ( StreamReader reader = new StreamReader( fileStream ) )
 			{
 				string commandOriginal;
@@ -156,6 +156,7 @@ namespace sample
 					{
 						commandOriginal = commandOriginal.Substring( 0, commentIndex );
 					}
+					commandOriginal = commandOriginal.Trim();
 					if ( commandOriginal.Length != 0 )
 					{
 						tokens = commandOriginal.Split( separator );
@@ -476,7 +477,7 @@ namespace sample
 
 			ScriptCommand command = () =>
 				{
-					if ( checkFlag( checkFlagNumbers ) )
+					if ( checkFlag( checkFlagNumbers ) && generatorCore != null )
 					{
 						// fix position
 						x = getPosition( x, xOffsetBaseType, 480 );
