@@ -199,7 +199,7 @@ namespace sample
 					edgePoints[0] = new PointF(vLine1, (vLine1 - centerX) * slope + centerY);
 					edgePoints[1] = new PointF(centerX + (hLine1 - centerY) / slope, hLine1);
 					edgePoints[2] = new PointF(centerX + (hLine2 - centerY) / slope, hLine2);
-					edgePoints[3] = new PointF(vLine2, (vLine2 - centerY) * slope + centerY);
+					edgePoints[3] = new PointF(vLine2, (vLine2 - centerX) * slope + centerY);
 					float minDist = float.MaxValue;
 					int edgeIndex = 0;
 					for (int k = 0; k < edgePoints.Length; k++)
