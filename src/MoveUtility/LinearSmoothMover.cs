@@ -26,6 +26,7 @@ namespace sample.MoveUtility {
         public override void BeginMoveTo(PointF start, PointF dest) {
             if (this.Done) {
                 currentParameter = nextParameter;
+                cancel = false;
                 
                 this.Location = start;
                 this.destination = dest;
