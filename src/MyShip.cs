@@ -445,14 +445,14 @@ namespace sample
                             if (strongTargetCandidates.Count > 0) {
                                 Enemy ene = strongTargetCandidates.Dequeue();
                                 float armorCount;
-                                while (strongTargetCandidates.Count > 0) {
+                                while (ene != null) {
                                     armorCount = ene.armor;
                                     for (; i < lParameters[laserLevel].Length && armorCount>0; i++) {
                                         HomingLaser laser = new HomingLaser(100, 0, x + lParameters[laserLevel][i].dx, y + lParameters[laserLevel][i].dy, 270 + lParameters[laserLevel][i].angle, ene, new PointF(), lParameters[laserLevel][i].power, laserLevel-1);
                                         laser.deadEvent += new deadEventHandler(onLaserDie);
                                         armorCount -= lParameters[laserLevel][i].power;
                                     }
-                                    ene = strongTargetCandidates.Dequeue();
+                                    ene = strongTargetCandidates.Count > 0 ? strongTargetCandidates.Dequeue() : null;
                                 }
                             }
                             // きめられた数の自機光線を射出できるようになるまで撃つ
