@@ -304,7 +304,7 @@ namespace sample {
         protected void setAnimMode(AnimationMode mode) {
             switch (mode) {
                 case AnimationMode.Fadeout:
-                    int rcount = ranking[difficulty].Count;
+                    int rcount = Math.Min(ranking[difficulty].Count, animCounter.Length);
 
                     // check is there any item to show ? -> if not, show only one blank line
                     if (entries[0].Text == "") { rcount = 0; }

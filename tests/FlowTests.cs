@@ -166,6 +166,9 @@ namespace tests
 		[Fact]
 		public void TitleRankingShowsTheHallOfAcesAndReturnsToTitle()
 		{
+			// A session's name entries can leave more than ten scores in a table; it still shows.
+			for (int i = 0; i <= Ranking.MAX; i++)
+				Ranking.regist(new RankingTuple("RRR".ToCharArray(), 1, i), GameLevel.Normal);
 			Game.TitleItem(3);
 			Assert.IsType<RankingScene>(Game.Scene);
 			var ranking = Game.Objects<Ranking>().FirstOrDefault();
