@@ -9,11 +9,11 @@ namespace sample {
         public int score;
 
         public RankingTuple(char[] name, int level, int score) {
-            // Names shorter than N_NAME pass this check but then fail on the indexed copy below.
+            // Names shorter than N_NAME pass this check; their unused slots stay '\0'.
             if (name.Length > N_NAME) { throw new Exception("Name's length is too long"); }
 
             this.name = new char[N_NAME];
-            for (var i = 0; i < N_NAME; i++) { this.name[i] = name[i]; }
+            for (var i = 0; i < name.Length; i++) { this.name[i] = name[i]; }
             this.level = level;
             this.score = score;
         }
