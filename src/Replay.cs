@@ -204,6 +204,7 @@ namespace sample {
                         inputLog[KeyType.Shot].AddLast( ( log[i] & ( 1 << (int)KeyType.Shot ) ) != 0 );
                         inputLog[KeyType.Bomb].AddLast( ( log[i] & ( 1 << (int)KeyType.Bomb ) ) != 0 );
                     }
+                    this.count = log.Length;
                 }
             }
 

@@ -291,10 +291,13 @@ namespace tests
 			Assert.Equal(new byte[] { 1 | 16, 32, 4 | 8 }, log.Skip(log.Length - 3).ToArray());
 			Assert.Equal(4242u, BitConverter.ToUInt32(bytes, header - 4));
 
+			GameVariables.Reset(GameLevel.Normal, 1, GameMode.Play);
 			GameVariables.Replay.loadFromFile(path);
 			Assert.Equal(GameMode.Replay, GameVariables.Mode);
 			Assert.Equal(GameLevel.Easy, GameVariables.Level);
 			Assert.Equal(4242u, GameVariables.RandSeed);
+			// A loaded replay is saved again with all its frames.
+			Assert.Equal(bytes.Skip(header - 8), File.ReadAllBytes(SaveReplay("XYZ", 3, 777, GameLevel.Easy)).Skip(header - 8));
 
 			// A changed frame fails the checksum; the menu shows its error and stays on the title.
 			foreach (var f in Directory.GetFiles(ReplayDir)) File.Delete(f);
