@@ -169,7 +169,7 @@ namespace sample {
         public void loadFromFile( string filename ) {
             GameLevel level;
             uint randSeed;
-            using( FileStream fsRead = new FileStream( filename , FileMode.Open ) ) {
+            using( FileStream fsRead = new FileStream( filename , FileMode.Open , FileAccess.Read ) ) {
                 using( BinaryReader brRead = new BinaryReader( fsRead ) ) {
                     brRead.ReadInt32();// replay file version
                     brRead.ReadChars( 3 );// player name

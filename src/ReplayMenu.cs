@@ -316,7 +316,7 @@ namespace sample {
         public ReplayInfo(string filename) {
             this.filename = filename;
             // A missing or locked file throws IOException here, which the menu catches and skips.
-            using (var f = new FileStream(filename, FileMode.Open)) {
+            using (var f = new FileStream(filename, FileMode.Open, FileAccess.Read)) {
                 using (var bReader = new BinaryReader(f)) {
                     version = bReader.ReadInt32();
                     char[] namearr = bReader.ReadChars(3);
