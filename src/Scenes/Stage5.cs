@@ -719,7 +719,7 @@ namespace sample.Scenes
             new zako5(60, posx - 40, posy);
             new zako5(80, posx, posy);
             new zako5(100, posx + 60, posy);
-            new zako5(120, posy - 30, posy);
+            new zako5(120, posx - 30, posy);
 
             for (int i = 0; i < 80; i++)
             {
