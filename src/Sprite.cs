@@ -238,8 +238,8 @@ namespace sample
 				// The pattern index wraps modulo the frame count, so 9 with 7 frames gives 2.
 				// Negative values keep their sign under %, so they are not wrapped into range.
 				pat = value % maxPat;
-				// The half-sizes and UVs are cached here, so changing Pattern afterwards does not
-				// refresh them until pattern is assigned again.
+				// The half-sizes and UVs are cached here, and assigning Pattern refreshes them
+				// through this setter.
 				horiOffset = spritePattern.GetPatternSize(pat).Width / 2.0f;
 				vertOffset = spritePattern.GetPatternSize(pat).Height / 2.0f;
 				uvData = spritePattern.GetUvData(pat);
@@ -274,9 +274,10 @@ namespace sample
 			
 			set {
 				spritePattern = value;
-				// Only the texture ID is refreshed here. maxPat, the sizes and the UVs stay those
-				// of the earlier pattern until pattern is set.
+				// The texture ID, the frame count, the sizes and the UVs are refreshed here.
 				texID = spritePattern.TextureID;
+				maxPat = spritePattern.NumPattern;
+				this.pattern = pat;
 			}
 		}
 		public float Red {
