@@ -154,7 +154,7 @@ namespace sample {
 						// A repeatMax of zero or less never matches, so playback loops forever.
 						if (repeatMax > 0 && repeatCounter == repeatMax) {
 							state = State.Stop;
-						} else {
+						} else if (last != first) {
 							// After reversing, the animation steps away from the end at once, so
 							// the end frame is not shown twice.
 							Current += isForth ? stride : -stride;
