@@ -155,6 +155,7 @@ namespace sample
             colorTemp[2] = 0;
             colorTemp[3] = this.color[3];
             Gl.glMaterialfv(Gl.GL_FRONT, Gl.GL_DIFFUSE, colorTemp);
+            lastUsedColor = colorTemp;
 
             Gl.glPushMatrix();
 
@@ -165,6 +166,7 @@ namespace sample
 
             //影は高度によって大きくなる
             Gl.glBindTexture(Gl.GL_TEXTURE_2D, texID);
+            lastUsedTexture = texID;
             Gl.glBegin(Gl.GL_QUADS);
             {
                 Gl.glTexCoord2f(pu[0] / texWidth, pv[0] / texHeight);
