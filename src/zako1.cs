@@ -86,7 +86,7 @@ namespace sample {
 				--fireWait;
 			} else if (counter > 0) {
 				--counter;
-				if (counter % fireInterval == 0) {
+				if (fireInterval > 0 && counter % fireInterval == 0) {
 					float angle = Functions.Atan(MyShip.point.Y - y, MyShip.point.X - x);
 					Fire(angle, fireVel, EnBulletType.normal);
 				}
