@@ -25,7 +25,7 @@ namespace sample {
                 menuTexts[i].X = basePoint.X;
                 menuTexts[i].Y = basePoint.Y - i * space;
                 // An extra gap separates Quit from the button rows.
-                if (i == 3) menuTexts[i].Y -= space;
+                if (i == (int)Label.Quit) menuTexts[i].Y -= space;
                 menuTexts[i].Z = z;
             }
 
@@ -51,7 +51,7 @@ namespace sample {
             case (int)Label.Quit:
                 // Quit reacts to either Shot or Bomb. On the other rows, any joystick button
                 // pressed this frame is remapped.
-                if (Input.inputState.Button[(int)Button.Shot] == 1 || Input.inputState.Button[(int)Button.Bomb] == 1) {
+                if (Input.inputState.Button[Button.Shot] == 1 || Input.inputState.Button[Button.Bomb] == 1) {
                     returnToOption();
                 }
                 break;

@@ -80,7 +80,7 @@ namespace sample
 
                     cursor = (cursor + 1) % 2;
                 }
-                if (Input.inputState.presentButton[(int)BtnAssign.Shot]
+                if (Input.inputState.presentButton[BtnAssign.Shot]
                     && !prevFrameDecisionKeyInput) {
 
                     switch (cursor) {
@@ -126,7 +126,7 @@ namespace sample
             if (count == 0)
                 TransitToGameOver();
 
-            prevFrameDecisionKeyInput = Input.inputState.presentButton[(int)BtnAssign.Shot];
+            prevFrameDecisionKeyInput = Input.inputState.presentButton[BtnAssign.Shot];
             prevFrameLeftInput = Input.inputState.prsLeft;
             prevFrameRightInput = Input.inputState.prsRight;
         }

@@ -29,7 +29,7 @@ namespace sample{
 			base.succ();
 			// Either of the first two buttons closes the dialog; the parent menu is reactivated
 			// before this dialog removes itself.
-			if(Input.inputState.Button[1] == 1 || Input.inputState.Button[0] == 1){
+			if(Input.inputState.Button[Button.Cancel] == 1 || Input.inputState.Button[Button.OK] == 1){
 				if(parent != null) parent.activate();
 				Die();
 			}

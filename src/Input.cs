@@ -113,10 +113,10 @@ namespace sample
             CheckKeyboard();
 
             // 仮入力状態の情報から、ボタンが現在押されているかと、何フレーム押され続けているかを更新する
-            this.Up = (uint)(this.prsUp ? (this.Up + 1) : 0);
-            this.Down = (uint)(this.prsDown ? (this.Down + 1) : 0);
-            this.Left = (uint)(this.prsLeft ? (this.Left + 1) : 0);
-            this.Right = (uint)(this.prsRight ? (this.Right + 1) : 0);
+            this.Up = this.prsUp ? (this.Up + 1) : 0;
+            this.Down = this.prsDown ? (this.Down + 1) : 0;
+            this.Left = this.prsLeft ? (this.Left + 1) : 0;
+            this.Right = this.prsRight ? (this.Right + 1) : 0;
 
             for (int i = 0; i < MAX_BUTTON; i++)
             {
@@ -170,31 +170,31 @@ namespace sample
                 inputState.prsDown = true;
 
             if (SdlDotNet.Input.Keyboard.IsKeyPressed(SdlDotNet.Input.Key.Z))
-                inputState.presentButton[(int)BtnAssign.Shot] = true;
+                inputState.presentButton[BtnAssign.Shot] = true;
             if (SdlDotNet.Input.Keyboard.IsKeyPressed(SdlDotNet.Input.Key.X))
-                inputState.presentButton[(int)BtnAssign.Bomb] = true;
+                inputState.presentButton[BtnAssign.Bomb] = true;
             if (SdlDotNet.Input.Keyboard.IsKeyPressed(SdlDotNet.Input.Key.C))
-                inputState.presentButton[(int)BtnAssign.Key3] = true;
+                inputState.presentButton[BtnAssign.Key3] = true;
             if (SdlDotNet.Input.Keyboard.IsKeyPressed(SdlDotNet.Input.Key.V))
-                inputState.presentButton[(int)BtnAssign.Key4] = true;
+                inputState.presentButton[BtnAssign.Key4] = true;
             if (SdlDotNet.Input.Keyboard.IsKeyPressed(SdlDotNet.Input.Key.B))
-                inputState.presentButton[(int)BtnAssign.Key5] = true;
+                inputState.presentButton[BtnAssign.Key5] = true;
             if (SdlDotNet.Input.Keyboard.IsKeyPressed(SdlDotNet.Input.Key.A))
-                inputState.presentButton[(int)BtnAssign.Key6] = true;
+                inputState.presentButton[BtnAssign.Key6] = true;
             if (SdlDotNet.Input.Keyboard.IsKeyPressed(SdlDotNet.Input.Key.S))
-                inputState.presentButton[(int)BtnAssign.Key7] = true;
+                inputState.presentButton[BtnAssign.Key7] = true;
 
             if (SdlDotNet.Input.Keyboard.IsKeyPressed(SdlDotNet.Input.Key.Escape))
-                inputState.presentButton[(int)BtnAssign.Pause] = true;
+                inputState.presentButton[BtnAssign.Pause] = true;
 
             if (SdlDotNet.Input.Keyboard.IsKeyPressed(SdlDotNet.Input.Key.F3))
-                inputState.presentButton[(int)BtnAssign.Key8] = true;
+                inputState.presentButton[BtnAssign.Key8] = true;
             // F4 triggers the same logical button as S.
             if (SdlDotNet.Input.Keyboard.IsKeyPressed(SdlDotNet.Input.Key.F4))
-                inputState.presentButton[(int)BtnAssign.Key7] = true;
+                inputState.presentButton[BtnAssign.Key7] = true;
 
             if (SdlDotNet.Input.Keyboard.IsKeyPressed(SdlDotNet.Input.Key.I))
-                inputState.presentButton[(int)BtnAssign.Key31] = true;
+                inputState.presentButton[BtnAssign.Key31] = true;
             if (SdlDotNet.Input.Keyboard.IsKeyPressed(SdlDotNet.Input.Key.Q))
                 SdlDotNet.Core.Events.AddEvent(new SdlDotNet.Core.QuitEventArgs());
 
@@ -224,8 +224,8 @@ namespace sample
             this.prsDown = down;
             this.prsLeft = left;
             this.prsRight = right;
-            this.presentButton[(int)BtnAssign.Shot] = b1;
-            this.presentButton[(int)BtnAssign.Bomb] = b2;
+            this.presentButton[BtnAssign.Shot] = b1;
+            this.presentButton[BtnAssign.Bomb] = b2;
         }
 
         /// <summary>

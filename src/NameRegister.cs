@@ -11,7 +11,7 @@ namespace sample {
 		/// The character grid is 16 columns by 6 rows, and the cell index doubles as the font
 		/// pattern number, so cell 0 is ' ' and cell 95 is '~'.
 		/// </summary>
-		private const int N_COL = 16, N_ROW = 6, N_CHARS = 16*6;
+		private const int N_COL = 16, N_ROW = 6, N_CHARS = N_COL*N_ROW;
 		private Sprite.SpritePattern fontSpritePattern=Sprite.Font01Gray;
 		private char[] name;
 		private int rank;
@@ -306,9 +306,9 @@ namespace sample {
 				base.succ();
 				switch (state) {
 					case State.Deciding:
-						// Button 0 confirms the focused entry. Focus 1 is "Yes" and focus 2 is
-						// "No"; entry 0 is the title.
-						if(Input.inputState.Button[0] == 1) {
+						// OK confirms the focused entry. Focus 1 is "Yes" and focus 2 is "No";
+						// entry 0 is the title.
+						if(Input.inputState.Button[Button.OK] == 1) {
 							switch(focus) {
 								case 1:
 									menuTexts[0].IsVisible = menuTexts[1].IsVisible = menuTexts[2].IsVisible = false;
@@ -329,7 +329,7 @@ namespace sample {
 							// "ABC00012345_<year>-<mm>-<dd>_3_201308110.lbrep". Levels above 5 are
 							// written as "all".
 							fullpath = Path.Combine(ReplaySaveDirPath, playername + score.ToString("d8") + "_" + DateTime.Now.Year.ToString() + "-" + DateTime.Now.Month.ToString("d2") + "-" + DateTime.Now.Day.ToString("d2") + "_"
-								+ (level <= 5 ? level.ToString() : "all") + "_" + 201308110 + ".lbrep");
+								+ (level <= 5 ? level.ToString() : "all") + "_" + Replay.version + "." + Replay.REPLAY_EXTENSION);
 
 							if(!Directory.Exists(ReplaySaveDirPath)) Directory.CreateDirectory(ReplaySaveDirPath);
 							GameVariables.Replay.saveToFile(fullpath, playername.ToCharArray(), level, score, (int)GameVariables.Level, GameVariables.RandSeed);

@@ -31,8 +31,8 @@ namespace sample {
                 menuTexts[i].Align = Align.left;
                 menuTexts[i].X = basePoint.X;
                 menuTexts[i].Y = basePoint.Y - i * space;
-                // An extra gap separates Quit, which has index 7, from the settings above it.
-                if (i == 7) menuTexts[i].Y -= space;
+                // An extra gap separates Quit from the settings above it.
+                if (i == (int)Label.Quit) menuTexts[i].Y -= space;
                 menuTexts[i].Z = z;
             }
 
@@ -54,7 +54,7 @@ namespace sample {
         /// react only to a fresh press, but volume also repeats while held.
         /// </summary>
         protected override void succ() {
-            if (Input.inputState.Button[(int)Button.Shot] == 1) {
+            if (Input.inputState.Button[Button.Shot] == 1) {
                 switch (focus) {
                 case (int)Label.ButtonSettings:
                     new ButtonSetting(this, z + 10, priority - 10);
@@ -65,7 +65,7 @@ namespace sample {
                     break;
                 }
             }
-            if (Input.inputState.Button[(int)Button.Bomb] == 1) {
+            if (Input.inputState.Button[Button.Bomb] == 1) {
                 returnToTitle();
             }
             if (Input.inputState.Left > 0) {
@@ -245,10 +245,10 @@ namespace sample {
 
                             // ここから設定項目
                             int lv = br.ReadInt32();
-                            // An out-of-range level falls back to 1. The other values are applied
-                            // without range checks.
-                            if (lv < 0 || lv > 2) {
-                                lv = 1;
+                            // An out-of-range level falls back to Normal. The other values are
+                            // applied without range checks.
+                            if (lv < 0 || lv > (int)GameLevel.Hard) {
+                                lv = (int)GameLevel.Normal;
                             }
                             GameVariables.Level = (GameLevel)lv; // GameLevel
                             MainObject.Rotate = br.ReadInt32(); // 画面の回転

@@ -94,7 +94,7 @@ namespace sample {
             // Input is ignored for the first THRESHOLD frames, so the press that opened the menu
             // doesn't also confirm it.
             if (frameCount > THRESHOLD) {
-                if (Input.inputState.Button[0] == 1) {
+                if (Input.inputState.Button[Button.OK] == 1) {
                     switch (focus) {
                         case (int)Label.Resume:
                             resume();
@@ -111,7 +111,7 @@ namespace sample {
                             // Nothing to do
                             break;
                     }
-                } else if (Input.inputState.Button[9] == 1) {
+                } else if (Input.inputState.Button[Button.Pause] == 1) {
                     resume();
                 }
             }

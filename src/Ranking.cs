@@ -200,9 +200,9 @@ namespace sample {
             }
 
             // transition to title
-            if (Input.inputState.Button[0] == 1 || Input.inputState.Button[1] == 1 ||
-                    Input.inputState.Button[9] == 1) {
-                // Buttons 0, 1 and 9 exit at any time, including during the auto-transition
+            if (Input.inputState.Button[Button.OK] == 1 || Input.inputState.Button[Button.Cancel] == 1 ||
+                    Input.inputState.Button[Button.Pause] == 1) {
+                // OK, Cancel and Pause exit at any time, including during the auto-transition
                 // countdown.
                 action = new Action(fadeOut);
             }
@@ -245,14 +245,14 @@ namespace sample {
                         difficulty = next;
                         // Equal scores share a rank and the next lower score skips ahead by the
                         // tie count. For example, 900,800,800,700 give ranks 1,2,2,4.
-                        for (int i = 0, rank = 0, sa = 1, prev = int.MaxValue; i < entries.Length; i++) {
+                        for (int i = 0, rank = 0, tieCount = 1, prev = int.MaxValue; i < entries.Length; i++) {
                             if (i < ranking[difficulty].Count) {
                                 RankingTuple rt = ranking[difficulty][i];
                                 if (rt.score < prev) {
-                                    rank += sa;
-                                    sa = 1;
+                                    rank += tieCount;
+                                    tieCount = 1;
                                 } else if (rt.score == prev) {
-                                    sa++;
+                                    tieCount++;
                                 }
 
                                 prev = rt.score;

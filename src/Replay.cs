@@ -52,8 +52,8 @@ namespace sample {
             inputLog[KeyType.Down].AddLast( Input.inputState.prsDown );
             inputLog[KeyType.Left].AddLast( Input.inputState.prsLeft );
             inputLog[KeyType.Right].AddLast( Input.inputState.prsRight );
-            inputLog[KeyType.Shot].AddLast( Input.inputState.presentButton[0] );
-            inputLog[KeyType.Bomb].AddLast( Input.inputState.presentButton[1] );
+            inputLog[KeyType.Shot].AddLast( Input.inputState.presentButton[Button.Shot] );
+            inputLog[KeyType.Bomb].AddLast( Input.inputState.presentButton[Button.Bomb] );
             count++;
         }
 
@@ -115,7 +115,7 @@ namespace sample {
                         bwWrite.Write( DateTime.Now.ToBinary() );
                         bwWrite.Write( difficulty );
                         bwWrite.Write( randSeed );
-                        bwWrite.Write( (int)count );
+                        bwWrite.Write( count );
                         uint sum = 0;
                         byte[] log = new byte[count];
                         // Uses fresh enumerators so saving does not disturb any playback position;

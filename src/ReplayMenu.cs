@@ -54,11 +54,11 @@ namespace sample {
                             var split = files[i].Split('.');
                             // Only the text after the last '.' is compared, so "a.b.lbrep" is kept
                             // while "x.lbrep.bak" is skipped.
-                            if (split[split.Length - 1] == "lbrep") {
+                            if (split[split.Length - 1] == Replay.REPLAY_EXTENSION) {
                                 var temp = new ReplayInfo(files[i]);
-                                // Replays whose header version differs from this exact value are
+                                // Replays whose header version differs from Replay.version are
                                 // skipped, not listed.
-                                if (temp.version == 201308110) {
+                                if (temp.version == Replay.version) {
                                     list.Add(temp);
                                 }
                             }
@@ -141,7 +141,7 @@ namespace sample {
                     sMode--;
                     // Wraps from the first mode to the last so the cycle never leaves the enum's
                     // range.
-                    if (sMode < (SortMode)0) sMode = SortMode.Difficulty;
+                    if (sMode < SMODE_LOWER) sMode = SortMode.Difficulty;
                     sortReplays();
                 }
             }
@@ -157,7 +157,7 @@ namespace sample {
             }
             // The index check stops a press on a "No data" row of the last page from reading past
             // the array.
-            if (focus < N_LINES && Input.inputState.Button[0] == 1 && pageNo * N_LINES + focus < replays.Length) {
+            if (focus < N_LINES && Input.inputState.Button[Button.OK] == 1 && pageNo * N_LINES + focus < replays.Length) {
                 try {
                     GameVariables.Replay.loadFromFile(replays[pageNo * N_LINES + focus].filename);
                     MainObject.sceneManager.MoveTo(new Scenes.Stage1());
@@ -167,7 +167,7 @@ namespace sample {
                     isActive = false;
                 }
             }
-            if (Input.inputState.Button[1] == 1) {
+            if (Input.inputState.Button[Button.Cancel] == 1) {
                 returnToTitle();
             }
         }
@@ -283,8 +283,8 @@ namespace sample {
             }
             protected override void succ() {
                 base.succ();
-                if (Input.inputState.Button[1]==1
-                    || Input.inputState.Button[0]==1) {
+                if (Input.inputState.Button[Button.Cancel]==1
+                    || Input.inputState.Button[Button.OK]==1) {
                     parent.activate();
                     Die();
                 }
@@ -321,8 +321,7 @@ namespace sample {
                     version = bReader.ReadInt32();
                     char[] namearr = bReader.ReadChars(3);
                     name = new string(namearr);
-                    int levelTemp = bReader.ReadInt32();
-                    level = levelTemp;
+                    level = bReader.ReadInt32();
                     score = bReader.ReadInt32();
                     date = DateTime.FromBinary(bReader.ReadInt64());
                     difficulty = (GameLevel)bReader.ReadInt32();
