@@ -78,11 +78,11 @@ namespace sample
 			this.vy = vy;
 			this.scaller = scaller;
 			flash = new Sprite(x, y, zFlash,
-				BombData.spritePattern[type], 0, (float)Functions.rand(360),
+				BombData.spritePattern[type], 0, Functions.rand(360),
 				FLASH_ALPHA, FLASH_ALPHA_TYPE,
 				mag, mag, true);
 			smoke = new Sprite(x, y, zSmoke,
-				BombData.smokePattern[type], 0, (float)Functions.rand(360),
+				BombData.smokePattern[type], 0, Functions.rand(360),
 				SMOKE_ALPHA, SMOKE_ALPHA_TYPE,
 				mag * SMOKE_FLASH_RATIO, mag * SMOKE_FLASH_RATIO);
 			// Both sprites start hidden so nothing shows during the spawn delay; initialAction

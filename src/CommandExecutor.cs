@@ -92,10 +92,8 @@ namespace sample
 					commandIterator.MoveNext();
 				}
 
-				var action = commandIterator.Current;
-
 				// An empty command list fails here, since Current has no action to run.
-				action();
+				commandIterator.Current();
 			}
 
 			// 毎フレームじゃないと、中途でBeginにならない可能性がある。

@@ -218,7 +218,7 @@ namespace sample
 
             fireQueue.Enqueue(() =>
             {
-                new EnemyBullet(0, EnemyBullet.bulletSpritePattern[bType], EnemyBullet.bulletInterval[bType], this.x, this.y, 70, speed * Functions.Cos(angle), speed * Functions.Sin(angle), EnemyBullet.bulletOmega[bType], EnemyBullet.bulletSize[bType]);
+                new EnemyBullet(0, EnemyBullet.bulletSpritePattern[bType], EnemyBullet.bulletInterval[bType], this.x, this.y, EnemyBullet.BASE_Z, speed * Functions.Cos(angle), speed * Functions.Sin(angle), EnemyBullet.bulletOmega[bType], EnemyBullet.bulletSize[bType]);
             });
             Open();
         }
@@ -229,7 +229,7 @@ namespace sample
             {
                 // The aim is taken when the shot leaves, not when it is queued. Both velocity
                 // components use the same angle toward the player.
-                new EnemyBullet(0, EnemyBullet.bulletSpritePattern[bType], EnemyBullet.bulletInterval[bType], this.x, this.y, 70, speed * Functions.Cos(Functions.Atan(MyShip.point.Y - this.y, MyShip.point.X - this.x)), speed * Functions.Sin(Functions.Atan(MyShip.point.Y - this.y, MyShip.point.X - this.x)), EnemyBullet.bulletOmega[bType], EnemyBullet.bulletSize[bType]);
+                new EnemyBullet(0, EnemyBullet.bulletSpritePattern[bType], EnemyBullet.bulletInterval[bType], this.x, this.y, EnemyBullet.BASE_Z, speed * Functions.Cos(Functions.Atan(MyShip.point.Y - this.y, MyShip.point.X - this.x)), speed * Functions.Sin(Functions.Atan(MyShip.point.Y - this.y, MyShip.point.X - this.x)), EnemyBullet.bulletOmega[bType], EnemyBullet.bulletSize[bType]);
             });
             Open();
         }
@@ -244,7 +244,7 @@ namespace sample
                 for (int i = 0; i < n; i++)
                 {
 
-                    new EnemyBullet(0, EnemyBullet.bulletSpritePattern[bType], EnemyBullet.bulletInterval[bType], this.x, this.y, 70, speed * Functions.Cos(angle), speed * Functions.Sin(angle), EnemyBullet.bulletOmega[bType], EnemyBullet.bulletSize[bType]);
+                    new EnemyBullet(0, EnemyBullet.bulletSpritePattern[bType], EnemyBullet.bulletInterval[bType], this.x, this.y, EnemyBullet.BASE_Z, speed * Functions.Cos(angle), speed * Functions.Sin(angle), EnemyBullet.bulletOmega[bType], EnemyBullet.bulletSize[bType]);
                     angle += theta;
                 }
             });
@@ -261,7 +261,7 @@ namespace sample
 
                 for (int i = 0; i < n; i++)
                 {
-                    new EnemyBullet(0, EnemyBullet.bulletSpritePattern[bType], EnemyBullet.bulletInterval[bType], this.x, this.y, 70, speed * Functions.Cos(angle), speed * Functions.Sin(angle), EnemyBullet.bulletOmega[bType], EnemyBullet.bulletSize[bType]);
+                    new EnemyBullet(0, EnemyBullet.bulletSpritePattern[bType], EnemyBullet.bulletInterval[bType], this.x, this.y, EnemyBullet.BASE_Z, speed * Functions.Cos(angle), speed * Functions.Sin(angle), EnemyBullet.bulletOmega[bType], EnemyBullet.bulletSize[bType]);
                     angle += theta;
                 }
             });

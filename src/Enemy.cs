@@ -62,15 +62,15 @@ namespace sample {
         }
         protected void Fire(float angle, float speed, Sprite.SpritePattern spritePattern, float omega, SizeF size, PointF position) {
             // The bullet is fired from the given position.
-            Fire(angle, speed, spritePattern, 70, 0, omega, size, 0, position);
+            Fire(angle, speed, spritePattern, EnemyBullet.BASE_Z, 0, omega, size, 0, position);
         }
         protected void Fire(float angle, float speed, Sprite.SpritePattern spritePattern, float omega, SizeF size) {
-            Fire(angle, speed, spritePattern, 70, 0, omega, size, 0);
+            Fire(angle, speed, spritePattern, EnemyBullet.BASE_Z, 0, omega, size, 0);
         }
 
         //弾の種類を決めて打つ
         protected void Fire(float angle, float speed, EnBulletType btype, PointF position) {
-            Fire(angle, speed, EnemyBullet.bulletSpritePattern[btype], 70, EnemyBullet.bulletInterval[btype],
+            Fire(angle, speed, EnemyBullet.bulletSpritePattern[btype], EnemyBullet.BASE_Z, EnemyBullet.bulletInterval[btype],
                 EnemyBullet.bulletOmega[btype], EnemyBullet.bulletSize[btype], 0, position);
         }
         protected void Fire(float angle, float speed, EnBulletType btype) {
@@ -78,13 +78,13 @@ namespace sample {
         }
         protected void Fire(float speed, EnBulletType btype) {
             Fire(Functions.Atan((MyShip.point.Y - y), (MyShip.point.X - x)), speed, EnemyBullet.bulletSpritePattern[btype],
-                70, EnemyBullet.bulletInterval[btype], EnemyBullet.bulletOmega[btype],
+                EnemyBullet.BASE_Z, EnemyBullet.bulletInterval[btype], EnemyBullet.bulletOmega[btype],
                 EnemyBullet.bulletSize[btype], 0, new PointF(x, y));
         }
         protected void Fire(float angle, float speed, EnBulletType btype, float sx, float sy) {
             // This passes the enemy's own delay field as the bullet's delay, unlike the other
             // overloads, which pass 0.
-            new EnemyBullet(delay, EnemyBullet.bulletSpritePattern[btype], EnemyBullet.bulletInterval[btype], sx, sy, 70, speed * Functions.Cos((int)(angle / 5) * 5), speed * Functions.Sin((int)(angle / 5) * 5), EnemyBullet.bulletOmega[btype], EnemyBullet.bulletSize[btype]);
+            new EnemyBullet(delay, EnemyBullet.bulletSpritePattern[btype], EnemyBullet.bulletInterval[btype], sx, sy, EnemyBullet.BASE_Z, speed * Functions.Cos((int)(angle / 5) * 5), speed * Functions.Sin((int)(angle / 5) * 5), EnemyBullet.bulletOmega[btype], EnemyBullet.bulletSize[btype]);
         }
         protected Angle GetDirectionToPlayer() {
             return new Angle(Functions.Atan(MyShip.point.Y - y, MyShip.point.X - x));
@@ -100,7 +100,7 @@ namespace sample {
             int splinters = Functions.rand(nMin, nMax + 1);
             for (int i = 0; i < splinters; i++) {
                 new Splinter(x, y, z, spType, offsetWidth, offsetHeight,
-                    scaleMin + (Functions.rand(0, int.MaxValue)) / (float)int.MaxValue * (float)(scaleMax - scaleMin), altitude);
+                    scaleMin + (Functions.rand(0, int.MaxValue)) / (float)int.MaxValue * (scaleMax - scaleMin), altitude);
             }
         }
 

@@ -198,8 +198,8 @@ namespace sample
 		public void FireFanNWay(int delay, PointF target, int n, Angle intervalAngle, int intervalFrames, float rotateSpeed, bool clockwise)
 		{
 			Angle angle = new Angle(Functions.Atan(target.Y - y, target.X - x));
-			Angle targetAngle1 = angle + new Angle((float)(n - 1) / 2f * intervalAngle.Value * (float)(clockwise ? 1 : (-1)));
-			Angle targetAngle2 = angle + new Angle((float)(n - 1) / 2f * intervalAngle.Value * (float)(clockwise ? (-1) : 1));
+			Angle targetAngle1 = angle + new Angle((n - 1) / 2f * intervalAngle.Value * (clockwise ? 1 : (-1)));
+			Angle targetAngle2 = angle + new Angle((n - 1) / 2f * intervalAngle.Value * (clockwise ? (-1) : 1));
 			SetAnimation(ref delay);
 			// Time to swing to the first edge of the fan at rotateSpeed. When that is zero frames
 			// the gun snaps to the angle at once.
@@ -214,7 +214,7 @@ namespace sample
 			}
 			// The sweep speed is one interval angle per intervalFrames, so each shot lines up with
 			// the next fan step.
-			RotateTo(delayToFire, targetAngle2, intervalAngle.Value / (float)intervalFrames);
+			RotateTo(delayToFire, targetAngle2, intervalAngle.Value / intervalFrames);
 			for (int i = 0; i < n; i++)
 			{
 				int ii = i;
@@ -351,7 +351,7 @@ namespace sample
 				{
 					// Aim is jittered evenly across errorRange, centered on the true bearing of
 					// the target.
-					angle = angle.RotateTo(new Angle(Functions.Atan(targetObj.y - y, targetObj.x - x) - errorRange.Value / 2f + (float)Functions.rand((int)errorRange.Value)), rotSpeed);
+					angle = angle.RotateTo(new Angle(Functions.Atan(targetObj.y - y, targetObj.x - x) - errorRange.Value / 2f + Functions.rand((int)errorRange.Value)), rotSpeed);
 				}
 				break;
 			}

@@ -300,7 +300,7 @@ namespace sample
 				// offset and the velocity are rotated.
 				var cos = Functions.Cos((int)(((angle + fireDifference[i]) / 5)) * 5);
 				var sin = Functions.Sin((int)(((angle + fireDifference[i]) / 5)) * 5);
-				new EnemyBullet(0, EnemyBullet.bulletSpritePattern[bType], EnemyBullet.bulletInterval[bType], x + offset.X * cos - offset.Y * sin, y + offset.X * sin + offset.Y * cos, 70f, speed * cos, speed * sin, EnemyBullet.bulletOmega[bType], EnemyBullet.bulletSize[bType]);
+				new EnemyBullet(0, EnemyBullet.bulletSpritePattern[bType], EnemyBullet.bulletInterval[bType], x + offset.X * cos - offset.Y * sin, y + offset.X * sin + offset.Y * cos, EnemyBullet.BASE_Z, speed * cos, speed * sin, EnemyBullet.bulletOmega[bType], EnemyBullet.bulletSize[bType]);
 			}
 		}
 

@@ -86,9 +86,9 @@ namespace sample
 				g.pattern = text[i] - 32;
 				g.Pattern = spritePattern;
 				g.Alpha = Alpha;
-				g.Red = ((float)col.R) / 255.0f;
-				g.Blue = ((float)col.B) / 255.0f;
-				g.Green = ((float)col.G) / 255.0f;
+				g.Red = col.R / 255.0f;
+				g.Blue = col.B / 255.0f;
+				g.Green = col.G / 255.0f;
 				i++;
 			}
 			updatePosition();

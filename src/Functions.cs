@@ -228,13 +228,11 @@ namespace sample
 		}
 		public static int rand(int min,int max)
 		{
-			int v = random.Next(min,max);
-			return v;
+			return random.Next(min,max);
 		}
 		public static int rand(int max)
 		{
-			int v = random.Next(max);
-			return v;
+			return random.Next(max);
 		}
 
 		[System.Diagnostics.Conditional("DEBUG")]

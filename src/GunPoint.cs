@@ -46,7 +46,7 @@ namespace sample
         {
             AddCommandToQueue(
                 delay,
-                () => new EnemyBullet(bulletType, x, y, angle.Value, 70, 0)
+                () => new EnemyBullet(bulletType, x, y, angle.Value, EnemyBullet.BASE_Z, 0)
             );
         }
         public void FireNWay(int delay, int n, Angle angleInterval)
@@ -60,7 +60,7 @@ namespace sample
 
                     for (int i = 0; i < n; i++){
                         Angle angleItem = startAngle + new Angle(angleInterval.Value * i);
-                        new EnemyBullet(bulletType, x, y, angleItem.Value, 70, 0);
+                        new EnemyBullet(bulletType, x, y, angleItem.Value, EnemyBullet.BASE_Z, 0);
                     }
                 }
             );
@@ -81,7 +81,7 @@ namespace sample
                 
                 AddCommandToQueue(
                     delay + difference,
-                    () => new EnemyBullet(bulletType, x, y, (angle + angleDiff).Value, 70, 0)
+                    () => new EnemyBullet(bulletType, x, y, (angle + angleDiff).Value, EnemyBullet.BASE_Z, 0)
                 );
             }
         }
@@ -94,8 +94,7 @@ namespace sample
 	        {
 		        this.UpdatePosition(baseObjectX, baseObjectY, baseObjectAngle);
 
-                Action action = commandQueue[current];
-                action();
+                commandQueue[current]();
 
 		        commandQueue.Remove(current);
 	        }

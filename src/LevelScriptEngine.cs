@@ -124,7 +124,7 @@ namespace sample
 
 			flags.Initialize();
 			flags[0] = true;
-			waitFlagNumbers = new int[5];
+			waitFlagNumbers = new int[numFlags];
 			doEnvironmentInitialize = doInit;
 			scriptCommandList = new Dictionary<int, LinkedList<ScriptCommand>>();
 			scriptFilePath = gameDirectory + scriptname;
@@ -472,8 +472,7 @@ namespace sample
 					break;
 			}
 
-			string expression = flagExpression;
-			int[] checkFlagNumbers = parseCheckFlagExpression(expression);
+			int[] checkFlagNumbers = parseCheckFlagExpression(flagExpression);
 
 			ScriptCommand command = () =>
 				{
@@ -507,7 +506,7 @@ namespace sample
 		private bool checkFlag( int[] checkFlagNumbers )
 		{
 			bool ret = true;
-			for ( int i = 0; i < 5; ++i )
+			for ( int i = 0; i < numFlags; ++i )
 			{
 				// "!0" is read as 0, not negative, because the sign is carried by multiplication.
 				ret &= flags[Math.Abs( checkFlagNumbers[i] )] ^ ( checkFlagNumbers[i] < 0 );

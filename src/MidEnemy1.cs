@@ -3,7 +3,6 @@ namespace sample
 	using System.Drawing;
 
 
-	using TaoOpenGlMode = Tao.OpenGl.Gl;
 
 	class MidEnemy1 : MidEnemyA
 	{
@@ -91,7 +90,7 @@ namespace sample
 		void Action1()
 		{
 			// Moves down 3 per frame and leaves after passing y = -60.
-			y -= 3;
+			y -= VELOCITY;
 			updateCollisionPosition( 0 );
 			foreach( EnemyBreakableGun gun in guns ) {
 				gun.Update( x, y, graphic.Z, new Angle( 0 ) );

@@ -507,7 +507,7 @@ namespace sample
 				// Time between shots is the angle step divided by the turn speed. With 15 degrees
 				// at 2 degrees per frame, that is 7.5 frames, so consecutive shots land 15 degrees
 				// apart.
-				subTurretAttackInterval2 = subTurretFireSpace2 / (float)subTurretOmega2;
+				subTurretAttackInterval2 = subTurretFireSpace2 / subTurretOmega2;
 			}
 
 			if (++subTurretAttackCounter[0] < subTurretWait2)
@@ -697,7 +697,7 @@ namespace sample
 
 						// Pattern No.2 is only picked once all four side guns are destroyed. Until
 						// then, pattern No.1 repeats.
-						if (subTurretDestructionCount >= 4)
+						if (subTurretDestructionCount >= N_SUBTURRETS)
 							mainTurretAction = mainTurretAttack2;
 						else
 							mainTurretAction = mainTurretAttack1;
@@ -901,7 +901,7 @@ namespace sample
 			turretGraphic.X = x + turretOffset.X;
 			turretGraphic.Y = y + turretOffset.Y;
 
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < N_SUBTURRETS; i++)
 			{
 				// The destruction sprite is shown once its gun is dead and then stays visible. Its
 				// position follows the body every frame.
@@ -986,7 +986,7 @@ namespace sample
 				}
 				// The blast's angle points outward from the craft's center toward the spawn point.
 				new BombEffect2(0, dx, dy, (int)Functions.Atan(dy - y, dx - x),
-					Functions.rand(100, DEFAULT_PRIORITY) / 100.0f, Functions.rand(100, 200) / 100.0f);
+					Functions.rand(100, 300) / 100.0f, Functions.rand(100, 200) / 100.0f);
 				SoundManager.PlaySE(SoundManager.SEType.Small01);
 			}
 

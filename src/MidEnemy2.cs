@@ -20,7 +20,7 @@ namespace sample {
                                                        Splinter.Type.Pipe};
 
         public MidEnemy2(int priority, int delay, float x, float y, int direction)
-            : base(1, priority, delay, new SizeF(50, 50)) {
+            : base(1, priority, delay, new SizeF(OUT_WIDTH, OUT_HEIGHT)) {
             this.x = x;
             this.y = y;
             // omega is still 0 at this point, so this mirror has no effect; SetParams then

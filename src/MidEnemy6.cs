@@ -29,7 +29,7 @@ namespace sample
                                 Splinter.Type.Pipe};
 
         public MidEnemy6(int delay, float x, float y, float direction)
-            : base(3, 300, delay,
+            : base(N_RECTS, 300, delay,
                    new SizeF(OUT_WIDTH, OUT_HEIGHT))
         {
             this.x = x;

@@ -53,7 +53,7 @@ namespace sample
         int nAttack;
         int maxNumAttack;
 
-        public MidEnemy9(int delay, float x) : base((byte)2, 300, delay) {
+        public MidEnemy9(int delay, float x) : base(2, 300, delay) {
             this.x = x;
             y = 560;
             body = new Sprite(x, y, 25, Sprite.MidEnemy9, 0, false);
@@ -61,7 +61,7 @@ namespace sample
             for (int i = 0; i < hatch.Length; i++) {
                 hatch[i] = new Sprite(x, y + hatchOffset[i], 26, Sprite.MidEnemy9, 2, false);
             }
-            hatchPattern = 2;
+            hatchPattern = BASE_HATCH_ANIM_PAT;
             // offset of collision
             collisionOffsets[0] = new PointF(0, 8);
             collisionOffsets[1] = new PointF(0, 16);

@@ -20,10 +20,10 @@ namespace sample
 					return;
 				}
 				level = value;
-				if (level > 8)
-					level = 8;
-				if (level + laserLevel > 8)
-					L_Level = 8 - level;
+				if (level > MAX_LEVEL)
+					level = MAX_LEVEL;
+				if (level + laserLevel > MAX_TOTAL_LEVEL)
+					L_Level = MAX_TOTAL_LEVEL - level;
 				}
 		}
 
@@ -68,10 +68,10 @@ namespace sample
                     return;
                 }
                 laserLevel = value;
-                if (laserLevel > 8)
-                    laserLevel = 8;
-                if (level + laserLevel > 8)
-                    Level = 8 - laserLevel;
+                if (laserLevel > MAX_L_LEVEL)
+                    laserLevel = MAX_L_LEVEL;
+                if (level + laserLevel > MAX_TOTAL_LEVEL)
+                    Level = MAX_TOTAL_LEVEL - laserLevel;
             }
         }
         public int Bomb {
@@ -458,7 +458,7 @@ namespace sample
                             // きめられた数の自機光線を射出できるようになるまで撃つ
                             while (i < lParameters[laserLevel].Length) {
 	                            {
-	                                new HomingLaser(100, 0, x + lParameters[laserLevel][i].dx, y + lParameters[laserLevel][i].dy, 270 + lParameters[laserLevel][i].angle, null, new PointF((float)Functions.rand(clipped.Width), 680), lParameters[laserLevel][i].power, laserLevel-1).deadEvent += new deadEventHandler(onLaserDie);
+	                                new HomingLaser(100, 0, x + lParameters[laserLevel][i].dx, y + lParameters[laserLevel][i].dy, 270 + lParameters[laserLevel][i].angle, null, new PointF(Functions.rand(clipped.Width), 680), lParameters[laserLevel][i].power, laserLevel-1).deadEvent += new deadEventHandler(onLaserDie);
 	                                i++;
 	                            }
                             }
@@ -494,7 +494,7 @@ namespace sample
             BombNum--;
             TransitToInvincibleMode(10);
             LightningBomb lbomb = new LightningBomb(priority-1, 0, x, y);
-            bombTime = 90;
+            bombTime = LightningBomb.BOMBTIME;
         }
 
         private void CheckCollision()

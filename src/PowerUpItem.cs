@@ -126,9 +126,9 @@ namespace sample {
 
 
         private void glowAnimation() {
-            // Uses 3 directly rather than GLOW_INTERVAL, so the frame advances every 4 calls and
-            // bounces between 0 and 4.
-            if (glowCounter++ == 3) {
+            // Post-increment, so the frame advances every GLOW_INTERVAL + 1 calls and bounces
+            // between 0 and 4.
+            if (glowCounter++ == GLOW_INTERVAL) {
                 glowCounter = 0;
                 if (pattern + patternDiff < 0 || N_GLOW_PAT <= pattern + patternDiff) {
                     patternDiff = -patternDiff;

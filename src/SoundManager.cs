@@ -55,7 +55,7 @@ namespace sample
 			get { return seVolume; }
 			set
 			{
-				seVolume = Math.Max(0, Math.Min(MAX_VOLUME, value)); // 0以下は0, 128以上は128に補正
+				seVolume = Math.Max(MIN_VOLUME, Math.Min(MAX_VOLUME, value)); // 0以下は0, 128以上は128に補正
 				seDictionary.Volume = seVolume;
 			}
 		}
@@ -65,7 +65,7 @@ namespace sample
 			get { return bgmVolume; }
 			set
 			{
-				bgmVolume = Math.Max(0, Math.Min(MAX_VOLUME, value)); // 0以下は0, 128以上は128に補正
+				bgmVolume = Math.Max(MIN_VOLUME, Math.Min(MAX_VOLUME, value)); // 0以下は0, 128以上は128に補正
 				// Replay gain scales the clamped volume, truncated to int. For example, 128 ×
 				// 0.473 gives 60. A positive dB tag gives a gain above 1, so the result can exceed
 				// MAX_VOLUME.
@@ -195,8 +195,7 @@ namespace sample
 					data = new byte[fs.Length];
 					fs.Read(data, 0, data.Length);
 				}
-				Sound sound = new Sound(data);
-				seDictionary.Add(soundname, sound);
+				seDictionary.Add(soundname, new Sound(data));
 				// Volume is set on the whole dictionary, so each load reapplies the current effect
 				// volume to all loaded effects.
 				if (seDictionary.Volume != seVolume)

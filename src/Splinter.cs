@@ -93,7 +93,7 @@ namespace sample {
             this.x = x;
             this.y = y;
             this.basePat = (int)type % 16 * 8;
-            this.pattern = Functions.rand(0, 8);
+            this.pattern = Functions.rand(0, MAX_PATTERN);
             this.graphic = new Sprite(x, y, z, spritePattern[(int)type / 16], this.basePat + this.pattern, angle, 1, AlphaOptions.normal, defaultScale[(int)type / 16] * scale, defaultScale[(int)type / 16] * scale, true);
             this.graphic.Altitude = altitude;
             this.vx = vel * (float)Math.Cos(moveAngle);
@@ -121,7 +121,7 @@ namespace sample {
                    Functions.rand(0, 360),
                    rand(MIN_VEL, MAX_VEL), rand(MIN_VZ, MAX_VZ),
                    typeSet[Functions.rand(0, typeSet.Length)],
-                   scale, rand(0, 360), rand(-15, 15), Functions.rand(1, 5), altitude) {
+                   scale, rand(0, 360), rand(MIN_OMEGA, MAX_OMEGA), Functions.rand(1, 5), altitude) {
         }
 
 
@@ -132,12 +132,12 @@ namespace sample {
                    Functions.rand(0, 360),
                    rand(MIN_VEL, MAX_VEL), rand(MIN_VZ, MAX_VZ),
                    typeSet[Functions.rand(0, typeSet.Length)],
-                   scale, rand(0, 360), rand(-15, 15), Functions.rand(1, 5), 100) {
+                   scale, rand(0, 360), rand(MIN_OMEGA, MAX_OMEGA), Functions.rand(1, 5), 100) {
         }
 
 
         public Splinter(float x, float y, float z, Type[] typeSet, float offsetWidth, float offsetHeight)
-            : this(x, y, z, typeSet, offsetWidth, offsetHeight, rand(0.5f, 1.5f)) {
+            : this(x, y, z, typeSet, offsetWidth, offsetHeight, rand(MIN_SCALE, MAX_SCALE)) {
         }
 
 

@@ -34,13 +34,13 @@ namespace sample {
 		}
 
 		public zako1(int priority, int delay, float x, float y)
-			: base(priority, delay,new SizeF(64,64)){
+			: base(priority, delay,new SizeF(OUT_RANGE,OUT_RANGE)){
 			this.x = x;
 			this.y = y;
 			this.graphic = new Sprite(x, y, 30, Sprite.Zako1, 0);
 			this.graphic.Visible = false;
 			this.initialAction = () => this.graphic.Visible = true;
-			colRect = new colRectangle(new RectangleF(x - 15.0f, y + 15.0f, 30, 30));
+			colRect = new colRectangle(new RectangleF(x - 15.0f, y + 15.0f, WIDTH, HEIGHT));
 			ef = 500;
 			SetParams();
 

@@ -43,7 +43,7 @@ namespace sample
 
         #region コントラクタ
         public zako2(int priority, int delay, Side S, float y, float stopX, int stopRange)
-            : base(priority, delay, new SizeF(64, 64))
+            : base(priority, delay, new SizeF(OUT_RANGE, OUT_RANGE))
         {
             this.S = S;
             if (S == Side.Left)
@@ -76,7 +76,7 @@ namespace sample
             onDraw = Draw;
             afterDraw = AfterDraw;
             //当たり判定のセット
-            colRect = new colRectangle(new RectangleF(x - 15, y - 15, 30, 30));
+            colRect = new colRectangle(new RectangleF(x - 15, y - 15, HIT_WIDTH, HIT_HEIGHT));
         }
 
         public zako2(int delay, Side side, float y, float stopX)
