@@ -93,7 +93,7 @@ namespace sample
 			timer--;
 			if (timer <= 30) {
 				// Over the last 30 frames the bolts narrow from full width to 0.4 times it.
-				widthScale = (float)timer / 30f * 0.6f + 0.4f;
+				widthScale = timer / 30f * 0.6f + 0.4f;
 			}
 			checkCollision();
 			if (++animCounter == animInterval) {
@@ -108,7 +108,7 @@ namespace sample
 
 				for (int l = 0; l < maxLine; l++) {
 					for (int i = 1; i < nKnot - 1; i++) {
-						offsetX[l][i] = 1f / (nKnot * nKnot) * (float)rnd.Next(-33, 34) / 100f;
+						offsetX[l][i] = 1f / (nKnot * nKnot) * rnd.Next(-33, 34) / 100f;
 						offsetY[l][i] =          (float)rnd.Next(-1,   2) * (float)i  / (nKnot - 1);
 					}
 				}
@@ -131,7 +131,7 @@ namespace sample
 					isdivZero = true;
 				}
 
-				float omega = (float)rnd.Next(0, (int)maxOmega);
+				float omega = rnd.Next(0, (int)maxOmega);
 				int lineIndex = 0;
 				// Branches are spaced by random gaps of 40 to 69 degrees until a full turn is
 				// covered, so lineIndex stays below maxLine.
@@ -174,7 +174,7 @@ namespace sample
 					// knots, g = 160 gives 8.
 					int num = (int)(nKnot * System.Math.Sqrt((double)(g / 640.0f)));
 
-					float width = ((float)rnd.Next(64, 96)) * 1.2f * widthScale;
+					float width = rnd.Next(64, 96) * 1.2f * widthScale;
 					float q = centerX;
 					float r = centerY;
 					float[] prevX = new float[] {q, q};

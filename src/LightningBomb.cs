@@ -71,11 +71,11 @@ namespace sample
 
 		private int blinkInterval = 2;
 
-		private int timer = 90;
+		private int timer = BOMBTIME;
 
 		private float widthScale = 1f;
 
-		private static float power = 0.8f;
+		private static float power = regularPower;
 
 		private static bool bossMode = false;
 
@@ -90,11 +90,11 @@ namespace sample
 				bossMode = value;
 				if (bossMode)
 				{
-					power = 0.4f;
+					power = bossPower;
 				}
 				else
 				{
-					power = 0.8f;
+					power = regularPower;
 				}
 			}
 		}
@@ -112,7 +112,7 @@ namespace sample
 			{
 				// Knots are spaced quadratically from 0 to 1, so segments get longer toward the
 				// edge: knot 1 is at 1/225 and knot 15 is at 1.
-				knotX[i] = (float)i * (float)i / (float)((nKnot - 1) * (nKnot - 1));
+				knotX[i] = (float)i * i / ((nKnot - 1) * (nKnot - 1));
 				knotY[i] = 0f;
 			}
 			for (int j = 0; j < maxLine; j++)
@@ -134,7 +134,7 @@ namespace sample
 			branches = new TransformableSprite[maxLine * nKnot];
 			for (int l = 0; l < branches.Length; l++)
 			{
-				branches[l] = new TransformableSprite(0f, 0f, 0f, 0f, 0f, 0f, 0f, 0f, 40f, "lightningBranch", 1f, 1f, 63f, 1f, 63f, 63f, 1f, 63f, 1f, AlphaOptions.addition, 100f, false);
+				branches[l] = new TransformableSprite(0f, 0f, 0f, 0f, 0f, 0f, 0f, 0f, Z, "lightningBranch", 1f, 1f, 63f, 1f, 63f, 63f, 1f, 63f, 1f, AlphaOptions.addition, 100f, false);
 			}
 			centerBall = new Sprite(centerX, centerY, 41f, Sprite.LightningBall, 0, 0f, 1f, AlphaOptions.addition, 1f, 1f, false);
 			blink = new Sprite(240f, 240f, 39f, Sprite.WhitePlain, 0);
@@ -164,7 +164,7 @@ namespace sample
 			{
 				// Over the last 30 frames the width falls linearly from 1.0 to 0.4; at timer 15 it
 				// is 0.7.
-				widthScale = (float)timer / 30f * 0.6f + 0.4f;
+				widthScale = timer / 30f * 0.6f + 0.4f;
 			}
 			checkCollision();
 			if (++animCounter == animInterval)
@@ -184,8 +184,8 @@ namespace sample
 					{
 						// The first and last knots keep a zero offset, so every branch starts at
 						// the ball and ends on its chosen edge.
-						offsetX[i][j] = 1f / (float)(nKnot * nKnot) * (float)rnd.Next(-33, 34) / 100f;
-						offsetY[i][j] = (float)rnd.Next(-1, 2) * (float)j / (float)(nKnot - 1);
+						offsetX[i][j] = 1f / (nKnot * nKnot) * rnd.Next(-33, 34) / 100f;
+						offsetY[i][j] = (float)rnd.Next(-1, 2) * j / (nKnot - 1);
 					}
 				}
 				float theta = rnd.Next(0, (int)maxOmega);
@@ -215,8 +215,8 @@ namespace sample
 					}
 					// The knot count grows with the square root of the distance: 640 px gives all
 					// 16 knots, and 160 px gives 8.
-					int knotCount = (int)((double)nKnot * Math.Sqrt(minDist / 640f));
-					float width = (float)rnd.Next(64, 96) * 1.2f * widthScale;
+					int knotCount = (int)(nKnot * Math.Sqrt(minDist / 640f));
+					float width = rnd.Next(64, 96) * 1.2f * widthScale;
 					float[] prevX = new float[2] { centerX, centerX };
 					float[] prevY = new float[2] { centerY, centerY };
 					for (int l = 0; l < knotCount; l++)
@@ -233,10 +233,10 @@ namespace sample
 						knotPosY += centerY;
 						if (l != knotCount - 1)
 						{
-							nextX[0] = localX * Functions.Cos(theta) - (localY - (1f + (float)(l + 0.5f) / (float)nKnot * width)) * Functions.Sin(theta) + centerX;
-							nextY[0] = localX * Functions.Sin(theta) + (localY - (1f + (float)(l + 0.5f) / (float)nKnot * width)) * Functions.Cos(theta) + centerY;
-							nextX[1] = localX * Functions.Cos(theta) - (localY + (1f + (float)(l + 0.5f) / (float)nKnot * width)) * Functions.Sin(theta) + centerX;
-							nextY[1] = localX * Functions.Sin(theta) + (localY + (1f + (float)(l + 0.5f) / (float)nKnot * width)) * Functions.Cos(theta) + centerY;
+							nextX[0] = localX * Functions.Cos(theta) - (localY - (1f + (l + 0.5f) / nKnot * width)) * Functions.Sin(theta) + centerX;
+							nextY[0] = localX * Functions.Sin(theta) + (localY - (1f + (l + 0.5f) / nKnot * width)) * Functions.Cos(theta) + centerY;
+							nextX[1] = localX * Functions.Cos(theta) - (localY + (1f + (l + 0.5f) / nKnot * width)) * Functions.Sin(theta) + centerX;
+							nextY[1] = localX * Functions.Sin(theta) + (localY + (1f + (l + 0.5f) / nKnot * width)) * Functions.Cos(theta) + centerY;
 						}
 						else
 						{
@@ -288,7 +288,7 @@ namespace sample
 					}
 					// Each next branch turns by 40 to 69 degrees, so a full turn holds at most the
 					// number of lines allocated above.
-					theta += (float)rnd.Next((int)minOmega, (int)maxOmega);
+					theta += rnd.Next((int)minOmega, (int)maxOmega);
 					lineIndex++;
 				}
 				// Quads left over from a frame that had more branches are hidden.

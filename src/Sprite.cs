@@ -1493,7 +1493,7 @@ namespace sample
             /// </summary>
             public void setSprite(int x, int y, int w, int h) {
 		        if(usedPattern >= nPattern) return;
-		        PointF texPos = new PointF((float)x / (float)width, (float)y / (float)height);
+		        PointF texPos = new PointF((float)x / width, (float)y / height);
 		        float uvSpanX = (float)w / this.width, uvSpanY = (float)h / this.height;
 		        Gl.glNewList(hPattern + usedPattern, Gl.GL_COMPILE);
                 Gl.glBindTexture(Gl.GL_TEXTURE_2D, texID);
@@ -1586,8 +1586,7 @@ namespace sample
 			}
 			Gl.glBlendFunc(Gl.GL_SRC_ALPHA, Gl.GL_ONE_MINUS_SRC_ALPHA);
 			Sprite.lastBlendType = AlphaOptions.normal;
-			float[] color = new float[]{0,0,0,1f};
-			lastUsedColor = color;
+			lastUsedColor = new float[]{0,0,0,1f};
 			Gl.glMaterialfv(Gl.GL_FRONT, Gl.GL_DIFFUSE, lastUsedColor);
 
 			foreach (Sprite s in spritesList) {
@@ -1753,10 +1752,10 @@ namespace sample
 	                
 	                // UVs are divided by the padded texture size. For example, left 256 on a
 	                // 1024-wide texture gives u = 0.25, and a 64-wide frame spans 0.0625.
-	                float uvLeft = (float)patterns[i].Left / (float)Sprite.texIdToTexture[texId].Width;
-	                float uvTop = (float)patterns[i].Top / (float)Sprite.texIdToTexture[texId].Height;
-	                float uvRenderWidth = (float)patterns[i].Width / (float)Sprite.texIdToTexture[texId].Width;
-	                float uvRenderHeight = (float)patterns[i].Height / (float)Sprite.texIdToTexture[texId].Height;
+	                float uvLeft = (float)patterns[i].Left / Sprite.texIdToTexture[texId].Width;
+	                float uvTop = (float)patterns[i].Top / Sprite.texIdToTexture[texId].Height;
+	                float uvRenderWidth = (float)patterns[i].Width / Sprite.texIdToTexture[texId].Width;
+	                float uvRenderHeight = (float)patterns[i].Height / Sprite.texIdToTexture[texId].Height;
 	                patternUvs[i] = new RectangleF(uvLeft, uvTop, uvRenderWidth, uvRenderHeight);
 	            }
 	        }

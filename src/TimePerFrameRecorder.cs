@@ -89,7 +89,7 @@ namespace sample
 				}
 			}
 
-			output.Text = "TR:" + name + "[" + windowWidth + "],latest:" + ms + ",m:" + min + ",M" + max + ",av:" + ((double)windowedTimeTotal / (double)windowWidth).ToString("G4");
+			output.Text = "TR:" + name + "[" + windowWidth + "],latest:" + ms + ",m:" + min + ",M" + max + ",av:" + ((double)windowedTimeTotal / windowWidth).ToString("G4");
 			// Repositioned every frame to follow the clipped screen area.
 			output.x = sample.clipped.Left + offset.X;
 			output.y = sample.clipped.Top + offset.Y;

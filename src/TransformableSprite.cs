@@ -160,7 +160,7 @@ namespace sample
             Gl.glPushMatrix();
 
             // At altitude 100 the rate is 0.5, so each vertex moves halfway toward (shadowVpx,
-            // -30). At altitude 0 the shadow matches the quad.
+            // shadowVpy). At altitude 0 the shadow matches the quad.
             float differenceSizeRate = (100f / (100f + Altitude));
 
 
@@ -172,22 +172,22 @@ namespace sample
                 Gl.glTexCoord2f(pu[0] / texWidth, pv[0] / texHeight);
                 Gl.glVertex3f(
                     px[0] + (differenceSizeRate - 1) * (px[0] - shadowVpx),
-                    py[0] + (differenceSizeRate - 1) * (py[0] - -30f), 0);
+                    py[0] + (differenceSizeRate - 1) * (py[0] - shadowVpy), 0);
 
                 Gl.glTexCoord2f(pu[1] / texWidth, pv[1] / texHeight);
                 Gl.glVertex3f(
                     px[1] + (differenceSizeRate - 1) * (px[1] - shadowVpx),
-                    py[1] + (differenceSizeRate - 1) * (py[1] - -30f), 0);
+                    py[1] + (differenceSizeRate - 1) * (py[1] - shadowVpy), 0);
 
                 Gl.glTexCoord2f(pu[2] / texWidth, pv[2] / texHeight);
                 Gl.glVertex3f(
                     px[2] + (differenceSizeRate - 1) * (px[2] - shadowVpx),
-                    py[2] + (differenceSizeRate - 1) * (py[2] - -30f), 0);
+                    py[2] + (differenceSizeRate - 1) * (py[2] - shadowVpy), 0);
 
                 Gl.glTexCoord2f(pu[3] / texWidth, pv[3] / texHeight);
                 Gl.glVertex3f(
                     px[3] + (differenceSizeRate - 1) * (px[3] - shadowVpx),
-                    py[3] + (differenceSizeRate - 1) * (py[3] - -30f), 0);
+                    py[3] + (differenceSizeRate - 1) * (py[3] - shadowVpy), 0);
             }
             Gl.glEnd();
 

@@ -38,7 +38,7 @@ namespace sample {
 		//60FPS
 		const int FPSlimit = 60;
 		//フレーム間の理想時間
-		const double interval = 1000.0 / 60.0;
+		const double interval = 1000.0 / FPSlimit;
 		public static sample MainObject;
 #endregion
 
@@ -342,7 +342,7 @@ namespace sample {
 				}
 			}
 			Events.Quit += new EventHandler<QuitEventArgs>(Quit);
-			Video.WindowIcon((Icon)new System.Drawing.Icon("icon.ico"));
+			Video.WindowIcon(new System.Drawing.Icon("icon.ico"));
 			Video.GLSetAttribute(OpenGLAttr.RedSize, 8);
 			Video.GLSetAttribute(OpenGLAttr.GreenSize, 8);
 			Video.GLSetAttribute(OpenGLAttr.BlueSize, 8);
@@ -418,9 +418,8 @@ namespace sample {
 		public void DrawGLScene() {
 			Gl.glClear(Gl.GL_COLOR_BUFFER_BIT);
 			Gl.glLoadIdentity();
-			// FPSlimit happens to be 60, the same as the default clipped.X, so with X at 60 the
-			// shift is zero.
-			Gl.glTranslatef((float)(FPSlimit -clipped.X), 0f, 0f);
+			// With clipped.X at its default of 60 the shift is zero.
+			Gl.glTranslatef(60 -clipped.X, 0f, 0f);
 			
 			GameObject.Draw();
 
@@ -528,8 +527,8 @@ namespace sample {
 			this.x = x;
 			this.y = y;
 
-			vx = (float)(speed * Functions.Cos(angle));
-			vy = (float)(speed * Functions.Sin(angle));
+			vx = speed * Functions.Cos(angle);
+			vy = speed * Functions.Sin(angle);
 
 			sprite = new Sprite(x, y, 45f, Sprite.MyBullet, isMain ? 0 : 1, angle, 0.4f, AlphaOptions.addition, 1f, 1f, false);
 
@@ -571,7 +570,7 @@ namespace sample {
 		virtual protected void hit() {
 			// rand(41) minus 20, divided by 10, gives a spread of -2.0 to +2.0; this assumes
 			// rand(n) returns 0 to n-1.
-			float targetAngle = (Functions.rand(4 * 10 + 1) - WIDTH) / 10f;
+			float targetAngle = (Functions.rand(41) - 20) / 10f;
 			float targetPower = Functions.rand(6) / 10f + 1;
 			new BombEffect1(0, 0, x, y + 0f, sprite.Z + 1, Sprite.HitEffect, 2, 5, targetAngle, 2.0f, 0, 0f, sprite.Alpha, sprite.AlphaOption, targetPower, 1f, false);
 			Die();
@@ -587,8 +586,7 @@ namespace sample {
 		}
 
 		private void DrawRect() {
-			Color c = Color.FromArgb(50, 255, 255, 255);
-			Sprite.DrawRect(colRect.Rect, c);
+			Sprite.DrawRect(colRect.Rect, Color.FromArgb(50, 255, 255, 255));
 		}
 	}
 
@@ -702,17 +700,17 @@ namespace sample {
 					x, y,
 					BASE_Z - i * 0.1f,
 					"common",
-					baseI + (i % 4) * N_TAIL + 1 + 1, baseJ + (int)(i / 4) * 6 + 1,
-					baseI + (i % 4) * N_TAIL + 1 - 1 + 12, baseJ + (int)(i / 4) * 6 + 1,
-					baseI + (i % 4) * N_TAIL + 1 - 1 + 12, baseJ + (int)(i / 4) * 6 + 1 + 4,
-					baseI + (i % 4) * N_TAIL + 1 + 1, baseJ + (int)(i / 4) * 6 + 1 + 4,
+					baseI + (i % 4) * N_TAIL + 1 + 1, baseJ + i / 4 * 6 + 1,
+					baseI + (i % 4) * N_TAIL + 1 - 1 + 12, baseJ + i / 4 * 6 + 1,
+					baseI + (i % 4) * N_TAIL + 1 - 1 + 12, baseJ + i / 4 * 6 + 1 + 4,
+					baseI + (i % 4) * N_TAIL + 1 + 1, baseJ + i / 4 * 6 + 1 + 4,
 					(float)(sprites.Length - i) / sprites.Length * 0.5f * 0.9f + 0.1f, AlphaOptions.addition, 100f, false);
 				sprites[i].Visible = false;
 			}
 			// Half-width of the beam; level 0 gives 2 and level 10 gives 4.
 			broadness = 4 * (1f + level / 10f) / 2f;
 
-			colRect = new colRectangle(new RectangleF((float)0, (float)0, WIDTH, HEIGHT), power);
+			colRect = new colRectangle(new RectangleF(0f, 0f, WIDTH, HEIGHT), power);
 
 			if(this.target != null) {
 				action = new Action(Move1);
@@ -854,13 +852,13 @@ namespace sample {
 				if(angleDiff > angularVelocityLimit) {
 					angle += angularVelocityLimit;
 				} else {
-					angle = (float)Functions.Atan(targetPoint.Y - y, targetPoint.X - x);
+					angle = Functions.Atan(targetPoint.Y - y, targetPoint.X - x);
 				}
 			} else if(angleDiff < 0) {
 				if(angleDiff < -angularVelocityLimit) {
 					angle -= angularVelocityLimit;
 				} else {
-					angle = (float)Functions.Atan(targetPoint.Y - y, targetPoint.X - x);
+					angle = Functions.Atan(targetPoint.Y - y, targetPoint.X - x);
 				}
 			}
 		}
