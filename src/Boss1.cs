@@ -212,7 +212,7 @@ namespace sample {
 		/// </summary>
 		void Destroying() {
 			// 爆発
-			float r1 = 0.5f, r2 = 1.0f;
+			float splinterScaleMin = 0.5f, splinterScaleMax = 1.0f;
 			if (counter == 0) {
 				new BombEffect2(0, x - 32, y + 16, 0, 0, 1.6f, 1.1f, BombType.small1);
 				new BombEffect2(0, x - 32, y + 16, 0, 0, 1.2f, 1.1f, BombType.small1);
@@ -221,7 +221,7 @@ namespace sample {
 					new BombEffect2(0, x - 32+12*Functions.Cos(a), y + 16+12*Functions.Sin(a), a, Functions.rand(25) / 10.0f + 0.5f, Functions.rand(6) / 10.0f + 1.0f, 1, BombType.small1);
 				}
 				SoundManager.PlaySE(SoundManager.SEType.Middle01);
-				throwSplinters(x - 32, y + 16, body.Z + 10, spType, 40, 40, r1, r2, 10, 15);
+				throwSplinters(x - 32, y + 16, body.Z + 10, spType, 40, 40, splinterScaleMin, splinterScaleMax, 10, 15);
 			} else if (counter == 45) {
 				new BombEffect2(0, x + 80, y - 32, 0, 0, 1.6f, 1.1f, BombType.small1);
 				new BombEffect2(0, x + 80, y - 32, 0, 0, 1.2f, 1.1f, BombType.small1);
@@ -230,7 +230,7 @@ namespace sample {
 					new BombEffect2(0, x + 80 + 12 * Functions.Cos(a), y - 32 + 12 * Functions.Sin(a), a, Functions.rand(25) / 10.0f +0.5f, Functions.rand(6) / 10.0f + 1.0f, 1, BombType.small1);
 				}
 				SoundManager.PlaySE(SoundManager.SEType.Middle01);
-				throwSplinters(x + 80, y - 32, body.Z + 10, spType, 40, 40, r1, r2, 10, 15);
+				throwSplinters(x + 80, y - 32, body.Z + 10, spType, 40, 40, splinterScaleMin, splinterScaleMax, 10, 15);
 			} else if (counter == 90) {
 				new BombEffect2(0, x + 16, y + 32, 0, 0, 1.6f, 1.1f, BombType.small1);
 				new BombEffect2(0, x + 16, y + 32, 0, 0, 1.2f, 1.1f, BombType.small1);
@@ -239,7 +239,7 @@ namespace sample {
 					new BombEffect2(0, x + 16 + 12 * Functions.Cos(a), y + 32 + 12 * Functions.Sin(a), a, Functions.rand(25) / 10.0f + 0.5f, Functions.rand(6) / 10.0f + 1.0f, 1, BombType.small1);
 				}
 				SoundManager.PlaySE(SoundManager.SEType.Middle01);
-				throwSplinters(x + 16, y + 32, body.Z + 10, spType, 40, 40, r1, r2, 10, 15);
+				throwSplinters(x + 16, y + 32, body.Z + 10, spType, 40, 40, splinterScaleMin, splinterScaleMax, 10, 15);
 			} else if (counter == 135) {
 				new BombEffect2(0, x - 108, y - 60, 0, 0, 1.5f, 1.1f, BombType.small1);
 				new BombEffect2(0, x - 108, y - 60, 0, 0, 1.2f, 1.1f, BombType.small1);
@@ -248,7 +248,7 @@ namespace sample {
 					new BombEffect2(0, x - 108 + 12 * Functions.Cos(a), y - 60 + 12 * Functions.Sin(a), a, Functions.rand(25) / 10.0f + 0.5f, Functions.rand(6) / 10.0f + 1.0f, 1, BombType.small1);
 				}
 				SoundManager.PlaySE(SoundManager.SEType.Middle01);
-				throwSplinters(x - 108, y - 60, body.Z + 10, spType, 40, 40, r1, r2, 10, 15);
+				throwSplinters(x - 108, y - 60, body.Z + 10, spType, 40, 40, splinterScaleMin, splinterScaleMax, 10, 15);
 			} else if (counter == 180) {
 				new BombEffect2(0, 0, x, y, 50, 40, 0, 0, 0.1f, 1.8f, 1.1f, BombType.small1);
 				new BombEffect2(0, x, y + 40, 0, 0, 1.5f, 1.1f, BombType.small1);
@@ -277,7 +277,7 @@ namespace sample {
 
 				}
 				SoundManager.PlaySE(SoundManager.SEType.Large01);
-				throwSplinters(x, y, body.Z - 10, spType, 80, 50, r1, 1, 45, 60);
+				throwSplinters(x, y, body.Z - 10, spType, 80, 50, splinterScaleMin, 1, 45, 60);
 
                 Die();
 			}

@@ -102,7 +102,7 @@ namespace sample {
 								   y + armOffsets[1].Y,
 								   bodyGraphic.Z - 1f,
 								   false, this);
-			aTimers = new GunTimer[2] {new GunTimer(), new GunTimer()};
+			aTimers = new GunTimer[N_ARMS] {new GunTimer(), new GunTimer()};
 			armFireAngles = new float[N_ARMS];
 
 			turrets = new EnemyTurret[N_TURRETS];
@@ -122,7 +122,7 @@ namespace sample {
 			bulletVel = Enemy.nBulletVel;
 			lBulletVel = Enemy.lBulletVel;
 
-			armor = 3150;
+			armor = MAX_ARMOR;
 			actPatFlags = new bool[N_FLAGS];
 			actPatInitFlag = false;
 
@@ -312,7 +312,7 @@ namespace sample {
 
 			// The turrets were set to aim at the player with a 75-frame interval in this phase's
 			// initialization.
-			for (int i = 0; i < 2; i++)
+			for (int i = 0; i < N_TURRETS; i++)
 			if (tTimers[i].update())
 				turrets[i].Fire(bulletVel);
 
@@ -322,7 +322,7 @@ namespace sample {
 				}
 				else {
 					if (x == 240) {
-						for (int i = 0; i < 2; i++)
+						for (int i = 0; i < N_TURRETS; i++)
 							turrets[i].RotateTo(270);
 						actPatInitFlag = false;
 						setActPattern(form01act3);
@@ -341,7 +341,7 @@ namespace sample {
 				tTimers[0].setParams(8, 0, 0, 0, 0, 0);
 				tTimers[1].setParams(8, 0, 0, 0, 0, 0);
 
-				for (int i = 0; i < 2; i++)
+				for (int i = 0; i < N_TURRETS; i++)
 					turrets[i].RotateTo(200f);
 				for (int i = 0; i < N_FLAGS; i++)
 					actPatFlags[i] = false;
@@ -525,7 +525,7 @@ namespace sample {
 
 		void form01act6() {			//銃座回転射撃
 			if (!actPatInitFlag) {	//初期化
-				for (int i = 0; i < 2; i++) {
+				for (int i = 0; i < N_TURRETS; i++) {
 					turrets[i].DefaultOmega = 5f;
 					tTimers[i].setParams(5, 0, 0, 0, 0, 0);
 				}
@@ -590,7 +590,7 @@ namespace sample {
 			}
 
 			if (!actPatFlags[0]) {
-				for (int i = 0; i < 2; i++) {
+				for (int i = 0; i < N_ARMS; i++) {
 					if (aTimers[i].update()) {
 						arms[i].fireGuns(armFireAngles[i], bulletVel, EnBulletType.normal);
 						// Arm 0 steps -30 degrees and arm 1 steps +30 degrees per shot. After six
@@ -607,7 +607,7 @@ namespace sample {
 				return;
 			}
 			if (!actPatFlags[1]) {
-				for (int i = 0; i < 2; i++) {
+				for (int i = 0; i < N_ARMS; i++) {
 					if (aTimers[i].update()) {
 						arms[i].fireGuns(armFireAngles[i], bulletVel, EnBulletType.normal);
 						armFireAngles[i] += 30 * (i == 0 ? 1 : -1);
@@ -634,7 +634,7 @@ namespace sample {
 			if (!actPatInitFlag) {	//初期化
 				for (int i = 0; i < N_FLAGS; i++)
 					actPatFlags[i] = false;
-				for (int i = 0; i < 2; i++)
+				for (int i = 0; i < N_TURRETS; i++)
 					turrets[i].RotateTo(270);
 
 				// Initial speed points toward x=240. The braking formula below is used only within
@@ -716,7 +716,7 @@ namespace sample {
 		void form02act1() {		//銃座回転射撃、砲射撃は逆に撃つ
 			if (!actPatInitFlag) {
 				gTimer.setParams(24, 0, 0, 0, 0, 0);
-				for (int i = 0; i < 2; i++) {
+				for (int i = 0; i < N_TURRETS; i++) {
 					tTimers[i].setParams(12, 0, 0, 0, 0, 0);
 					turrets[i].DefaultOmega = 2.5f;
 					turrets[i].RotateTo(190);
@@ -740,7 +740,7 @@ namespace sample {
 			}
 			else {
 				if (!actPatFlags[1]) {
-					for (int i = 0; i < 2; i++) {
+					for (int i = 0; i < N_TURRETS; i++) {
 						if (tTimers[i].update())
 							turrets[i].Fire(bulletVel);
 					}
@@ -756,7 +756,7 @@ namespace sample {
 				}
 				else {
 					if (!actPatFlags[2]) {
-						for (int i = 0; i < 2; i++) {
+						for (int i = 0; i < N_TURRETS; i++) {
 							if (tTimers[i].update())
 								turrets[i].Fire(bulletVel);
 						}
@@ -1012,10 +1012,10 @@ namespace sample {
 		/// blasts at frames 15, 45 and 75, and the final burst across the body and arms at 105.
 		/// </summary>
 		void explode() {
-			const float SPL_MIN_VEL = 80.0f;
-			const float SPL_MAX_VEL = 80.0f;
-			const float SPL_NON_GRAVITY = 0.5f;
-			const float SPL_GRAVITY = 0.8f;
+			const float SPL_OFFSET_WIDTH = 80.0f;
+			const float SPL_OFFSET_HEIGHT = 80.0f;
+			const float SPL_SCALE_MIN = 0.5f;
+			const float SPL_SCALE_MAX = 0.8f;
 
 			if (waitCounter1 == 15) {
 				new BombEffect2(0, x - 64, y - 10, 0, 0, 3f);
@@ -1025,7 +1025,7 @@ namespace sample {
 									1.2f + Functions.rand(5) / 10f);
 				SoundManager.PlaySE(SoundManager.SEType.Middle01);
 				throwSplinters(x - 64, y - 10, bodyGraphic.Z + 10, spType, 
-							   SPL_MIN_VEL, SPL_MAX_VEL, SPL_NON_GRAVITY, SPL_GRAVITY,
+							   SPL_OFFSET_WIDTH, SPL_OFFSET_HEIGHT, SPL_SCALE_MIN, SPL_SCALE_MAX,
 							   10, 15);
 			}
 			if (waitCounter1 == 45) {
@@ -1035,7 +1035,7 @@ namespace sample {
 									i, Functions.rand(0, 25) / 10f, 1.2f + Functions.rand(5) / 10f);
 				SoundManager.PlaySE(SoundManager.SEType.Middle01);
 				throwSplinters(x + 54, y + 48, bodyGraphic.Z + 10, spType, 
-							   SPL_MIN_VEL, SPL_MAX_VEL, SPL_NON_GRAVITY, SPL_GRAVITY, 
+							   SPL_OFFSET_WIDTH, SPL_OFFSET_HEIGHT, SPL_SCALE_MIN, SPL_SCALE_MAX, 
 							   10, 15);
 			}
 			if (waitCounter1 == 75) {
@@ -1045,7 +1045,7 @@ namespace sample {
 									i, Functions.rand(0, 25) / 10f, 1.2f + Functions.rand(5) / 10f);
 				SoundManager.PlaySE(SoundManager.SEType.Middle01);
 				throwSplinters(x + 20, y - 56, bodyGraphic.Z + 10, spType, 
-							   SPL_MIN_VEL, SPL_MAX_VEL, SPL_NON_GRAVITY, SPL_GRAVITY, 
+							   SPL_OFFSET_WIDTH, SPL_OFFSET_HEIGHT, SPL_SCALE_MIN, SPL_SCALE_MAX, 
 							   10, 15);
 			}
 			if (waitCounter1 == 105) {
@@ -1080,7 +1080,7 @@ namespace sample {
 									i, Functions.rand(0, 20) / 10f + 1, 1.5f + Functions.rand(5) / 10f);
 
 				throwSplinters(bodyGraphic.X, bodyGraphic.Y, bodyGraphic.Z - 10, spType, 
-							   SPL_MIN_VEL * 3 / 2, SPL_MAX_VEL, SPL_NON_GRAVITY, 1,
+							   SPL_OFFSET_WIDTH * 3 / 2, SPL_OFFSET_HEIGHT, SPL_SCALE_MIN, 1,
 							   25, 32);
 
 				for (int i = 0; i < N_ARMS; i++) {
@@ -1097,7 +1097,7 @@ namespace sample {
 						throwSplinters(x + armOffsets[i].X + (j - 1) * 32 * cos,
 									   y + armOffsets[i].Y + (j - 1) * 32 * sin,
 									   bodyGraphic.Z - 10, spType,
-									   30f, 30f, SPL_NON_GRAVITY, SPL_GRAVITY,
+									   30f, 30f, SPL_SCALE_MIN, SPL_SCALE_MAX,
 									   10, 15);
 					}
 					new BombEffect2(0, x + armOffsets[i].X + 32 * cos,
@@ -1107,7 +1107,7 @@ namespace sample {
 					throwSplinters(x + armOffsets[i].X + 32 * cos,
 									   y + armOffsets[i].Y + 24 * sin,
 									   bodyGraphic.Z - 10, spType,
-									   30f, 30f, SPL_NON_GRAVITY, SPL_GRAVITY,
+									   30f, 30f, SPL_SCALE_MIN, SPL_SCALE_MAX,
 									   10, 15);
 					Die();
 				}
@@ -1161,7 +1161,7 @@ namespace sample {
 			if (flameCounter >= 2) {
 				// Intensity is the lost-armor fraction times 3, capped at 1.2, then halved. For
 				// example, armor 1575 gives min(1.2, 1.5) / 2 = 0.6, the maximum.
-				float inten = (float)System.Math.Min(1.2f, (MAX_ARMOR - (float)armor) / MAX_ARMOR * 3) / 2;
+				float inten = System.Math.Min(1.2f, (MAX_ARMOR - armor) / MAX_ARMOR * 3) / 2;
 
 				if (armor < 1830) {
 					new BombEffect2(0, 0, x - 100, y, bodyGraphic.Z + 3, bodyGraphic.Z + 2,
@@ -1259,8 +1259,8 @@ namespace sample {
 			armorIndicator.X = sample.clipped.Left + 10;
 			// The bar height is 420 * armor / 3150; the y term puts its center half that height
 			// above 30. Full armor gives a 420 px bar centered at y=240.
-			armorIndicator.Y = 30 + (float)420 * (float)armor / MAX_ARMOR / 2;
-			armorIndicator.magniY = (float)420 * (float)armor / MAX_ARMOR;
+			armorIndicator.Y = 30 + 420 * armor / MAX_ARMOR / 2;
+			armorIndicator.magniY = 420 * armor / MAX_ARMOR;
 		}
 
 		/// <summary>

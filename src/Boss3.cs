@@ -307,7 +307,7 @@ namespace sample
 		}
 		void indicateArmor()
 		{
-			armorIndicator.X = sample.clipped.Left + partABlinkOffset;
+			armorIndicator.X = sample.clipped.Left + 10;
 			armorIndicator.Y = 30 + (420.0f * armor / initialArmor) / 2;
 			armorIndicator.magniY = 420.0f * armor / initialArmor;
 		}
@@ -443,9 +443,9 @@ namespace sample
 				collisions[4 + i].CenterX -= normArmPos * armPosFactor;
 				collisions[7 + i].CenterX += normArmPos * armPosFactor;
 			}
-			// partABlinkOffset equals 10, so this line positions box 10, the left arm gun box.
-			collisions[partABlinkOffset].CenterX = x + collisionOffsets[partABlinkOffset].Width - (normArmPos * 142);
-			collisions[partABlinkOffset].CenterY = y + collisionOffsets[partABlinkOffset].Height + normGunPos * 32;
+			// Box 10 is the left arm gun box.
+			collisions[10].CenterX = x + collisionOffsets[10].Width - (normArmPos * 142);
+			collisions[10].CenterY = y + collisionOffsets[10].Height + normGunPos * 32;
 			collisions[11].CenterX = x + collisionOffsets[11].Width + (normArmPos * 142);
 			collisions[11].CenterY = y + collisionOffsets[11].Height + normGunPos * 32;
 		}
@@ -1068,19 +1068,19 @@ namespace sample
 				{
 					case 0:
 						master.middleExplosion(1.2f, 6, master.x - 70, master.y - 42 - 10, SoundManager.SEType.Small01);
-						master.throwSplinters(master.x - 70, master.y - 42 - 10, master.bodyGraphic.Z + 2, master.spType, 16, 16, 0.8f, 1.2f, partABlinkOffset, 15);
+						master.throwSplinters(master.x - 70, master.y - 42 - 10, master.bodyGraphic.Z + 2, master.spType, 16, 16, 0.8f, 1.2f, 10, 15);
 						break;
 					case 20:
 						master.middleExplosion(1.5f, 7, master.x + 64, master.y - 25 - 10, SoundManager.SEType.Small01);
-						master.throwSplinters(master.x + 64, master.y - 25 - 10, master.bodyGraphic.Z + 2, master.spType, 16, 16, 0.8f, 1.2f, partABlinkOffset, 15);
+						master.throwSplinters(master.x + 64, master.y - 25 - 10, master.bodyGraphic.Z + 2, master.spType, 16, 16, 0.8f, 1.2f, 10, 15);
 						break;
 					case 40:
 						master.middleExplosion(1.8f, 8, master.x - 45, master.y - 90 - 10, SoundManager.SEType.Small01);
-						master.throwSplinters(master.x - 45, master.y - 70 - 10, master.bodyGraphic.Z + 2, master.spType, 16, 16, 0.8f, 1.2f, partABlinkOffset, 15);
+						master.throwSplinters(master.x - 45, master.y - 70 - 10, master.bodyGraphic.Z + 2, master.spType, 16, 16, 0.8f, 1.2f, 10, 15);
 						break;
 					case 60:
 						master.middleExplosion(1.5f, 7, master.x + 32, master.y - 70 - 10, SoundManager.SEType.Small01);
-						master.throwSplinters(master.x + 32, master.y - 60 - 10, master.bodyGraphic.Z + 2, master.spType, 16, 16, 0.8f, 1.2f, partABlinkOffset, 15);
+						master.throwSplinters(master.x + 32, master.y - 60 - 10, master.bodyGraphic.Z + 2, master.spType, 16, 16, 0.8f, 1.2f, 10, 15);
 						break;
 					case 80:
 						master.mover.MoveTo(movableRegionCenterX, movableRegionCenterY + 20);
@@ -1488,22 +1488,22 @@ namespace sample
 			}
 			public override bool Step()
 			{
-				float spAlpha = 0.5f;
-				float spBeta = 0.8f;
+				float splinterScaleMin = 0.5f;
+				float splinterScaleMax = 0.8f;
 				timer++;
 				switch (timer)
 				{
 					case 15:
 						master.middleExplosion(1.2f, 3, master.x - 70, master.y - 30, SoundManager.SEType.Small01);
-						master.throwSplinters(master.x - 70, master.y - 30, master.bodyGraphic.Z + 2, master.spType, 16, 16, spAlpha, spBeta, 7, 12);
+						master.throwSplinters(master.x - 70, master.y - 30, master.bodyGraphic.Z + 2, master.spType, 16, 16, splinterScaleMin, splinterScaleMax, 7, 12);
 						break;
 					case 30:
 						master.middleExplosion(1.2f, 3, master.x + 40, master.y - 45, SoundManager.SEType.Small01);
-						master.throwSplinters(master.x + 40, master.y - 45, master.bodyGraphic.Z + 2, master.spType, 16, 16, spAlpha, spBeta, 7, 12);
+						master.throwSplinters(master.x + 40, master.y - 45, master.bodyGraphic.Z + 2, master.spType, 16, 16, splinterScaleMin, splinterScaleMax, 7, 12);
 						break;
 					case 45:
 						master.middleExplosion(1.2f, 3, master.x - 10, master.y + 30, SoundManager.SEType.Small01);
-						master.throwSplinters(master.x - 10, master.y + 30, master.bodyGraphic.Z + 2, master.spType, 16, 16, spAlpha, spBeta, 7, 12);
+						master.throwSplinters(master.x - 10, master.y + 30, master.bodyGraphic.Z + 2, master.spType, 16, 16, splinterScaleMin, splinterScaleMax, 7, 12);
 						break;
 					case 60:
 					case 68:
@@ -1516,7 +1516,7 @@ namespace sample
 						for (int i = 0; i < 2; i++)
 						{
 							master.middleExplosion(1.5f, 7, master.sidepodGraphics[i].X, master.sidepodGraphics[i].Y, SoundManager.SEType.Middle01, master.sidepodGraphics[i].Altitude);
-							master.throwSplinters(master.sidepodGraphics[i].X, master.sidepodGraphics[i].Y, master.sidepodGraphics[i].Z + 2, master.spType, 64, 64, spAlpha, 1, 10, 16);
+							master.throwSplinters(master.sidepodGraphics[i].X, master.sidepodGraphics[i].Y, master.sidepodGraphics[i].Z + 2, master.spType, 64, 64, splinterScaleMin, 1, 10, 16);
 							master.sidepodGraphics[i].Visible = false;
 							master.secondaries[i].Visible = false;
 						}
@@ -1543,7 +1543,7 @@ namespace sample
 						new BombEffect2(10, master.x - 30, master.y - 15, 240, 1.5f, 1.8f, 1.1f, BombType.small1);
 						new BombEffect2(15, master.x + 30, master.y + 10, 40, 2.0f, 2.2f, 1.1f, BombType.small1);
 						new BombEffect2(20, master.x - 10, master.y - 5, 300, 0.5f, 2.0f, 1.1f, BombType.small1);
-						master.throwSplinters(master.x, master.y, master.bodyGraphic.Z + 2, master.spType, 80, 40, spAlpha, 1.0f, 24, 36);
+						master.throwSplinters(master.x, master.y, master.bodyGraphic.Z + 2, master.spType, 80, 40, splinterScaleMin, 1.0f, 24, 36);
 						// Die disposes the sprites. The action still runs afterward but does
 						// nothing else.
 						master.Die();
@@ -1659,7 +1659,7 @@ namespace sample
 				// The turrets array aliases the boss's own turret objects. Index 0-1 are the
 				// primaries and 2-3 the secondaries; callers pass these indexes.
 				this.master = master;
-				turrets = new EnemyTurret[4];
+				turrets = new EnemyTurret[numTurrets];
 				turrets[0] = master.primaries[0];
 				turrets[1] = master.primaries[1];
 				turrets[2] = master.secondaries[0];

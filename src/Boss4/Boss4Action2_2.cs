@@ -7,11 +7,10 @@ namespace sample.Boss4
     {
         public void Init()
         {
-            RandomCruiseMove rm = new RandomCruiseMove(new PointF[]{
+            mover.Destinations = new RandomCruiseMove(new PointF[]{
                 new PointF(240+0,400)}
                 , new Size(48, 32)
                 , new AccelMoverParameter(2f, 0.04f, 0.04f), 1);
-            mover.Destinations = rm;
 
             isMovingToCenter = true;
 
@@ -51,11 +50,10 @@ namespace sample.Boss4
                     isMovingToCenter = false;
 
                     //次の移動先
-                    RandomCruiseMove rm2 = new RandomCruiseMove(new PointF[]{
+                    mover.Destinations = new RandomCruiseMove(new PointF[]{
                 new PointF(mover.Location.X,100)}
                         , new Size(0, 0)
                         , new AccelMoverParameter(2f, 0.04f, 0.04f), 1);
-                    mover.Destinations = rm2;
                     weaponSystem.DisperseMines(30,2,35);
                 }
                 return false;

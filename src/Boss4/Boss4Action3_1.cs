@@ -37,10 +37,9 @@ namespace sample.Boss4
 
         public void Init()
         {
-            RandomMove rm = new RandomMove(
+            mover.Destinations = new RandomMove(
                         new AccelMoverParameter(3f, 0.03f, 0.03f),
                         new PointF(240, 340), new Size(360, 70));
-            mover.Destinations = rm;
 
             //右端から左端へ
 

@@ -75,10 +75,9 @@ namespace sample.Boss4 {
         }
 
         void Bomb() {
-            PointF loc = mover.Location;
             // Spreads each explosion up to 80 px horizontally and 70 px vertically around the
             // boss.
-            new BombEffect2(loc.X + Functions.rand(-80, 80), mover.Location.Y + Functions.rand(-70, 70), 0, 0f);
+            new BombEffect2(mover.Location.X + Functions.rand(-80, 80), mover.Location.Y + Functions.rand(-70, 70), 0, 0f);
             SoundManager.PlaySE(SoundManager.SEType.Small01);
 
         }

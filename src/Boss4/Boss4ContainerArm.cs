@@ -23,21 +23,21 @@ namespace sample.Boss4
 
         public Boss4ContainerArm(PointF bodyPoint, float bodyZ)
         {
-            var coe = new PointF(-45f, -42f);
-            int zzz = -1;
+            var outerStarboardOffset = new PointF(-45f, -42f);
+            int outerArmZ = -1;
             // Arm offsets are relative to the body; the outer pair sits one layer below the body
             // and the inner pair two, so inner arms draw beneath outer ones.
-            outerArmStarboardside = new GameObjectAppearance(new Sprite(bodyPoint.X + coe.X, bodyPoint.Y + coe.Y, bodyZ + zzz, Sprite.Boss4, 2, true), coe, new Angle(0f), zzz, 1);
+            outerArmStarboardside = new GameObjectAppearance(new Sprite(bodyPoint.X + outerStarboardOffset.X, bodyPoint.Y + outerStarboardOffset.Y, bodyZ + outerArmZ, Sprite.Boss4, 2, true), outerStarboardOffset, new Angle(0f), outerArmZ, 1);
 
-            var cop = new PointF(-45f, 42f);
-            outerArmPortside = new GameObjectAppearance(new Sprite(bodyPoint.X + cop.X, bodyPoint.Y + cop.Y, bodyZ + zzz, Sprite.Boss4, 6, true), cop, new Angle(0f), zzz, 1);
+            var outerPortsideOffset = new PointF(-45f, 42f);
+            outerArmPortside = new GameObjectAppearance(new Sprite(bodyPoint.X + outerPortsideOffset.X, bodyPoint.Y + outerPortsideOffset.Y, bodyZ + outerArmZ, Sprite.Boss4, 6, true), outerPortsideOffset, new Angle(0f), outerArmZ, 1);
 
-            var cie = new PointF(-75f, -42f);
-            int yyy = -2;
-            innerArmStarboardside = new GameObjectAppearance(new Sprite(bodyPoint.X + cie.X, bodyPoint.Y + cie.Y, bodyZ + yyy, Sprite.Boss4, 4, true), cie, new Angle(0f), yyy, 1);
+            var innerStarboardOffset = new PointF(-75f, -42f);
+            int innerArmZ = -2;
+            innerArmStarboardside = new GameObjectAppearance(new Sprite(bodyPoint.X + innerStarboardOffset.X, bodyPoint.Y + innerStarboardOffset.Y, bodyZ + innerArmZ, Sprite.Boss4, 4, true), innerStarboardOffset, new Angle(0f), innerArmZ, 1);
 
-            var cip = new PointF(-75f, 42f);
-            innerArmPortside = new GameObjectAppearance(new Sprite(bodyPoint.X + cip.X, bodyPoint.Y + cip.Y, bodyZ + yyy, Sprite.Boss4, 8, true), cip, new Angle(0f), yyy, 1);
+            var innerPortsideOffset = new PointF(-75f, 42f);
+            innerArmPortside = new GameObjectAppearance(new Sprite(bodyPoint.X + innerPortsideOffset.X, bodyPoint.Y + innerPortsideOffset.Y, bodyZ + innerArmZ, Sprite.Boss4, 8, true), innerPortsideOffset, new Angle(0f), innerArmZ, 1);
 
             AnimationTrack at = new AnimationTrack();
             // Each arm first moves sideways 5 over 30 frames, waits 30, then slides 23 along X

@@ -31,19 +31,15 @@ namespace sample.Boss4
 
 		private void Bomb()
 		{
-			PointF p = mover.Location;
 			// Small bursts land within 80 horizontally and 70 vertically of the boss's current
 			// location.
-			new BombEffect2(p.X + Functions.rand(-80, 80), mover.Location.Y + Functions.rand(-70, 70), 0, 0);
+			new BombEffect2(mover.Location.X + Functions.rand(-80, 80), mover.Location.Y + Functions.rand(-70, 70), 0, 0);
 			SoundManager.PlaySE(SoundManager.SEType.Small01);
 		}
 
 		private void MiddleBomb()
 		{
-			PointF p;
-
-			PointF p1 = mover.Location;
-			p = new PointF(p1.X + Functions.rand(-40, 40), mover.Location.Y + Functions.rand(-30, 30));
+			PointF p = new PointF(mover.Location.X + Functions.rand(-40, 40), mover.Location.Y + Functions.rand(-30, 30));
 
 			// Blast magnitude is a random 0.8 to 1.4, in tenths.
 			new MiddleExplosion(Functions.rand(8, 15) / 10f, 7, p.X, p.Y, SoundManager.SEType.Middle01);
@@ -57,14 +53,14 @@ namespace sample.Boss4
 			new MiddleExplosion(10, 1.75f, 10, mover.Location.X, mover.Location.Y, 36, SoundManager.SEType.None, 100);
 			new MiddleExplosion(20, 2, 12, mover.Location.X, mover.Location.Y, 36, SoundManager.SEType.None, 100);
 
-			for (int y = 0; y < 5; y++)
+			for (int arm = 0; arm < 5; arm++)
 			{
 				for (int i = 0; i < 16; i++)
 				{
 					// Five arms 72 degrees apart, each a 16-flame spiral: later flames start 2
 					// frames later, turn 3 degrees further and move 0.5 faster, from speed 2 up to
 					// 9.5.
-					new BombEffect2(i * 2, mover.Location.X, mover.Location.Y, y * 72 + i * 3 + Functions.rand(-1, 1), 2 + i * 0.5f, 1.4f);
+					new BombEffect2(i * 2, mover.Location.X, mover.Location.Y, arm * 72 + i * 3 + Functions.rand(-1, 1), 2 + i * 0.5f, 1.4f);
 				}
 			}
 			SoundManager.PlaySE(SoundManager.SEType.Large01);

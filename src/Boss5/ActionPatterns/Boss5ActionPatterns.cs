@@ -195,7 +195,7 @@ namespace sample.Boss5.ActionPatterns
 			int[] wait;
 			float intervalAngle;
 			int intervalTime;
-			int initialWait = 2;
+			int loop = 2;
 			// With more than two center turrets alive, fans are wider and slower: 22.5° steps
 			// every 9 frames. Otherwise they use 15° steps every 5 frames with shorter pauses.
 			if(center.NumberOfAliveTurrets() > 2) {
@@ -211,7 +211,7 @@ namespace sample.Boss5.ActionPatterns
 			// Each one fires two fans and waits for its turret's command to finish before each
 			// pause.
 			attackCommands = new CommandExecutor[] {
-				new CommandExecutor(initialWait).Command(delegate() {
+				new CommandExecutor(loop).Command(delegate() {
 					// The front turrets aim straight down (270) with a random offset of -10 to
 					// +10. The rear turrets aim straight down with no offset.
 					center.FireTurretFanNWay(9, new Angle(270 + Functions.rand(-10, 10 + 1)), intervalAngle, intervalTime, false, CenterWeaponSystem.Turrets.PortFront);
@@ -224,7 +224,7 @@ namespace sample.Boss5.ActionPatterns
 				WaitUntil(() => !center.HasTurretCommand(CenterWeaponSystem.Turrets.PortFront)).
 				Wait(wait[0]),
 
-				new CommandExecutor(initialWait, 60).Command(delegate() {
+				new CommandExecutor(loop, 60).Command(delegate() {
 					center.FireTurretFanNWay(8, new Angle(270 + Functions.rand(-10, 10 + 1)), intervalAngle, intervalTime, false, CenterWeaponSystem.Turrets.StarboardFront);
 				}).
 				WaitUntil(() => !center.HasTurretCommand(CenterWeaponSystem.Turrets.StarboardFront)).
@@ -235,7 +235,7 @@ namespace sample.Boss5.ActionPatterns
 				WaitUntil(() => !center.HasTurretCommand(CenterWeaponSystem.Turrets.StarboardFront)).
 				Wait(wait[0]),
 
-				new CommandExecutor(initialWait, 120).Command(delegate() {
+				new CommandExecutor(loop, 120).Command(delegate() {
 					center.FireTurretFanNWay(9, new Angle(270), intervalAngle, intervalTime, true, CenterWeaponSystem.Turrets.PortRear);
 				}).
 				WaitUntil(() => !center.HasTurretCommand(CenterWeaponSystem.Turrets.PortRear)).
@@ -246,7 +246,7 @@ namespace sample.Boss5.ActionPatterns
 				WaitUntil(() => !center.HasTurretCommand(CenterWeaponSystem.Turrets.PortRear)).
 				Wait(wait[1]),
 
-				new CommandExecutor(initialWait, 180).Command(delegate() {
+				new CommandExecutor(loop, 180).Command(delegate() {
 					center.FireTurretFanNWay(8, new Angle(270), intervalAngle, intervalTime, true, CenterWeaponSystem.Turrets.StarboardRear);
 				}).
 				WaitUntil(() => !center.HasTurretCommand(CenterWeaponSystem.Turrets.StarboardRear)).

@@ -25,7 +25,7 @@ namespace sample.Boss5.ActionPatterns
 
 			center.SpinUpCenterTurret(false);
 
-			CenterWeaponSystem.Turrets[] portTurrets = {
+			CenterWeaponSystem.Turrets[] cornerTurrets = {
 					CenterWeaponSystem.Turrets.PortFront,
 					CenterWeaponSystem.Turrets.StarboardFront,
 					CenterWeaponSystem.Turrets.PortRear,
@@ -48,7 +48,7 @@ namespace sample.Boss5.ActionPatterns
 			for (int i = 0; i < turretCommands.Length; i++)
 			{
 				CommandExecutor command = new CommandExecutor(3, commandWaitTimes[i]);
-				CenterWeaponSystem.Turrets turret = portTurrets[i];
+				CenterWeaponSystem.Turrets turret = cornerTurrets[i];
 				command.Command(() => center.FireTurret(5, 3, turret))
 					.Wait(spinDownTime);
 				turretCommands[i] = command;

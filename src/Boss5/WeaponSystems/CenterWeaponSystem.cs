@@ -98,9 +98,9 @@ namespace sample.Boss5.WeaponSystems
 
             int index = 0;
             // Eight directions 45 degrees apart, three barrels each, fill all 24 slots: index
-            // 0,3,...,21 with exec 0,45,...,315.
-            for (int exec = 0; index < guns.Length; index += 3, exec += 45) {
-                Angle angle = new Angle(exec);
+            // 0,3,...,21 with degree 0,45,...,315.
+            for (int degree = 0; index < guns.Length; index += 3, degree += 45) {
+                Angle angle = new Angle(degree);
                 PointF posOffset;
                 posOffset = Functions.Rotate(new PointF(length, 0), angle);
                 guns[index] = new GunPoint(posOffset.X, posOffset.Y, angle, EnBulletType.large); ;
@@ -129,7 +129,7 @@ namespace sample.Boss5.WeaponSystems
             CollisionGroup collision = new CollisionGroup();
             collision.AddCollision(0, 0, 48, 48);
 
-            EnemyBreakableGun turret = new EnemyBreakableGun(
+            return new EnemyBreakableGun(
                 300,
                 0,
                 guns,
@@ -142,8 +142,6 @@ namespace sample.Boss5.WeaponSystems
                 splinterParameter,
                 30000
                 );
-
-            return turret;
         }
 
         public void Update(PointF baseLocation) {
@@ -209,7 +207,7 @@ namespace sample.Boss5.WeaponSystems
             // Sets a point 100 px from the turret in the target direction; only the direction
             // matters to the fan.
             PointF offsetVector = Functions.Rotate(new PointF(100, 0), target);
-            PointF targetLocation = offsetVector + new SizeF((float)t.x, (float)t.y);
+            PointF targetLocation = offsetVector + new SizeF(t.x, t.y);
             t.FireFanNWay(0, targetLocation, n, new Angle(intervalAngle), intervalTime, 1f, clockwise);
         }
 

@@ -287,7 +287,7 @@ namespace sample.Boss5.WeaponSystems
 			t.FireRepeatedly(0, times, 5);
 		}
 
-		public bool IsTurretWorking(Turrets position)
+		public bool IsTurretIdle(Turrets position)
 		{
 			// True when the turret has no queued commands, that is, when it is idle.
 			return turrets[position].CurrentMode == EnemyBreakableGun.Mode.NoCommands;

@@ -65,14 +65,14 @@ namespace sample.Boss5.WeaponSystems {
 				new CommandExecutor(0, 90).Command(() => center.FireGunNWay(4, RearCenterWeaponSystem.Guns.PortOuter)).Wait(120),
 				new CommandExecutor(0, 90).Command(() => center.FireGunNWay(4, RearCenterWeaponSystem.Guns.StarboardOuter)).Wait(120),
 				new CommandExecutor(0, 45).Command(() => center.FireTurretFanNway(5, true, RearCenterWeaponSystem.Turrets.Port))
-					.WaitUntil(() => center.IsTurretWorking(RearCenterWeaponSystem.Turrets.Port)).Wait(60)
+					.WaitUntil(() => center.IsTurretIdle(RearCenterWeaponSystem.Turrets.Port)).Wait(60)
 					.Command(() => center.FireTurretFanNway(4, false, RearCenterWeaponSystem.Turrets.Port))
-					.WaitUntil(() => center.IsTurretWorking(RearCenterWeaponSystem.Turrets.Port))
+					.WaitUntil(() => center.IsTurretIdle(RearCenterWeaponSystem.Turrets.Port))
 					.Wait(60),
 				new CommandExecutor(0, 105).Command(() => center.FireTurretFanNway(4, false, RearCenterWeaponSystem.Turrets.Starboard))
-					.WaitUntil(() => center.IsTurretWorking(RearCenterWeaponSystem.Turrets.Starboard)).Wait(70)
+					.WaitUntil(() => center.IsTurretIdle(RearCenterWeaponSystem.Turrets.Starboard)).Wait(70)
 					.Command(() => center.FireTurretFanNway(5, true, RearCenterWeaponSystem.Turrets.Starboard))
-					.WaitUntil(() => center.IsTurretWorking(RearCenterWeaponSystem.Turrets.Starboard))
+					.WaitUntil(() => center.IsTurretIdle(RearCenterWeaponSystem.Turrets.Starboard))
 					.Wait(70),
 				new CommandExecutor(0, 55).Command(() => center.FireTurretAutoAiming(1, RearCenterWeaponSystem.Turrets.Rear)).Wait(85),
 				new CommandExecutor(0, 70).Command(() => center.FireTurretAutoAiming(1, RearCenterWeaponSystem.Turrets.Front)).Wait(95),
@@ -95,9 +95,9 @@ namespace sample.Boss5.WeaponSystems {
 				new CommandExecutor(0, 100),
 				new CommandExecutor(0, 100),
 				new CommandExecutor(0).Command(() => port.FireTurretFanNWayAutoAiming(5, true, SideWeaponSystem.Turrets.Front))
-					.WaitUntil(() => port.IsTurretWorking(SideWeaponSystem.Turrets.Front)).Wait(60),
+					.WaitUntil(() => port.IsTurretIdle(SideWeaponSystem.Turrets.Front)).Wait(60),
 				new CommandExecutor(0).Command(() => port.FireTurretFanNWayAutoAiming(4, false, SideWeaponSystem.Turrets.Rear))
-					.WaitUntil(() => port.IsTurretWorking(SideWeaponSystem.Turrets.Rear)).Wait(80),
+					.WaitUntil(() => port.IsTurretIdle(SideWeaponSystem.Turrets.Rear)).Wait(80),
 			};
 			// Five two-way shots sweep from 205 to 325 degrees in 30-degree steps, 25 frames
 			// apart, then pause 30 frames.

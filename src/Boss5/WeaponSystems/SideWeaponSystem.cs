@@ -103,7 +103,7 @@ namespace sample.Boss5.WeaponSystems
 
                 var graphic = new Sprite(0f, 0f, 0f, Sprite.Boss5, gunPatternDic[pair.Key], false);
 
-                var hp = 3000;
+                var score = 3000;
 
                 // One 8 by 8 collision square centred on the gun.
                 var theCollision = new CollisionGroup(new colRectangle[] { new colRectangle(new RectangleF(0f, 0f, 8f, 8f)) }, new PointF[] { new PointF(0f, 0f) });
@@ -116,7 +116,7 @@ namespace sample.Boss5.WeaponSystems
                             35f, new SplinterParameter(
                                 new Splinter.Type[] { Splinter.Type.MiddleGray, Splinter.Type.MiddleDarkGray, Splinter.Type.Pipe },
                                 6, 8, 0.5f, 0.8f, 8, 8
-                            ), hp);
+                            ), score);
                 // Positioned once right away so the gun is not drawn at the origin before the
                 // first Update.
                 t1.Update(baseLocation.X, baseLocation.Y, baseZ, baseAngle);
@@ -268,9 +268,9 @@ namespace sample.Boss5.WeaponSystems
             t.FireFanNWay(0, MyShip.point, n, new Angle(20f), 10, 2f, clockwise);
         }
 
-        public bool IsTurretWorking(Turrets turret)
+        public bool IsTurretIdle(Turrets turret)
         {
-            // A turret counts as working when it has no queued commands.
+            // A turret counts as idle when it has no queued commands.
             return turrets[turret].CurrentMode == EnemyBreakableGun.Mode.NoCommands;
         }
 

@@ -36,7 +36,7 @@ namespace sample.BossE.ActionPatterns
                 .Command(() =>
                 {
                     PointF point = BombLocation();
-                    new BombEffect2(point.X, point.Y, (float)Functions.rand(-10, 11) / 10f, -vWind);
+                    new BombEffect2(point.X, point.Y, Functions.rand(-10, 11) / 10f, -vWind);
                     SoundManager.PlaySE(SoundManager.SEType.Small01);
                 });
             // Runs once after a 300-frame delay, so the random explosions play for that long
@@ -124,7 +124,7 @@ namespace sample.BossE.ActionPatterns
             float windY = 2f * Functions.Sin(direct);
             for (var i = 0; i < 6; i++)
             {
-                float vel = unitVel + (float)Functions.rand(10, 60) / 100f;
+                float vel = unitVel + Functions.rand(10, 60) / 100f;
                 // Six puffs about 60 degrees apart form a rough ring, jittered by -10 to 9
                 // degrees.
                 int di = i * 60 + Functions.rand(-10, 10);
@@ -156,7 +156,7 @@ namespace sample.BossE.ActionPatterns
         void Bomb3()
         {
             var location = BombLocation();
-            new BombEffect2(0, location.X, location.Y, 0, -vWind, (float)Functions.rand(140, 180) / 100f, 1.1f, BombType.small1);
+            new BombEffect2(0, location.X, location.Y, 0, -vWind, Functions.rand(140, 180) / 100f, 1.1f, BombType.small1);
             ThrowSplinters(location.X, location.Y);
         }
         void Bomb4()
@@ -175,14 +175,14 @@ namespace sample.BossE.ActionPatterns
                 float direction2 = firstDirection + direction * degree * i;
                 float vx = vel * Functions.Cos(direction2);
                 float vy = vel * Functions.Sin(direction2) - vWind;
-                new BombEffect2(0, location.X, location.Y, vx, vy, (float)Functions.rand(120, 160) / 100f);
+                new BombEffect2(0, location.X, location.Y, vx, vy, Functions.rand(120, 160) / 100f);
                 vel += 0.5f;
             }
             ThrowSplinters(location.X, location.Y);
         }
         void Bomb5(float direction)
         {
-            float vel = (float)Functions.rand(150, 200) / 100f;
+            float vel = Functions.rand(150, 200) / 100f;
             int len = Functions.rand(64, 80);
             float x = mover.Location.X + len * Functions.Cos(direction);
             // The 0.6 factor flattens the ring into an ellipse.
@@ -194,7 +194,7 @@ namespace sample.BossE.ActionPatterns
                 // Thirty effects line up along the outward velocity, each with a larger first
                 // argument and alpha fading by 1 per step.
                 new BombEffect2(0, i * 2, x + vx * i, y + vy * i, 50, 40,
-                    (float)Functions.rand(-10, 11) / 10f, -8f, 0f, (float)Functions.rand(150, 180) / 100f, 1.05f, 100f - i * 1f, BombType.small1);
+                    Functions.rand(-10, 11) / 10f, -8f, 0f, Functions.rand(150, 180) / 100f, 1.05f, 100f - i * 1f, BombType.small1);
             }
         }
 

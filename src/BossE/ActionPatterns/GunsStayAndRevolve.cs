@@ -11,7 +11,7 @@ namespace sample.BossE.ActionPatterns
             gunCommands = new CommandExecutor[4];
 
             // Staggered starts of 1, 21, 61 and 41 frames keep the four guns from firing together.
-            var initialInitialFires = new[] { new Angle(120), new Angle(60), new Angle(30), new Angle(150) };
+            var initialAngles = new[] { new Angle(120), new Angle(60), new Angle(30), new Angle(150) };
             var initialWaits = new[] { 1, 21, 61, 41 };
             var fireIntervals = new[] { 90, 90, 90, 90 };
 
@@ -31,7 +31,7 @@ namespace sample.BossE.ActionPatterns
 
                 // SubGuns is read while constructing, so the weapon system must already be set.
                 var gun = ws.SubGuns[i];
-                var target = initialInitialFires[i];
+                var target = initialAngles[i];
                 cmd.Command(() =>
                 {
                     gun.RotateTo(0, target, 180);
