@@ -12,7 +12,7 @@ namespace sample
         /// </summary>
         public static void bubbleSort<TValue>(IList<TValue> list, bool reverseFlag) where TValue : IComparable<TValue>
         {
-            int nested = 0;
+            int sinceLastSwap = 0;
             for (int iter = list.Count, i = 0; i < iter; i++)
             {
                 for (int j = 1; j < iter - i; j++)
@@ -22,11 +22,11 @@ namespace sample
                     if (!reverseFlag && list[j].CompareTo(list[j - 1]) < 0
                      || (reverseFlag && list[j].CompareTo(list[j - 1]) > 0))
                     {
-                        TValue tmp = list[j]; list[j] = list[j - 1]; list[j - 1] = tmp; nested = 0;
+                        TValue tmp = list[j]; list[j] = list[j - 1]; list[j - 1] = tmp; sinceLastSwap = 0;
                     }
-                    else nested++;
+                    else sinceLastSwap++;
                 }
-                iter -= nested; nested = 0;
+                iter -= sinceLastSwap; sinceLastSwap = 0;
             }
         }
 

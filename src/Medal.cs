@@ -82,8 +82,8 @@ namespace sample
 		float termY;
 		
 		Sprite graphic;
-		Sprite grow;
-		float  growCounter;
+		Sprite glow;
+		float  glowCounter;
 		colRectangle col;
 		
 		int score;
@@ -97,12 +97,12 @@ namespace sample
 			graphic = new Sprite(x,y,Z,Sprite.Medal,level);
 			graphic.HasShadow = true;
 			
-			grow = new Sprite(x,y,Z-1,Sprite.Medal,10);
-			grow.HasShadow = false;
-			grow.AlphaOption = AlphaOptions.addition;
-			grow.Alpha = 0.5f;
+			glow = new Sprite(x,y,Z-1,Sprite.Medal,10);
+			glow.HasShadow = false;
+			glow.AlphaOption = AlphaOptions.addition;
+			glow.Alpha = 0.5f;
 			// The glow is scaled by the medal width relative to 48.
-			grow.magniX = grow.magniY = colSize[level].Width/48;
+			glow.magniX = glow.magniY = colSize[level].Width/48;
 			
 			col = new colRectangle(new RectangleF(new PointF(x,y),colSize[level]));
 			
@@ -154,7 +154,7 @@ namespace sample
 			// levelUp changes only the static chain level, so scoreTable[level] below still shows
 			// the points just awarded.
 			levelUp(level+1);
-			new MovableBlinkText(x,y,0,1,((int)(scoreTable[level])).ToString()+"pts",Align.center,Color.DarkGray,Color.Yellow,1,1,60,2);
+			new MovableBlinkText(x,y,0,1,scoreTable[level].ToString()+"pts",Align.center,Color.DarkGray,Color.Yellow,1,1,60,2);
 			SoundManager.PlaySE(SoundManager.SEType.MedalItem1);
 			Die();
 		}
@@ -170,16 +170,16 @@ namespace sample
 		{
 			graphic.X = x;
 			graphic.Y = y;
-			grow.X = x;
-			grow.Y = y;
-			grow.Alpha = (1-Math.Abs(Functions.Cos(growCounter)))*0.2f+0.1f;
-			growCounter += 2;
+			glow.X = x;
+			glow.Y = y;
+			glow.Alpha = (1-Math.Abs(Functions.Cos(glowCounter)))*0.2f+0.1f;
+			glowCounter += 2;
 		}
 		protected override void Die()
 		{
 			deadFlag = true;
 			graphic.Dispose();
-			grow.Dispose();
+			glow.Dispose();
 		}
 	}
 }

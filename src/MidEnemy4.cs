@@ -75,9 +75,9 @@ namespace sample
 			attackProgram = new CommandExecutor(0, 60);
 			switch(Scenes.Scene.Level){
 			case 1:
-				// The first wait reuses OUT_WIDTH (70 frames), and level 5 uses OUT_HEIGHT-30 (50
-				// frames). Each volley fires three shots 10 frames apart.
-				attackProgram.Wait(OUT_WIDTH)
+				// The first wait is 70 frames, and 50 on level 5. Each volley fires three shots 10
+				// frames apart.
+				attackProgram.Wait(70)
 					.Command(FireCannon)
 					.Wait(10)
 					.Command(FireCannon)
@@ -85,7 +85,7 @@ namespace sample
 					.Command(FireCannon);
 				break;
 			case 5:
-				attackProgram.Wait(OUT_HEIGHT - 30)
+				attackProgram.Wait(50)
 					.Command(FireCannon)
 					.Wait(10)
 					.Command(FireCannon)

@@ -225,13 +225,13 @@ namespace sample
             // World position of the turret: offset rotated by the base angle, then added to the
             // base, e.g. offset (10,0) at 90° on base (100,100) gives about (100,110) if Rotate
             // turns counter-clockwise.
-            PointF actuaveOffset = baseLocation + new SizeF(Functions.Rotate(offset, baseAngle));
+            PointF actualOffset = baseLocation + new SizeF(Functions.Rotate(offset, baseAngle));
 
             var turret = new EnemyBreakableGun(
                 300, 0,
                 parray,
                 offset,
-                new Sprite(actuaveOffset.X, actuaveOffset.Y, baseZ + offsetZ, template.Pattern, template.PatternNumber, true),
+                new Sprite(actualOffset.X, actualOffset.Y, baseZ + offsetZ, template.Pattern, template.PatternNumber, true),
                 template.HitPatternDiff,
                 null,
                 hits,

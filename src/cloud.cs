@@ -7,7 +7,7 @@ namespace sample
 		private float scrollSpeed = 2.0f;
 		private float nextScrollSpeed = 2.0f;
 
-		private float a = 1.0f;
+		private float scrollAcceleration = 1.0f;
 
 		private float z;
 		private const int N_LAYER = 1;
@@ -49,10 +49,10 @@ namespace sample
 			}
 			if ( scrollSpeed != nextScrollSpeed )
 			{
-				// Steps by a each frame and snaps on arrival; a must point toward the target speed
-				// or it never arrives.
-				scrollSpeed += a;
-				if ( Math.Abs(nextScrollSpeed - scrollSpeed) <= Math.Abs(a) )
+				// Steps by scrollAcceleration each frame and snaps on arrival; scrollAcceleration must
+				// point toward the target speed or it never arrives.
+				scrollSpeed += scrollAcceleration;
+				if ( Math.Abs(nextScrollSpeed - scrollSpeed) <= Math.Abs(scrollAcceleration) )
 				{
 					scrollSpeed = nextScrollSpeed;
 				}
@@ -62,7 +62,7 @@ namespace sample
 		public void ChangeScrollSpeed ( float next, float additionPerFrame )
 		{
 			this.nextScrollSpeed = next;
-			this.a = additionPerFrame;
+			this.scrollAcceleration = additionPerFrame;
 		}
 
 		private void Draw ()

@@ -120,13 +120,13 @@ namespace sample
 			if (!flagPass1) {
 				float mx, my;//一瞬静止する座標
 				float angle = Functions.Atan(MyShip.point.Y - y, MyShip.point.X - x);//自機との角度（rad）
-				float temp = 90;//どっち側に退避するか
+				float escapeAngle = 90;//どっち側に退避するか
 				// Decides which side to swerve to by which side of straight down the player lies.
 				if(Functions.AngleDiff(angle, 270) < 0) {
-					temp = -temp;
+					escapeAngle = -escapeAngle;
 				}
-				mx = MyShip.point.X + Functions.Cos(angle + temp) * distPassPoint;
-				my = MyShip.point.Y + Functions.Sin(angle + temp) * distPassPoint;
+				mx = MyShip.point.X + Functions.Cos(angle + escapeAngle) * distPassPoint;
+				my = MyShip.point.Y + Functions.Sin(angle + escapeAngle) * distPassPoint;
 				moveAngle = Functions.Atan(my - y, mx - x);
 				// The first pass counts once within range of the player and heading more than 75
 				// degrees away from the direct line to them.

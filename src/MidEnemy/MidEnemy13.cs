@@ -77,9 +77,9 @@ namespace sample.MidEnemy
 		void DisparseMine(bool leftside)
 		{
 			if (leftside)
-				new Mine(mover.Location + new Size(-48, -26), 2.5f, new Angle(270 + (Functions.rand(-5, 6))), defaultPriority);
+				new Mine(mover.Location + new Size(-48, -26), 2.5f, new Angle(270 + (Functions.rand(-5, 6))), 300);
 			else
-				new Mine(mover.Location + new Size(48, -26), 2.5f, new Angle(270 + (Functions.rand(-5, 6))), defaultPriority);
+				new Mine(mover.Location + new Size(48, -26), 2.5f, new Angle(270 + (Functions.rand(-5, 6))), 300);
 		}
 
 		// 登場中タスク

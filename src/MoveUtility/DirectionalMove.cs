@@ -50,13 +50,13 @@ namespace sample.MoveUtility
 			{
 				// Dividing by scaler*2 halves the span, so the heading varies by plus or minus
 				// directionError/2.
-				var str = new Angle(direction.Value + (float)Functions.rand((int)(-directionError * scaler), (int)(directionError * scaler)) / (scaler * 2));
-				var strN = (float)Functions.rand((int)(minDistance * scaler), (int)(maxDistance * scaler)) / scaler;
-				var nl = new PointF(previousLocation.X + (Functions.Cos(str.Value) * strN), previousLocation.Y + (Functions.Sin(str.Value) * strN));
+				var heading = new Angle(direction.Value + (float)Functions.rand((int)(-directionError * scaler), (int)(directionError * scaler)) / (scaler * 2));
+				var distance = (float)Functions.rand((int)(minDistance * scaler), (int)(maxDistance * scaler)) / scaler;
+				var nextLocation = new PointF(previousLocation.X + (Functions.Cos(heading.Value) * distance), previousLocation.Y + (Functions.Sin(heading.Value) * distance));
 				// Each target builds on the previous one, so errors accumulate into a random walk
 				// along the direction.
-				previousLocation = nl;
-				yield return System.Tuple.Create( nl, moveParameter );
+				previousLocation = nextLocation;
+				yield return System.Tuple.Create( nextLocation, moveParameter );
 			}
 		}
 

@@ -13,8 +13,7 @@ namespace sample.MoveUtility
             {
                 // Heading from last frame's point to this one; zero after a frame without
                 // movement.
-                var near = Location;
-                return new Angle(Functions.Atan(near.Y - prevLocation.Y, Location.X - prevLocation.X));
+                return new Angle(Functions.Atan(Location.Y - prevLocation.Y, Location.X - prevLocation.X));
             }
         }
         public bool AllMoveDone { get { return speedController.Done; } }
