@@ -3,8 +3,8 @@ namespace sample
 	class DummyObject : GameObject
 	{
 		/// <summary>
-		/// Placed far off in the first argument so it never interacts; Die does nothing, so it
-		/// can't be removed that way.
+		/// Priority -99999 (the first argument) sorts it after every live object; Die does nothing,
+		/// so it can't be removed that way.
 		/// </summary>
 		public DummyObject()
 			: base(-99999, 0)

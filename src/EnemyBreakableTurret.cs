@@ -178,7 +178,7 @@ namespace sample
 			{
 				if ( collision.isCollisioned ( c ) && c.power > 0 )
 				{
-					// Outside the safe zone hits report NotDamaged and take no armour.
+					// Inside the safe zone hits report NotDamaged and take no armour.
 					if ( outOfSafezone != null && !outOfSafezone () )
 					{
 						return ColType.NotDamaged;

@@ -183,8 +183,8 @@ namespace sample {
 			gameObjects[place] = newObj;
 		}
 		public static void Tick() {
-			// Sorting first packs the dummy slots (priority int.MinValue is assumed from
-			// DummyObject) to the end and orders live objects by priority. Slots freed last frame
+			// Sorting first packs the dummy slots (DummyObject's priority -99999 is assumed to be
+			// the lowest) to the end and orders live objects by priority. Slots freed last frame
 			// are counted as free only after this sort, so the slot AddObject picks is really
 			// empty.
 			Array.Sort(gameObjects);
