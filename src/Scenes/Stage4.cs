@@ -69,7 +69,7 @@ namespace sample.Scenes
 			// One counter is reused by every wait loop below. Each loop yields once per pass, so a
 			// loop to N holds the script for N steps.
 			int count = 0;
-			int y = 0;
+			int posx = 0;
 			
 			SoundManager.PlayBGM("bgm04");
 			
@@ -81,24 +81,24 @@ namespace sample.Scenes
 			
 			for (count=0; count<200; count++) yield return null;
 			
-			y = 120;
-			new zako5(0, y, 520);
-			new zako5(30, y-30, 520);
-			new zako5(40, y+30, 520);
-			new zako5(60, y-10, 520);
-			new zako5(70, y+50, 520);
-			new zako5(80, y-60, 520);
+			posx = 120;
+			new zako5(0, posx, 520);
+			new zako5(30, posx-30, 520);
+			new zako5(40, posx+30, 520);
+			new zako5(60, posx-10, 520);
+			new zako5(70, posx+50, 520);
+			new zako5(80, posx-60, 520);
 			for (count=0; count<100; count++) yield return null;
 			
-			y = 360;
-			new zako5(0, y, 520);
-			new zako5(20, y+30, 520);
-			new zako5(40, y-50, 520);
-			new zako5(60, y+10, 520);
-			new zako5(75, y+80, 520);
-			new zako5(85, y-120, 520);
-			new zako5(95, y-20, 520);
-			new zako5(100, y, 520);
+			posx = 360;
+			new zako5(0, posx, 520);
+			new zako5(20, posx+30, 520);
+			new zako5(40, posx-50, 520);
+			new zako5(60, posx+10, 520);
+			new zako5(75, posx+80, 520);
+			new zako5(85, posx-120, 520);
+			new zako5(95, posx-20, 520);
+			new zako5(100, posx, 520);
 			for (count=0; count<85; count++) yield return null;
 			
 			new zako2(0,  zako2.Side.Left,  300, 180);
@@ -107,34 +107,34 @@ namespace sample.Scenes
 			new zako2(60, zako2.Side.Left,  220, 190);
 			for (count=0; count<60; count++) yield return null;
 			
-			y = 120;
-			new zako5(0, y, 520);
-			new zako5(20, y-20, 520);
-			new zako5(40, y+30, 520);
-			new zako5(55, y+50, 520);
+			posx = 120;
+			new zako5(0, posx, 520);
+			new zako5(20, posx-20, 520);
+			new zako5(40, posx+30, 520);
+			new zako5(55, posx+50, 520);
 			
-			y = 180;
-			new zako4(60, y, 400);
-			new zako4(90, y+20, 380);
-			new zako4(95, y-30, 400);
-			new zako4(120, y, 420);
-			new zako4(125, y-50, 400);
+			posx = 180;
+			new zako4(60, posx, 400);
+			new zako4(90, posx+20, 380);
+			new zako4(95, posx-30, 400);
+			new zako4(120, posx, 420);
+			new zako4(125, posx-50, 400);
 			
-			y = 220;
+			posx = 220;
 			for (count=0; count<200; count++) yield return null;
-			new MidEnemy9(0, y);
-			new MidEnemy9(120, y-60);
-			new MidEnemy9(210, y+60);
+			new MidEnemy9(0, posx);
+			new MidEnemy9(120, posx-60);
+			new MidEnemy9(210, posx+60);
 			
 			for (count=0; count<210; count++) yield return null;
 			
-			y = 480;
+			posx = 480;
 			int x = 240;
-			new zako4(0, y, x);
-			new zako4(20, y-20, x-10);
-			new zako4(30, y+20, x+5);
-			new zako4(40, y-40, x);
-			new zako4(50, y+10, x-5);
+			new zako4(0, posx, x);
+			new zako4(20, posx-20, x-10);
+			new zako4(30, posx+20, x+5);
+			new zako4(40, posx-40, x);
+			new zako4(50, posx+10, x-5);
 			for (count=0; count<70; count++) yield return null;
 			
 			new zako2(  0, zako2.Side.Left,  400, 120);
@@ -149,20 +149,20 @@ namespace sample.Scenes
 			new ItemCarrier(0, 180);
 			for (count=0; count<200; count++) yield return null;
 			
-			y = 240;
-			new zako5(0, y, 520);
-			new zako5(15, y+20, 520);
-			new zako5(15, y-20, 520);
-			new zako5(30, y-40, 520);
-			new zako5(35, y+10, 520);
-			new zako5(40, y-10, 520);
+			posx = 240;
+			new zako5(0, posx, 520);
+			new zako5(15, posx+20, 520);
+			new zako5(15, posx-20, 520);
+			new zako5(30, posx-40, 520);
+			new zako5(35, posx+10, 520);
+			new zako5(40, posx-10, 520);
 			new MidEnemy13(0, 280, 400);
 			for (count=0; count<400; count++) yield return null;
 			
-			y = 225;
-			new MidEnemy6(0, y, 560, 270);
-			new MidEnemy6(30, y+60, 560, 280);
-			new MidEnemy6(32, y-55, 560, 260);
+			posx = 225;
+			new MidEnemy6(0, posx, 560, 270);
+			new MidEnemy6(30, posx+60, 560, 280);
+			new MidEnemy6(32, posx-55, 560, 260);
 			for (count=0; count<120; count++) yield return null;
 			
 			new zako2(0, zako2.Side.Right, 440, 180);
@@ -190,34 +190,34 @@ namespace sample.Scenes
 			for (count=0; count<60; count++) yield return null;
 			
 			new MidEnemy13(0, 140, 400);
-			y = 400;
+			posx = 400;
 			x = 250;
-			new zako5(x, y, 520);
-			new zako5(x+20, y-10, 520);
-			new zako5(x+30, y+20, 520);
-			new zako5(x+50, y-30, 520);
-			new zako5(x+60, y+10, 520);
-			new zako5(x+80, y-50, 520);
-			new zako5(x+85, y, 520);
-			new zako5(x+90, y+60, 520);
+			new zako5(x, posx, 520);
+			new zako5(x+20, posx-10, 520);
+			new zako5(x+30, posx+20, 520);
+			new zako5(x+50, posx-30, 520);
+			new zako5(x+60, posx+10, 520);
+			new zako5(x+80, posx-50, 520);
+			new zako5(x+85, posx, 520);
+			new zako5(x+90, posx+60, 520);
 			// This wait reuses x, which is 250 here, so it lasts 250+180 = 430 steps. Changing the
 			// x offset of this group also changes the delay.
 			for (count=0; count<x+180; count++) yield return null;
 			
-			y = 100;
+			posx = 100;
 			x = 360;
-			new zako4(0, y, x);
-			new zako4(15, y+30, x+5);
-			new zako4(18, y-28, x-3);
-			new zako4(30, y+10, x-4);
-			new zako4(33, y+40, x+8);
-			new zako4(45, y-80, x+2);
+			new zako4(0, posx, x);
+			new zako4(15, posx+30, x+5);
+			new zako4(18, posx-28, x-3);
+			new zako4(30, posx+10, x-4);
+			new zako4(33, posx+40, x+8);
+			new zako4(45, posx-80, x+2);
 			new zako4(55, 400, x);
 			for (count=0; count<60; count++) yield return null;
 			
-			y = 300;
-			new MidEnemy9(0, y);
-			new MidEnemy9(60, y+60);
+			posx = 300;
+			new MidEnemy9(0, posx);
+			new MidEnemy9(60, posx+60);
 			x = 100;
 			new zako2(x,    zako2.Side.Left, 400, 180);
 			new zako2(x+10, zako2.Side.Left, 360, 170);
@@ -230,62 +230,62 @@ namespace sample.Scenes
 			
 			new MidEnemy13(0, 200, 400);
 			x = 260;
-			y = 480;
-			int v = 520;
-			new zako5(x,    y, v);
-			new zako5(x,    y-40, v);
-			new zako5(x+20, y+10, v);
-			new zako5(x+22, y-30, v);
-			new zako5(x+40, y+30, v);
-			new zako5(x+43, y-10, v);
-			new zako5(x+61, y, v);
+			posx = 480;
+			int posy = 520;
+			new zako5(x,    posx, posy);
+			new zako5(x,    posx-40, posy);
+			new zako5(x+20, posx+10, posy);
+			new zako5(x+22, posx-30, posy);
+			new zako5(x+40, posx+30, posy);
+			new zako5(x+43, posx-10, posy);
+			new zako5(x+61, posx, posy);
 			// x is 260 here, so the wait is 260+90 = 350 steps.
 			for (count=0; count<x+90; count++) yield return null;
 			new ItemCarrier(0, 300);
 			for (count=0; count<240; count++) yield return null;
 			
-			y = 150;
+			posx = 150;
 			x = 60;
-			new MidEnemy6(x,    y, 560, 270);
-			new MidEnemy6(x+30, y-60, 560, 270);
-			new MidEnemy6(x+30, y+60, 560, 270);
-			new MidEnemy6(x+60, y, 560, 270);
+			new MidEnemy6(x,    posx, 560, 270);
+			new MidEnemy6(x+30, posx-60, 560, 270);
+			new MidEnemy6(x+30, posx+60, 560, 270);
+			new MidEnemy6(x+60, posx, 560, 270);
 			
-			y = 330;
+			posx = 330;
 			x = 180;
-			new MidEnemy6(x,    y, 560, 270);
-			new MidEnemy6(x+30, y+60, 560, 270);
-			new MidEnemy6(x+30, y-60, 560, 270);
-			new MidEnemy6(x+60, y, 560, 270);
+			new MidEnemy6(x,    posx, 560, 270);
+			new MidEnemy6(x+30, posx+60, 560, 270);
+			new MidEnemy6(x+30, posx-60, 560, 270);
+			new MidEnemy6(x+60, posx, 560, 270);
 			
 			new MidEnemy12(0, 200);
 			for (count=0; count<1200; count++) yield return null;
 			
-			y = 60;
-			new zako5(0, y, 520);
-			new zako5(30, y-30, 520);
-			new zako5(35, y+25, 520);
-			new zako5(60, y+35, 520);
-			new zako5(65, y-40, 520);
-			new zako5(90, y, 520);
+			posx = 60;
+			new zako5(0, posx, 520);
+			new zako5(30, posx-30, 520);
+			new zako5(35, posx+25, 520);
+			new zako5(60, posx+35, 520);
+			new zako5(65, posx-40, 520);
+			new zako5(90, posx, 520);
 			
-			y = 420;
-			new zako5(0, y, 520);
-			new zako5(30, y-30, 520);
-			new zako5(35, y+40, 520);
-			new zako5(60, y, 520);
-			new zako5(90, y-20, 520);
-			new zako5(95, y+35, 520);
+			posx = 420;
+			new zako5(0, posx, 520);
+			new zako5(30, posx-30, 520);
+			new zako5(35, posx+40, 520);
+			new zako5(60, posx, 520);
+			new zako5(90, posx-20, 520);
+			new zako5(95, posx+35, 520);
 			
 			for (count=0; count<180; count++) yield return null;
 			
-			y = 240;
-			new zako4(0, y-60, 380);
-			new zako4(15, y+60, 380);
-			new zako4(30, y-40, 360);
-			new zako4(45, y+80, 370);
-			new zako4(60, y-80, 400);
-			new zako4(75, y+20, 360);
+			posx = 240;
+			new zako4(0, posx-60, 380);
+			new zako4(15, posx+60, 380);
+			new zako4(30, posx-40, 360);
+			new zako4(45, posx+80, 370);
+			new zako4(60, posx-80, 400);
+			new zako4(75, posx+20, 360);
 			
 			x = 60;
 			new MidEnemy9(x,    120);
@@ -320,16 +320,16 @@ namespace sample.Scenes
 			new zako2(135, zako2.Side.Left, 410, 80);
 			
 			for (count=0; count<150; count++) yield return null;
-			y = 100;
-			new zako4(0, y, 240);
-			new zako4(40, y+20, 235);
-			new zako4(70, y-10, 230);
-			new zako4(120, y+10, 240);
-			new zako4(150, y, 245);
-			new zako4(180, y-10, 235);
-			new zako4(230, y, 240);
-			new zako4(255, y-20, 230);
-			new zako4(280, y+30, 235);
+			posx = 100;
+			new zako4(0, posx, 240);
+			new zako4(40, posx+20, 235);
+			new zako4(70, posx-10, 230);
+			new zako4(120, posx+10, 240);
+			new zako4(150, posx, 245);
+			new zako4(180, posx-10, 235);
+			new zako4(230, posx, 240);
+			new zako4(255, posx-20, 230);
+			new zako4(280, posx+30, 235);
 			
 			for (count=0; count<360; count++) yield return null;
 			new MidEnemy13(0, 200, 400);
@@ -398,26 +398,26 @@ namespace sample.Scenes
 			// x is 90 here, so the wait is 540 steps.
 			for (count=0; count<x+450; count++) yield return null;
 			
-			y = 100;
-			new MidEnemy6(0,  y,    560, 270);
-			new MidEnemy6(40, y-10, 560, 270);
-			new MidEnemy6(80, y+10, 560, 270);
+			posx = 100;
+			new MidEnemy6(0,  posx,    560, 270);
+			new MidEnemy6(40, posx-10, 560, 270);
+			new MidEnemy6(80, posx+10, 560, 270);
 			
 			x = 240;
-			y = 380;
-			new MidEnemy6(x,     y,    560, 270);
-			new MidEnemy6(x+40,  y-10, 560, 270);
-			new MidEnemy6(x+80,  y+10, 560, 270);
+			posx = 380;
+			new MidEnemy6(x,     posx,    560, 270);
+			new MidEnemy6(x+40,  posx-10, 560, 270);
+			new MidEnemy6(x+80,  posx+10, 560, 270);
 			// x is 240 here, so the wait is 590 steps.
 			for (count=0; count<x+350; count++) yield return null;
 			
-			y = 120;
-			new zako5(0,   y, 520);
-			new zako5(15,  y-30, 520);
-			new zako5(30,  y+25, 520);
-			new zako5(60,  y-10, 520);
-			new zako5(75,  y, 520);
-			new zako5(90,  y+20, 520);
+			posx = 120;
+			new zako5(0,   posx, 520);
+			new zako5(15,  posx-30, 520);
+			new zako5(30,  posx+25, 520);
+			new zako5(60,  posx-10, 520);
+			new zako5(75,  posx, 520);
+			new zako5(90,  posx+20, 520);
 			for (count=0; count<300; count++) yield return null;
 			
 			new MidEnemy6(0,  135, 560, 265);
@@ -426,13 +426,13 @@ namespace sample.Scenes
 			new MidEnemy6(90, 145, 560, 270);
 			
 			x = 70;
-			y = 300;
-			new zako5(x,    y, 520);
-			new zako5(x+15, y+30, 520);
-			new zako5(x+30, y, 520);
-			new zako5(x+45, y-20, 520);
-			new zako5(x+60, y+10, 520);
-			new zako5(x+75, y-30, 520);
+			posx = 300;
+			new zako5(x,    posx, 520);
+			new zako5(x+15, posx+30, 520);
+			new zako5(x+30, posx, 520);
+			new zako5(x+45, posx-20, 520);
+			new zako5(x+60, posx+10, 520);
+			new zako5(x+75, posx-30, 520);
 			// x is 70 here, so the wait is 220 steps.
 			for (count=0; count<x+150; count++) yield return null;
 			
@@ -442,13 +442,13 @@ namespace sample.Scenes
 			new MidEnemy6(90, 320, 560, 270);
 			
 			x = 70;
-			y = 180;
-			new zako5(x,    y, 520);
-			new zako5(x+15, y+30, 520);
-			new zako5(x+30, y, 520);
-			new zako5(x+45, y-20, 520);
-			new zako5(x+60, y+10, 520);
-			new zako5(x+75, y-30, 520);
+			posx = 180;
+			new zako5(x,    posx, 520);
+			new zako5(x+15, posx+30, 520);
+			new zako5(x+30, posx, 520);
+			new zako5(x+45, posx-20, 520);
+			new zako5(x+60, posx+10, 520);
+			new zako5(x+75, posx-30, 520);
 			for (count=0; count<300; count++) yield return null;
 			
 			new ItemCarrier(0, 320);
@@ -624,22 +624,22 @@ namespace sample.Scenes
 			new zako2(140, zako2.Side.Right, 440, 130);
 			for (count=0; count<1000; count++) yield return null;
 			
-			y = 100;
-			new zako5(0,   y, 520);
-			new zako5(30,  y-20, 520);
-			new zako5(60,  y+10, 520);
-			new zako5(90,  y+50, 520);
-			new zako5(120, y, 520);
-			new zako5(150, y-30, 520);
-			new zako5(180, y-10, 520);
-			new zako5(210, y+20, 520);
-			new zako5(240, y, 520);
-			new zako5(270, y+20, 520);
-			new zako5(300, y-10, 520);
-			new zako5(330, y+30, 520);
-			new zako5(360, y, 520);
-			new zako5(390, y-30, 520);
-			new zako5(420, y+10, 520);
+			posx = 100;
+			new zako5(0,   posx, 520);
+			new zako5(30,  posx-20, 520);
+			new zako5(60,  posx+10, 520);
+			new zako5(90,  posx+50, 520);
+			new zako5(120, posx, 520);
+			new zako5(150, posx-30, 520);
+			new zako5(180, posx-10, 520);
+			new zako5(210, posx+20, 520);
+			new zako5(240, posx, 520);
+			new zako5(270, posx+20, 520);
+			new zako5(300, posx-10, 520);
+			new zako5(330, posx+30, 520);
+			new zako5(360, posx, 520);
+			new zako5(390, posx-30, 520);
+			new zako5(420, posx+10, 520);
 			for (count=0; count<450; count++) yield return null;
 			
 			new MidEnemy9(0,  220);
@@ -668,8 +668,8 @@ namespace sample.Scenes
 			new zako4(120, 200, 400);
 			new zako4(140, 280, 410);
 			
-			// Several of these use y values outside 0 to 480, such as -80 or 560, so they appear
-			// from beyond the top and bottom edges.
+			// Several of these use x values outside 0 to 480, such as -80 or 560, so they appear
+			// from beyond the left and right edges.
 			new zako4(10,  -80,  120);
 			new zako4(30,  560,  115);
 			new zako4(50,  -100, 130);
