@@ -40,7 +40,7 @@ namespace sample
 			// every frame.
 			colRect = new colRectangle(new RectangleF(x-30f, y+35f, WIDTH, HEIGHT));
 			armor = 30f;
-			// Drifts sideways away from the player's side first.
+			// Drifts sideways toward the player's side first.
 			if(x > MyShip.point.X)
 				vx = -VELOCITY;
 			else
@@ -59,8 +59,8 @@ namespace sample
 		private void Action1()
 		{
 			y += vy;
-			// Enters from below and cannot be damaged (Action1 returns NotDamaged) until it rises
-			// above y 420.
+			// Enters from above and cannot be damaged (Action1 returns NotDamaged) until it descends
+			// below y 420.
 			if(y<420)
 				action = Action2;
 			UpdateCollision();

@@ -129,7 +129,7 @@ namespace sample
 		}
 
 		/// <summary>
-		/// Counts as in the safe zone only once y is below 480, i.e. on screen.
+		/// Counts as outside the safe zone only once y is below 480, i.e. on screen.
 		/// </summary>
 		protected override bool outOfSafezone()
 		{

@@ -146,7 +146,7 @@ namespace sample
                 }
             }
 
-            // The attack timer only runs once the enemy is above y = 480, so nothing is opened or
+            // The attack timer only runs once the enemy is below y = 480, so nothing is opened or
             // fired before that.
             if (y < 480)
             {

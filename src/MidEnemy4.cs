@@ -33,7 +33,7 @@ namespace sample
 		public MidEnemy4(int priority, int delay, int x):
 		base(3, priority, delay, new SizeF(OUT_WIDTH, OUT_HEIGHT)){
 			this.x = x;
-			// Spawns below the visible field, somewhere in y 560 to 619, and rises into view.
+			// Spawns above the visible field, somewhere in y 560 to 619, and descends into view.
 			y = 560 + Functions.rand(60);
 			graphic = new Sprite(x, y, 25f, Sprite.MidEnemy4, 0);
 			turretParts = new Sprite[]{null, null};
@@ -107,7 +107,7 @@ namespace sample
 		
 		private void Move()
 		{
-			// Rises for the first 110 frames, holds until frame 550, then sinks and is removed
+			// Descends for the first 110 frames, holds until frame 550, then climbs and is removed
 			// once it leaves the frame.
 			if(moveCounter < 110)
 				y -= VELOCITY;
@@ -191,7 +191,7 @@ namespace sample
 		
 		protected override bool outOfSafezone()
 		{
-			// Below y 480 the enemy is still entering and counts as outside the safe zone.
+			// Below y 480 the enemy is on screen and counts as outside the safe zone.
 			return y < 480;
 		}
 		

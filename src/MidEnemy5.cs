@@ -215,7 +215,7 @@ namespace sample{
             Die();
         }
         /// <summary>
-        /// Treated as inside the safe zone whenever it is in frame.
+        /// Treated as outside the safe zone whenever it is in frame.
         /// </summary>
         protected override bool outOfSafezone() {
             return !isFrameOut();

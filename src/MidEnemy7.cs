@@ -49,7 +49,7 @@ namespace sample {
         int limit;
 
         /// <summary>
-        /// The enemy enters from y 550, moving up the screen at 3 per frame.
+        /// The enemy enters from y 550, moving down the screen at 3 per frame.
         /// </summary>
         public MidEnemy7(int delay, float x) : base(2, 300, delay, new SizeF(OUT_WIDTH, OUT_HEIGHT)) {
             this.x = x;

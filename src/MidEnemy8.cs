@@ -3,7 +3,7 @@ using System.Drawing;
 
 namespace sample {
     /// <summary>
-    /// Rises up the screen, spins its cannon up once on entry, then fires 8-way volleys in bursts.
+    /// Descends the screen, spins its cannon up once on entry, then fires 8-way volleys in bursts.
     /// </summary>
     class MidEnemy8 : MidEnemyA {
         private float cannonShadowOffsetX = 5;
@@ -103,7 +103,7 @@ namespace sample {
             move();
             attack();
             updateCollisionPosition(0);
-            // Moves upward, so it leaves off the top edge.
+            // Moves downward, so it leaves off the bottom edge.
             if( y < -100 ) {
                 Die();
             }

@@ -14,8 +14,8 @@ namespace sample.Boss4
 
         public Boss4Action3_1()
         {
-            // Only Easy, Normal and Hard set the fields. Any other level leaves intervalAngle null
-            // and sideGunInterval at 0.
+            // Only Easy, Normal and Hard set the fields. Any other level leaves intervalAngle
+            // at 0 degrees and sideGunInterval at 0.
             switch (GameVariables.Level)
             {
                 case GameLevel.Easy:

@@ -247,8 +247,8 @@ namespace sample.Scenes
 
 			for (i = 0; i < 17; i++)
 			{
-				// The delay i*30*(20-i)/20 rises and then flattens; for i from 0 to 16 it goes 0,
-				// 28, 54, up to 96 at i=16. The spawns bunch together toward the end.
+				// The delay i*30*(20-i)/20 rises and then falls; for i from 0 to 16 it goes 0, 28, 54,
+				// up to 150 at i=10, then back to 96 at i=16. The spawns bunch together toward the end.
 				new zako1(0, (int)(i * 30 * (20 - i) / 20.0f), 60 + Functions.rand(360), 520);
 			}
 

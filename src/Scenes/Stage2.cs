@@ -87,7 +87,7 @@ namespace sample.Scenes
 			for (c = 0; c < 5; c++)
 			{
 				// The pairs enter mirrored from both screen sides, each 10 later, 32 further out
-				// and 16 lower than the last.
+				// and 16 higher than the last.
 				new zako1(0, c * 10, 512 + c * 32, 480 + c * 16);
 				new zako1(0, c * 10, -32 - c * 32, 480 + c * 16);
 			}

@@ -864,7 +864,7 @@ namespace sample.Scenes
             //中央ポンツーン(右回転)＋巡洋艦(198/27)
             for (int i = 0; i < 8; i++)
             {
-                // x is random in 240..440, and y drops by 10 for each ship: 200, 190, …, 130.
+                // y is random in 240..440, and stop x drops by 10 for each ship: 200, 190, …, 130.
                 new zako2(i*15, zako2.Side.Left, Functions.rand(240, 440), 200 - i * 10);
             }
             basetime = 20;
@@ -1280,7 +1280,7 @@ namespace sample.Scenes
             posx = cx-60;
             for (int i = 0; i < 7; i++)
             {
-                // posx holds the y value here: 180 − 10i. The x value is random in 280..440.
+                // posx holds the stop x value here: 180 − 10i. The y value is random in 280..440.
                 new zako2(i * 30, zako2.Side.Left, Functions.rand(280, 440), posx - i * 10);
             }
 

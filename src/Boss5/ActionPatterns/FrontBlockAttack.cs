@@ -31,9 +31,9 @@ namespace sample.Boss5.ActionPatterns
                 var program = new CommandExecutor(2, guni * 24);
                 for (int blocki = 0; blocki < amountBlocks; blocki++)
                 {
-                    // Integer division by 30, so the aim steps 12 degrees per block plus 0 or
-                    // about 0.17; the sign is negative for guns 0 and 3 and positive for guns 1
-                    // and 2, so the sweeps mirror.
+                    // Integer division by 30, so the aim steps exactly 12 degrees per block and the
+                    // random +5 truncates away; the sign is negative for guns 0 and 3 and positive
+                    // for guns 1 and 2, so the sweeps mirror.
                     var targetAngle = new Angle((blocki * 360 + Functions.rand(0, 2) * 5) / amountBlocks * ((guni + 1) % 4 < 2 ? -1 : 1));
                     program.Command(() => front.FireGunNWay(4, new Angle(90), targetAngle, gunIndex))
                         .Wait(12);
