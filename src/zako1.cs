@@ -52,8 +52,9 @@ namespace sample {
 		private void SetParams() {
 			switch (Scene.Level) {
 				case 5:
-					// Levels 1 to 3 leave counter at 1, so exactly one shot when it drops to 0.
-					counter = counter = 61;
+					// Unlike levels 1 to 3, which set counter to 1 for exactly one shot, level 5 starts
+					// it at 61 for four shots.
+					counter = 61;
 					fireWait = 10;
 					fireInterval = 20;
 					break;

@@ -50,7 +50,7 @@ namespace sample.BossE
 				new GunPoint(0, 0, new Angle(120.0f), EnBulletType.normal),
 				new GunPoint(0, 0, new Angle(240.0f), EnBulletType.normal)
 			};
-			CenterYGun = new EnemyBreakableGun ( 299, 0, (IEnumerable<GunPoint>)pts, new PointF(0, 0), (Sprite)null, 0, (SpriteAnimation)null, (CollisionGroup)null, 10000.0f, default ( SplinterParameter ), 0 );
+			CenterYGun = new EnemyBreakableGun ( 299, 0, pts, new PointF(0, 0), null, 0, null, null, 10000.0f, default ( SplinterParameter ), 0 );
 		}
 
 		public void Update ( PointF location, Angle angle )

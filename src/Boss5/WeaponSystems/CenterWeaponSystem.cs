@@ -103,7 +103,7 @@ namespace sample.Boss5.WeaponSystems
                 Angle angle = new Angle(degree);
                 PointF posOffset;
                 posOffset = Functions.Rotate(new PointF(length, 0), angle);
-                guns[index] = new GunPoint(posOffset.X, posOffset.Y, angle, EnBulletType.large); ;
+                guns[index] = new GunPoint(posOffset.X, posOffset.Y, angle, EnBulletType.large);
                 // The side barrels sit 8 px behind the tip and 8 px either side of the axis.
                 posOffset = Functions.Rotate(new PointF(length - 8, 8), angle);
                 guns[index + 1] = new GunPoint(posOffset.X, posOffset.Y, angle, EnBulletType.large);
