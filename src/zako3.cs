@@ -54,8 +54,8 @@ namespace sample
 		}
 		private void SetParams(float stopY)
 		{
-			// Levels 4 and above 5 set no firing interval here, so fInterval and fCounter stay at
-			// 0.
+			// Levels 4 and above 5 set no firing interval here, so fInterval stays at 0 and the
+			// enemy never fires.
 			if(Scene.Level <= 3)
 			{
 				fInterval = 60;
@@ -94,10 +94,10 @@ namespace sample
 		private void act2()
 		{
 			// It fires only once the turn toward the player has finished this frame and the
-			// interval has passed.
+			// interval, if one is set, has passed.
 			if(Functions.RotateTo(ref angle,Functions.Atan(MyShip.point.Y-y,
 			                                               MyShip.point.X-x),omega)
-			   && fCounter >= fInterval)
+			   && fInterval > 0 && fCounter >= fInterval)
 			{
 				this.attack();
 				fCounter = 0;

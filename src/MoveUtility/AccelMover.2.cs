@@ -93,17 +93,16 @@ namespace sample.MoveUtility
 			
 			moveSpeed = mSpeed;
 			
-			// Stepping runs only while both axes are more than eps away; a target level with the
-			// current point on either axis counts as reached at once.
-			if(Math.Abs(mDestination.X-mCurrentLocation.X) > eps &&
+			// Stepping runs while either axis is more than eps away, so a target level with the
+			// current point on one axis is still travelled to along the other.
+			if(Math.Abs(mDestination.X-mCurrentLocation.X) > eps ||
 			   Math.Abs(mDestination.Y-mCurrentLocation.Y) > eps){
 				while(Functions.IsPLessQ(new PointF(mCurrentLocation.X+mDirection.X*moveSpeed, mCurrentLocation.Y+mDirection.Y*moveSpeed), new PointF(mCurrentLocation.X+mDirection.X, mCurrentLocation.Y+mDirection.Y), mDestination, eps)
-				      && Math.Abs(mDestination.X-mCurrentLocation.X) > eps && Math.Abs(mDestination.Y-mCurrentLocation.Y) > eps){
+				      && (Math.Abs(mDestination.X-mCurrentLocation.X) > eps || Math.Abs(mDestination.Y-mCurrentLocation.Y) > eps)){
 					mDirection.X = (mDestination.X-mCurrentLocation.X)*mOneOverDivided;
 					mDirection.Y = (mDestination.Y-mCurrentLocation.Y)*mOneOverDivided;
-					// The step divides by the signed sum of the X and Y distances, so the phase
-					// advances unevenly when those distances have opposite signs.
-					mPhase += 1f/(mDestination.X-mCurrentLocation.X+mDestination.Y-mCurrentLocation.Y);
+					// The step divides by the sum of the absolute X and Y distances.
+					mPhase += 1f/(Math.Abs(mDestination.X-mCurrentLocation.X)+Math.Abs(mDestination.Y-mCurrentLocation.Y));
 					mPhase = Math.Min(1f, mPhase);
 					// Speed is capped at (1-phase)*MaxSpeed, so the mover slows linearly as it
 					// nears the destination; e.g. phase 0.75 with MaxSpeed 2 caps speed at 0.5.
@@ -124,9 +123,9 @@ namespace sample.MoveUtility
 		public void BeginMoveTo(PointF destination)
 		{
 			mDestination = destination;
-			// Direction is scaled by 1/(dx+dy), not by the vector length; e.g. dx=30, dy=10 gives
-			// direction (0.75, 0.25). When dx+dy is 0 the float division yields infinity or NaN.
-			mOneOverDivided = 1/(mDestination.X-mCurrentLocation.X+mDestination.Y-mCurrentLocation.Y);
+			// Direction is scaled by 1/(|dx|+|dy|), not by the vector length; e.g. dx=30, dy=-10
+			// gives direction (0.75, -0.25).
+			mOneOverDivided = 1/(Math.Abs(mDestination.X-mCurrentLocation.X)+Math.Abs(mDestination.Y-mCurrentLocation.Y));
 			mDirection.X = (mDestination.X-mCurrentLocation.X)*mOneOverDivided;
 			mDirection.Y = (mDestination.Y-mCurrentLocation.Y)*mOneOverDivided;
 			mPhase =  -mSpeed / mMoveParameter.MoveAccel;
